@@ -1,0 +1,7 @@
+public class AutoAttackAINode : TurnBasedAbilityAINode
+{
+    public AutoAttackAINode(BlackboardProperty<Creature> targetProperty = null) : base("AutoAttack", targetProperty)
+    {
+
+    }
+}

@@ -1,0 +1,6 @@
+public class BattleHeroAI : TreeBasedAI
+{
+    public BattleHeroAI()
+    {
+    }
+}

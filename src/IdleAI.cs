@@ -1,0 +1,6 @@
+public class IdleAI : TreeBasedAI
+{
+    public IdleAI()
+    {
+    }
+}

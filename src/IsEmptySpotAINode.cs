@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class IsEmptySpotAINode : ConditionAINode
+{
+    private Vector3 Position;
+    private float Radius;
+
+    public IsEmptySpotAINode(Vector3 position, float radius)
+    {
+        Position = position;
+        Radius = radius;
+    }
+
+    protected override bool IsMet(AIContext context)
+    {
+        Creature closest = CreatureSearch.GetClosest(context.Battle.Creatures, this.Position);
+        return closest == null || Vector3.Distance(Position, closest.Position) >= this.Radius;
+
+    }
+
+}

@@ -1,0 +1,7 @@
+public class MagneticBeaconAI : TreeBasedAI
+{
+    public MagneticBeaconAI()
+    {
+        AddNode(new TurnBasedAbilityAINode("Taunt", null));
+    }
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class ScaleParticles : MonoBehaviour {
+    private ParticleSystem particleSystem;
+    public bool negative = false;
+    public float scaleFactor = 1f;
+
+    private int dir;
+
+	// Use this for initialization
+	void Start () {
+        particleSystem = gameObject.GetComponent<ParticleSystem>();
+        SetScale();
+	}
+
+    void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Return))
+        {
+            SetScale();
+        }
+    }
+
+    void SetScale()
+    {
+        if (negative)
+        {
+            dir = -1;
+        }
+        else
+        {
+            dir = 1;
+        }
+
+        var vel = particleSystem.velocityOverLifetime;
+        vel.y = new ParticleSystem.MinMaxCurve(scaleFactor * dir, scaleFactor * dir);
+
+        var size = particleSystem.sizeOverLifetime;
+        size.size = new ParticleSystem.MinMaxCurve(size.size.constantMin * scaleFactor, size.size.constantMax * scaleFactor);
+        ParticleSystem.MinMaxCurve newSize = size.size;
+    }
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class SelectorAINode : CompositeAINode
+{
+    private int index = 0;
+    public bool HasMemory;
+
+    public bool IsRandom;
+
+    public SelectorAINode(params AINode[] children)
+        : base(children)
+    {
+    }
+
+    public SelectorAINode SetMemory(bool hasMemory)
+    {
+        this.HasMemory = hasMemory;
+        return this;
+    }
+
+    public SelectorAINode SetRandom(bool isRandom)
+    {
+        this.IsRandom = isRandom;
+        return this;
+    }
+
+    public override void OnOpen(AIContext context)
+    {
+        index = 0;
+
+        if (IsRandom) {
+            for (int i = 0; i < Children.Count; ++i)
+            {
+                AINode temp = Children[i];
+                int ni = Random.Range(i, Children.Count);
+                Children[i] = Children[ni];
+                Children[ni] = temp;
+            }
+        }
+    }
+
+    public override AINodeStatus Tick(AIContext context)
+    {
+        if (!HasMemory)
+        {
+            index = 0;
+        }
+        while (index < Children.Count)
+        {
+            AINodeStatus result = Children[index].Execute(context);
+            if (result != AINodeStatus.FAILURE)
+            {
+                return result;
+            }
+            ++index;
+        }
+        return AINodeStatus.FAILURE;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public abstract class TaskAINode : AINode
+{
+    protected TaskAINode()
+    {
+    }
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class TimeLimitAINode : DecoratorAINode
+{
+    private int TimeLimitInMs;
+    private int EndTime;
+    public TimeLimitAINode(AINode child, int timeLimitInMs) : base(child)
+    {
+        this.TimeLimitInMs = timeLimitInMs;
+    }
+
+    public override void OnOpen(AIContext context)
+    {
+        EndTime = context.Battle.Milliseconds + TimeLimitInMs;
+        base.OnOpen(context);
+    }
+
+    public override AINodeStatus Tick(AIContext context)
+    {
+        if (context.Battle.Milliseconds < EndTime)
+        {
+            AINodeStatus result = Child.Execute(context);
+            return result;
+        }
+        else
+        {
+            return AINodeStatus.FAILURE;
+        }
+    }
+}

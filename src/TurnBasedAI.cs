@@ -1,0 +1,6 @@
+public abstract class TurnBasedAI : TreeBasedAI
+{
+    protected TurnBasedAI()
+    {
+    }
+}
