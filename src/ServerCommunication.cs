@@ -22,6 +22,8 @@ public class ServerCommunication : MonoBehaviour
     {
         get
         {
+            string env = Environment.GetEnvironmentVariable("GAME_SERVER_ADDRESS");
+            if (!string.IsNullOrEmpty(env)) return env;
             if (Debug.isDebugBuild)
             {
                 // Use the full url to get around header / referer issues.
