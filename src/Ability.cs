@@ -1,5 +1,4 @@
 using System;
-using MyUI.Tables;
 using SimpleJSON;
 
 public class Ability : ISerializable

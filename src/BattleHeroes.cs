@@ -87,7 +87,7 @@ public partial class Battle
             return ResourceBar.GetResources();
         }
 
-        public AbilityResource[] GetResourceArray(bool includeEmpty, AbilityResources pendingResources = null)
+        public AbilityResource[] GetResourceArray(bool includeEmpty = false, AbilityResources pendingResources = null)
         {
             return ResourceBar.GetResourceBar(includeEmpty, pendingResources);
         }
@@ -239,7 +239,7 @@ public partial class Battle
 
         public void OnAbilityButtonClick(int buttonIndex)
         {
-            if (buttonIndex < 0 || buttonIndex > AbilityButtons.Count)
+            if (buttonIndex < 0 || buttonIndex >= AbilityButtons.Count)
             {
                 return;
             }

@@ -807,7 +807,7 @@ public class Creature
         return Representation.GetStatusEffectScale();
     }
 
-    public void StrikeSlashFire(int milliseconds, string variant = null)
+    public void StrikeSlashFire(int milliseconds = 0, string variant = null)
     {
         Representation.Strike(milliseconds, variant);
     }

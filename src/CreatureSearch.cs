@@ -34,7 +34,7 @@ public static class CreatureSearch {
         return closest;
     }
 
-	public static Creature GetRandomEnemy(Battle battle, Creature originator, List<Creature> resultList = null) {
+	public static Creature GetRandomEnemy(Battle battle, Creature originator = null, List<Creature> resultList = null) {
 		Creature randomEnemy = GetEnemies(battle, originator, originator == null ? Faction.HEROES : originator.GetFaction(), resultList).GetRandom();
         return randomEnemy;
     }

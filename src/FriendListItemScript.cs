@@ -1,4 +1,3 @@
-using Maestro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

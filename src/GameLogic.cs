@@ -816,7 +816,7 @@ public class GameLogic : MonoBehaviour {
         }
     }
 
-    public RenderTexture MakeRenderTexture(int width, int height, Component[] components) {
+    public RenderTexture MakeRenderTexture(int width, int height, params Component[] components) {
         RenderTexture renderTexture = new RenderTexture(width, height, 24);
         renderTextures.Add(new RenderTextureStruct(width, height, renderTexture, components));
         if (components != null) {

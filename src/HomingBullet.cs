@@ -29,6 +29,7 @@ public class HomingBullet : BattleObject {
 
 		if (Target == null) {
 			Die();
+			return;
 		}
 
 		TargetPosition = Target.PositionToAimAt;

@@ -25,6 +25,7 @@ public class InstantBullet : BattleObject {
 
 		if (Target == null || Originator.IsDead) {
 			Die();
+			return;
 		}
 		
 		DelayInMs -= milliseconds;

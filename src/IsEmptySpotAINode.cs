@@ -5,7 +5,7 @@ public class IsEmptySpotAINode : ConditionAINode
     private Vector3 Position;
     private float Radius;
 
-    public IsEmptySpotAINode(Vector3 position, float radius)
+    public IsEmptySpotAINode(Vector3 position, float radius = 1f)
     {
         Position = position;
         Radius = radius;

@@ -23,6 +23,7 @@ public class Laserbeam : BattleObject {
 
 		if (Target == null || Originator.IsDead) {
 			Die();
+			return;
 		}
 		
 		DelayInMs -= milliseconds;

@@ -30,6 +30,27 @@ public partial class MissionPrerequisite : Prerequisite
         return json;
     }
 
+    // Met when that mission is completed at that difficulty in the world that holds it.
+    public override bool isMet(PrerequisiteContext context = null)
+    {
+        Mission mission = MissionDatabase.Instance.Get(MissionName);
+        foreach (World world in WorldDatabase.Instance.GetWorlds())
+        {
+            for (int z = 0; z < world.GetNumberOfZones(); z++)
+            {
+                Zone zone = world.GetZone(z);
+                for (int m = 0; zone != null && m < zone.GetNumberOfMissions(); m++)
+                {
+                    if (mission != null && zone.GetMission(m) == mission)
+                    {
+                        return MissionManager.Instance.HasCompletedMission(world.GetNameKey(), z, m, Difficulty);
+                    }
+                }
+            }
+        }
+        return false;
+    }
+
     public override string getShortDescription()
     {
         return string.Empty;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using System.Collections.Generic;
 using System.Linq;
-using JsonFx.Json;
 using System;
 
 public class MissionsGameState : GameState

@@ -17,7 +17,7 @@ public class PunchAbility : SimpleBattleAbility
         float damageMultiplier,
         float stunProbability,
         CreatureAnimationState targetAnimationState,
-        ProjectileTemplate template) : base(name, cooldownInMs, charges)
+        ProjectileTemplate template = null) : base(name, cooldownInMs, charges)
     {
         this.TargetAnimationState = targetAnimationState;
         this.ProjectileTemplate = template;
@@ -94,7 +94,7 @@ public class PunchAbility : SimpleBattleAbility
 
     public override bool IsReady(Battle battle)
     {
-        return base.IsReady(battle) && !battle.IsInTutorialStep(Battle.TutorialStep.PLAYER_CLICKED);
+        return base.IsReady(battle) && !battle.IsInTutorialStep(Battle.TUTORIAL_STEP_PLAYER_CLICKED);
     }
 
     protected override CreatureAnimationState GetTargetAnimationState()

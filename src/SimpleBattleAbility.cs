@@ -7,6 +7,19 @@ public abstract class SimpleBattleAbility : BattleAbility
 {
     public const float AIM_RADIUS = 2.5f;
 
+    protected const int STATE_INIT = 0;
+    protected const int STATE_INACTIVE = 0;
+    protected const int STATE_ANIMATE = 1;
+    protected const int STATE_FIRE = 2;
+    protected const int STATE_COMPLETE = 3;
+    protected const int STATE_FINISHED = 4;
+
+    protected const int SPEED_300 = 300;
+    protected const int SPEED_500 = 500;
+    protected const int SPEED_1100 = 1100;
+    protected const int SPEED_1500 = 1500;
+    protected const int SPEED_2000 = 2000;
+
     private string Name;
 
     // Ability localizatoin key for tooltips.

@@ -7,5 +7,9 @@ public abstract class TurnBasedSimulationStrategy : SimulationStrategy
 	{
 	}
 
+	public override void Tick (Battle battle)
+	{
+	}
+
 	public abstract void OnTurn (Battle battle, BattleHero hero, List<AbilityButton> abilityButtons);
 }

@@ -39,6 +39,11 @@ public class WorldDatabase
         return null;
     }
 
+    public List<World> GetWorlds()
+    {
+        return new List<World>(Worlds.Values);
+    }
+
     void LoadFromCode()
     {
         Add(new World("World",

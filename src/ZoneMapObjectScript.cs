@@ -117,7 +117,7 @@ public class ZoneMapObjectScript : MonoBehaviour, IPointerDownHandler, IPointerU
         });
         UIManager.Instance.EnableObject(FightButton, enableButton);
 
-        if (!anyMissionUnlocked || difficulty != DifficultyTier.Normal || zone.GetNameKey() != "Zone1")
+        if (!anyMissionUnlocked || difficulty != DifficultyTier.NORMAL || zone.GetNameKey() != "Zone1")
         {
             // Only highlight the first zone on normal difficulty
             Transform highlight = transform.Find("SelectZoneButton/HighlightBackground");

@@ -1,0 +1,4 @@
+public enum AINodeStatus
+{
+	SUCCESS, FAILURE, ONGOING
+}

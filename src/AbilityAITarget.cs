@@ -1,0 +1,4 @@
+public enum AbilityAITarget
+{
+	ENEMY, SELF, NONE, TARGET
+}

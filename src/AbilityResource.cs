@@ -1,0 +1,4 @@
+public enum AbilityResource
+{
+	NONE, RED, YELLOW, GREEN, BLUE, PURPLE, COLOURLESS, AP
+}

@@ -1,0 +1,1 @@
+public delegate bool AbilityTriggerCondition(BattleAbility ability, Battle battle, Creature originator);

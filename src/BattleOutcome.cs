@@ -1,0 +1,4 @@
+public enum BattleOutcome
+{
+	PENDING, VICTORY, DEFEAT
+}

@@ -1,0 +1,4 @@
+public enum BodyPoint
+{
+	NONE, AIM, ARM, BAR, FEET, HEAD, PROJECTILE, WEAPON
+}

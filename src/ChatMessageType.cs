@@ -1,0 +1,4 @@
+public enum ChatMessageType
+{
+	GENERAL, GROUP, FRIEND, MISSION
+}

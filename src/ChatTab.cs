@@ -1,0 +1,4 @@
+public enum ChatTab
+{
+	NONE, GENERAL, FRIENDS
+}

@@ -1,0 +1,4 @@
+public enum ChestType
+{
+	BASIC, RARE, EPIC
+}

@@ -1,0 +1,4 @@
+public enum CreatureAnimationState
+{
+	IDLE = 0, WALK, AUTO_ATTACK, PUNCH, ATTACK_ABILITY, REPAIR, IGNITE, DEFEND, HASTE, MARK, DETONATE
+}

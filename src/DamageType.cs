@@ -1,0 +1,4 @@
+public enum DamageType
+{
+	PHYSICAL, TECHNOLOGICAL, RAW
+}

@@ -1,0 +1,4 @@
+public enum DefendAnimationPhase
+{
+	ANIMATION = 1, FIRE = 2, READY = 3
+}

@@ -1,0 +1,4 @@
+public enum DifficultyTier
+{
+	NORMAL, HARD, VERY_HARD
+}

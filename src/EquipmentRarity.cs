@@ -1,0 +1,4 @@
+public enum EquipmentRarity
+{
+	COMMON, UNCOMMON, EXOTIC, UNIQUE, MYTHICAL
+}

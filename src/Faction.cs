@@ -1,0 +1,4 @@
+public enum Faction
+{
+	HEROES, ALLIES, ENEMIES, HOSTILE_TO_SELF, HOSTILE_TO_ALL
+}

@@ -1,0 +1,4 @@
+public enum FriendState
+{
+	NOT_FRIEND, INCOMING_REQUEST, OUTGOING_REQUEST, FRIEND
+}

@@ -1,0 +1,4 @@
+public interface IAbilityResourceDistribution
+{
+	AbilityResource Draw(Battle battle);
+}

@@ -1,0 +1,4 @@
+public interface IActionQElement
+{
+	void Start(Battle battle);
+}

@@ -1,0 +1,4 @@
+public interface ICreatureFilter
+{
+	bool Matches(Creature creature);
+}

@@ -1,0 +1,4 @@
+public interface IRequiresAssetBundles
+{
+	void GetRequiredAssetBundles(RequiredAssetBundles requiredAssetBundles);
+}

@@ -1,0 +1,6 @@
+using SimpleJSON;
+
+public interface ISerializable
+{
+	JSONNode ToJSON();
+}

@@ -1,0 +1,7 @@
+using System.Text;
+
+public interface ISignable
+{
+	string CalculateHash();
+	StringBuilder GetDataToHash(StringBuilder sb = null);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ISpawnLocation
+{
+	Vector3 Get();
+}

@@ -1,0 +1,4 @@
+public interface IStatsCurve
+{
+	Stats GetStatsAtLevel(int level);
+}

@@ -1,0 +1,4 @@
+public interface IWeaponTemplate
+{
+	Weapon Generate(float min, float max);
+}

@@ -1,0 +1,4 @@
+public enum Resistance
+{
+	NORMAL, ABSORB, IMMUNE, RESIST, VULNERABLE, WEAKNESS
+}

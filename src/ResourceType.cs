@@ -1,0 +1,4 @@
+public enum ResourceType
+{
+	GOLD, GEMS, ORICHALCUM, RED, YELLOW, GREEN, BLUE, PURPLE
+}

@@ -1,0 +1,4 @@
+public enum SecondaryDamageType
+{
+	NONE, BULLET, LASER, EXPLOSIVE
+}

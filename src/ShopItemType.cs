@@ -1,0 +1,4 @@
+public enum ShopItemType
+{
+	NONE = 0, GOLD_LOTTERY = 2, PREMIUM_LOTTERY, PREMIUM_ENERGY, XP_BOOST
+}

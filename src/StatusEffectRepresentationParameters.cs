@@ -1,0 +1,4 @@
+public struct StatusEffectRepresentationParameters
+{
+    public int integer;
+}

@@ -1,0 +1,1 @@
+public delegate Creature TargetSelectionLambda(AIContext context);

@@ -1,0 +1,1 @@
+public delegate Creature TargetSelectionMethod(BattleAbility ability, Battle battle, Creature originator);

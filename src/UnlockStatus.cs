@@ -1,0 +1,4 @@
+public enum UnlockStatus
+{
+	EMPTY, PARTY, OWNED, UNLOCKED, BUYABLE, LOCKED, HIDDEN, BATTLE
+}
