@@ -174,7 +174,7 @@ public class MissionManager : MonoBehaviour {
 
 	public void FinalStartMission()
 	{
-		BattleLogic.Instance.SetReturnState(CurrentMission.IsArenaMission() ? GameStateEnum.ARENAS : GameStateEnum.MISSIONS);
+		BattleLogic.Instance.SetReturnState(CurrentMission.IsArenaMission() ? GameStateEnum.ARENA : GameStateEnum.MISSIONS);
 		Analytics.Instance.GenericSendEvent("Mission", "Start", CurrentMission.GetAnalyticsName(CurrentDifficulty), GetCurrentCost(), true);
 		GameLogic.Instance.SetState(GameStateEnum.BATTLE);
 	}

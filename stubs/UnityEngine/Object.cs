@@ -45,7 +45,7 @@ public class Object {
         var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
         var root = CloneTree(src, map);
         root.name = src.name + "(Clone)";
-        foreach (var kv in map) if (kv.Value is Component c && !(c is Transform)) RemapFields(c, map);
+        foreach (var v in map.Values.ToArray()) if (v is Component c && !(c is Transform)) RemapFields(c, map);
         var t = root.transform;
         t.par = null;
         if (at != null) { t.SetParent(parent, false); t.position = at.Value.p; t.rotation = at.Value.r; }

@@ -92,19 +92,20 @@ public class Transform : Component, IEnumerable {
 
 public class RectTransform : Transform {
     public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
+    static Vector2 S(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
     public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
     public Vector2 offsetMin {
-        get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-        set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
+        get => anchoredPosition - S(sizeDelta, pivot);
+        set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += S(d, Vector2.one - pivot); }
     }
     public Vector2 offsetMax {
-        get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-        set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
+        get => anchoredPosition + S(sizeDelta, Vector2.one - pivot);
+        set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += S(d, pivot); }
     }
     public Rect rect {
         get {
             var s = sizeDelta;
-            if (parent is RectTransform p) { var ps = p.rect; s += Vector2.Scale(new Vector2(ps.width, ps.height), anchorMax - anchorMin); }
+            if (parent is RectTransform p) { var ps = p.rect; s += S(new Vector2(ps.width, ps.height), anchorMax - anchorMin); }
             return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y);
         }
     }
