@@ -21,6 +21,9 @@ public class GameStateManager
 		RegisterGameState(GameStateEnum.CHEST, new ChestGameState(this));
 		RegisterGameState(GameStateEnum.ARENA, new ArenaGameState(this));
 		RegisterGameState(GameStateEnum.CHAT, new ChatGameState(this));
+		RegisterGameState(GameStateEnum.HOME, new HomeGameState(this));
+		RegisterGameState(GameStateEnum.HEROES, new HeroesGameState(this));
+		RegisterGameState(GameStateEnum.PARTY, new PartyGameState(this));
 	}
 
 	private Dictionary<GameStateEnum, GameState> gameStates = new Dictionary<GameStateEnum, GameState>();

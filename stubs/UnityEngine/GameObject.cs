@@ -36,7 +36,8 @@ public sealed class GameObject : Object {
     public bool CompareTag(string t) => tag == t;
 
     public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-    public Component AddComponent(Type t) {
+    public Component AddComponent(Type t) => AddComponent(t, false);
+    Component AddComponent(Type t, bool wire) {
         if (typeof(Transform).IsAssignableFrom(t)) {
             if (t == typeof(RectTransform) && !(transform is RectTransform)) transform.BecomeRect();
             return transform;
@@ -44,11 +45,31 @@ public sealed class GameObject : Object {
         var ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
         var c = (Component)(ctor != null ? ctor.Invoke(null) : RuntimeHelpers.GetUninitializedObject(t)); // no field initializers then
         c.go = this; comps.Add(c);
+        if (wire) Wire(c);
         if (inWorld) EngineLoop.Added(c);
         return c;
     }
-    // Placeholders are asked for components they don't have: a blank one is added.
-    Component Blank(Type t) => placeholder && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract ? AddComponent(t) : null;
+    // Placeholders are asked for components they don't have: a blank one is added, its inspector fields
+    // filled as the engine's serializer would: "" strings, empty arrays/lists, blank placeholder objects as children.
+    Component Blank(Type t) => placeholder && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract ? AddComponent(t, true) : null;
+    static int wiring;
+    void Wire(Component c) {
+        if (wiring > 2) return;
+        wiring++;
+        try {
+            foreach (var f in Fields(c.GetType())) {
+                var ft = f.FieldType;
+                if (f.IsStatic || f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized) continue;
+                if (ft == typeof(string)) f.SetValue(c, "");
+                else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) {
+                    var g = Placeholder(f.Name, transform, inWorld);
+                    f.SetValue(c, ft == typeof(GameObject) ? g : g.GetComponent(ft));
+                }
+            }
+        } finally { wiring--; }
+    }
     public Component GetComponent(Type t) { foreach (var c in comps) if (!c.destroyed && t.IsInstanceOfType(c)) return c; return Blank(t); }
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
     public T[] GetComponents<T>() => comps.Where(c => !c.destroyed).OfType<T>().ToArray();

@@ -10,7 +10,7 @@ public class WWW : IDisposable {
     static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
     static int pending;
     internal static readonly AutoResetEvent completed = new AutoResetEvent(false);
-    internal static bool Pending => Volatile.Read(ref pending) > 0;
+    public static bool Pending => Volatile.Read(ref pending) > 0;
     volatile bool done;
     byte[] body = new byte[0];
     public string url { get; }
