@@ -59,7 +59,7 @@ public sealed class GameObject : Object {
         try {
             foreach (var f in Fields(c.GetType())) {
                 var ft = f.FieldType;
-                if (f.IsStatic || f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized) continue;
+                if (f.IsStatic || f.GetValue(c) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                 if (ft == typeof(string)) f.SetValue(c, "");
                 else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));

@@ -14,7 +14,7 @@ public class Object {
     public static bool operator ==(Object a, Object b) { bool an = a is null || a.destroyed, bn = b is null || b.destroyed; return an || bn ? an && bn : ReferenceEquals(a, b); }
     public static bool operator !=(Object a, Object b) => !(a == b);
     public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
-    public override bool Equals(object o) => o is Object ob ? this == ob : o == null && destroyed;
+    public override bool Equals(object o) => ReferenceEquals(this, o) || o == null && destroyed;
     public override int GetHashCode() => GetInstanceID();
     public override string ToString() => name + " (" + GetType().Name + ")";
 
@@ -90,7 +90,7 @@ public class Object {
         if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
             var l = (IList)Activator.CreateInstance(t); map[v] = l; foreach (var e in (IList)v) l.Add(Copy(e, map)); return l;
         }
-        if (!t.IsSerializable || t.Assembly == typeof(object).Assembly) return v;
+        if (!t.IsDefined(typeof(SerializableAttribute), false) || t.Assembly == typeof(object).Assembly) return v;
         var c = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
         map[v] = c; RemapFields(c, map); return c;
     }
