@@ -50,7 +50,8 @@ public sealed class GameObject : Object {
         return c;
     }
     // Placeholders are asked for components they don't have: a blank one is added, its inspector fields
-    // filled as the engine's serializer would: "" strings, empty arrays/lists, blank placeholder objects as children.
+    // filled as the engine's serializer would: "" strings, empty arrays/lists, blank placeholders (kept out of the
+    // scene, so they don't shadow the scene's objects; a field the start sets later just replaces them).
     Component Blank(Type t) => placeholder && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract ? AddComponent(t, true) : null;
     static int wiring;
     void Wire(Component c) {
@@ -64,7 +65,7 @@ public sealed class GameObject : Object {
                 else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
                 else if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract) {
-                    var g = Placeholder(f.Name, transform, inWorld);
+                    var g = Placeholder(f.Name, null, false);
                     f.SetValue(c, ft == typeof(GameObject) ? g : g.GetComponent(ft));
                 }
             }
