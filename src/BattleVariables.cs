@@ -108,7 +108,6 @@ public partial class Battle
 
         // Tutorial
         private int TutorialStep;
-        public const int TUTORIAL_STEP_PLAYER_CLICKED = 2;
 
         private TurnBasedSimulationStrategy Strategy;
 

@@ -273,6 +273,7 @@ public class PartyGameState : GameState
     {
         if (SelectedEquipment != null) {
 			GameLogic.Instance.Player.DestroyEquipment(SelectedEquipment);
+			GameLogic.Instance.Player.GetOwnedWeapons().Remove(SelectedEquipment.GetNameKey());
             ScheduleRefreshList();
         }
     }

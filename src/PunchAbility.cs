@@ -94,7 +94,7 @@ public class PunchAbility : SimpleBattleAbility
 
     public override bool IsReady(Battle battle)
     {
-        return base.IsReady(battle) && !battle.IsInTutorialStep(Battle.TUTORIAL_STEP_PLAYER_CLICKED);
+        return base.IsReady(battle) && !battle.IsInTutorialStep(2);
     }
 
     protected override CreatureAnimationState GetTargetAnimationState()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -12,19 +13,36 @@ public class BattleTests
     static T F<T>(object x, string n) => (T)x.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(x);
     static Battle B => F<Battle>(BattleGameState.Instance, "Battle");
 
+    // Plays the part of the creatures' animator controllers, which the game's content would hold: the requested state is
+    // entered and "Fire" is sent, through CreatureScript as the controller's state machine behaviours do.
+    static readonly Dictionary<CreatureScript, int> entered = new Dictionary<CreatureScript, int>();
+    static void Animate()
+    {
+        foreach (var cs in UnityEngine.Object.FindObjectsOfType<CreatureScript>())
+        {
+            var a = cs.GetComponent<Animator>();
+            int s = a.GetInteger("TargetState");
+            if (!entered.TryGetValue(cs, out int e) || e != s) { entered[cs] = s; cs.OnStateEnter("AnimationState " + s); }
+            if (a.GetBool("Fire")) { a.ResetTrigger("Fire"); cs.HandleAnimationEvent(new AnimationEvent { stringParameter = "Fire" }); }
+        }
+    }
+
     [Fact]
     public void Explore()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
         var sw = System.Diagnostics.Stopwatch.StartNew();
-        for (int i = 0; i < 600 && TestGame.State == GameStateEnum.BATTLE; i++)
+        float next = 0;
+        TestGame.RunUntil(() =>
         {
+            Animate();
             var b = B;
             var ah = F<BattleHero>(b, "ActiveHero");
-            o.WriteLine($"t={Time.time:F1} ms={F<int>(b,"Milliseconds")} bar={F<int>(b,"BarMilliseconds")} step={F<int>(b,"TutorialStep")} active={ah?.Name} out={F<BattleOutcome>(b,"outcome")} conv={ConversationManager.Instance.HasPendingConversationElements()} creatures={F<System.Collections.Generic.List<Creature>>(b,"Creatures").Count(c=>!c.IsDead)} action={F<object>(b,"ActiveAction")?.GetType().Name}");
-            if (ah != null) BattleLogic.Instance.OnAbilityButtonClick("0");
-            TestGame.RunFor(1);
-        }
-        o.WriteLine("state " + TestGame.State + " real " + sw.ElapsedMilliseconds);
+            if (Time.time > next) { next += 1; o.WriteLine($"t={Time.time:F1} ms={F<int>(b,"Milliseconds")} bar={F<int>(b,"BarMilliseconds")} step={F<int>(b,"TutorialStep")} active={ah?.Name} out={F<BattleOutcome>(b,"outcome")} conv={ConversationManager.Instance.HasPendingConversationElements()} creatures={F<List<Creature>>(b,"Creatures").Count(c=>!c.IsDead)} hp={string.Join(",", F<List<BattleHero>>(b,"Heroes").Where(h=>h!=null).Select(h=>(int)h.Hitpoints+"/"+h.GetMaxHitpoints()+" atk"+h.GetStat(Stat.ATTACK)+" sci"+h.GetStat(Stat.SCIENCE)+" "+h.GetWeaponType()+" def"+h.GetStat(Stat.DEFENSE)))} en={string.Join(",", F<List<Creature>>(b,"Creatures").Select(h=>(int)h.Hitpoints+"/"+h.GetMaxHitpoints()+" atk"+h.GetStat(Stat.ATTACK)+" def"+h.GetStat(Stat.DEFENSE)))} action={F<CreatureAction>(b,"ActiveAction")?.Ability.GetName()}"); }
+            if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
+            for (int i = 0; i < 5 && F<BattleHero>(B, "ActiveHero") != null; i++) BattleLogic.Instance.OnAbilityButtonClick(i.ToString());
+            return TestGame.State != GameStateEnum.BATTLE || F<bool>(b, "DidProcessOutcome");
+        }, 600);
+        o.WriteLine("state " + TestGame.State + " real " + sw.ElapsedMilliseconds + " t=" + Time.time);
     }
 }

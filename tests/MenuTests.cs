@@ -1,10 +1,15 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class MenuTests
 {
-    static void StartReturning()
+    static MainMenuLogic Menu => MainMenuLogic.Instance;
+    static Player P => Player.Instance;
+
+    // A player past the tutorial: mission progress saved through the game, then a new start of the same player.
+    internal static void StartReturning()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
         MissionManager.Instance.GetProgress("World", DifficultyTier.NORMAL).Update(0, 1);
@@ -12,100 +17,185 @@ public class MenuTests
         TestGame.RunFor(1);
         TestGame.StartIn(GameStateEnum.MISSIONS, true);
     }
-    static T[] Tiles<T>(string list) where T : Component => UIManager.Instance.Find(list).transform.Cast<Transform>().Select(t => t.GetComponent<T>()).ToArray();
-    static void P(string s) => System.Console.WriteLine(s);
+
+    static void Go(string button, GameStateEnum state)
+    {
+        Menu.OnMainMenuButtonClick(button);
+        Assert.True(TestGame.RunUntil(() => TestGame.State == state, 5), button);
+    }
+
+    static void Restart()
+    {
+        TestGame.RunFor(2);
+        TestGame.StartIn(GameStateEnum.MISSIONS, true);
+    }
+
+    static T[] Tiles<T>(string list) where T : Component =>
+        UIManager.Instance.Find(list).transform.Cast<Transform>().Select(t => t.GetComponent<T>()).ToArray();
+
+    static bool Open(string dialog) => UIManager.Instance.Find(dialog).activeSelf;
 
     [Fact]
-    public void ExploreShop()
+    public void HomeAndHeroesScreensShowTheHeroesAndAHerosInfo()
     {
-        Application.logMessageReceived += (s, st, t) => { if (t != LogType.Log) System.Console.WriteLine("LOG " + t + " " + s + "\n" + st); };
         StartReturning();
-        var mml = MainMenuLogic.Instance;
-        var pl = Player.Instance;
-        mml.OnMainMenuButtonClick("Shop");
-        TestGame.RunFor(1);
-        P("STATE " + TestGame.State);
-        var tiles = Tiles<ShopObjectScript>("ShopList");
-        P("tiles " + string.Join(",", tiles.Select(t => t.Item.GetID() + ":" + t.Item.GetCost() + ":" + t.Item.GetType().Name)));
-        tiles.First(t => t.Item.GetID() == "GoldLotteryItem1").OnPointerClick(null);
-        P("notenough " + UIManager.Instance.Find("NotEnoughCurrencyDialog").activeSelf);
-        mml.CloseDialog("NotEnoughCurrencyDialog");
-        pl.AddResources(ResourceType.GOLD, 3000);
-        tiles.First(t => t.Item.GetID() == "GoldLotteryItem1").OnPointerClick(null);
-        P("confirm " + UIManager.Instance.Find("ConfirmLotteryDialog").activeSelf);
-        var before = pl.GetOwnedWeapons().Values.Select(w => w.GetNameKey() + w.GetRank()).ToList();
-        mml.PurchaseItem(UIManager.Instance.Find("ConfirmLotteryDialog"));
-        P("gold " + pl.GetResource(ResourceType.GOLD) + " weapons " + string.Join(",", pl.GetOwnedWeapons().Values.Select(w => w.GetNameKey() + w.GetRank())));
-        TestGame.RunFor(1);
-        P("STATE " + TestGame.State);
-        TestGame.RunFor(3);
-        P("result " + UIManager.Instance.Find("LotteryResultDialog").activeSelf + " holder " + UIManager.Instance.Find("LotteryResultHolder").transform.childCount);
-        mml.OnShopObjectClick("CloseLotteryResult");
-        TestGame.RunFor(1);
-        P("STATE " + TestGame.State);
-        var free = Tiles<ShopObjectScript>("ShopList").First(t => t.Item.GetID() == "FreeLotteryItem1");
-        P("free expired " + free.Item.HasExpired());
-        free.OnPointerClick(null);
-        TestGame.RunFor(4);
-        P("STATE " + TestGame.State + " free expired " + free.Item.HasExpired());
-        mml.OnShopObjectClick("CloseLotteryResult");
-        TestGame.RunFor(1);
-        P("STATE " + TestGame.State);
+        Go("Home", GameStateEnum.HOME);
+        var mid = UIManager.Instance.Find("HomeMidHeroHolder").GetComponent<HeroObjectScript>();
+        Assert.Equal("Agent", mid.Hero.GetNameKey());
+        mid.OnPointerClick(null);
+        Assert.True(Open("HeroInfoDialog"));
+        Assert.Equal(mid.Hero.GetName(), UIManager.Instance.GetComponent<Text>("HeroInfoHeroName").text);
+        Menu.CloseDialog("HeroInfoDialog");
+
+        Go("Heroes", GameStateEnum.HEROES);
+        var tiles = Tiles<HeroObjectScript>("HeroesList");
+        Assert.Equal(P.GetHeroes().Count(h => h.GetUnlockStatus() != UnlockStatus.HIDDEN), tiles.Length);
+        tiles.Last().OnPointerClick(null);
+        Assert.True(Open("HeroInfoDialog"));
+        Assert.Equal(tiles.Last().Hero.GetName(), UIManager.Instance.GetComponent<Text>("HeroInfoHeroName").text);
     }
 
     [Fact]
-    public void Explore()
+    public void PartyUpgradesEquipsAndDestroysForTheirCostsAndSaves()
     {
-        Application.logMessageReceived += (s, st, t) => { if (t != LogType.Log) System.Console.WriteLine("LOG " + t + " " + s + "\n" + st); };
         StartReturning();
-        var mml = MainMenuLogic.Instance;
-        var pl = Player.Instance;
         new WeaponLootItem("CommonHuntingRifle1").Collect();
         new AbilityLootItem("ChargedShot").Collect();
         new WeaponLootItem("CommonBlueRifle1").Collect();
-        mml.OnMainMenuButtonClick("Party");
-        TestGame.RunFor(1);
-        P("STATE " + TestGame.State);
-        var tiles = Tiles<EquipmentObjectScript>("EquipmentList");
-        P("tiles " + tiles.Length + " " + string.Join(",", tiles.Select(t => t?.Equipment?.GetNameKey())));
-        tiles.First(t => t.Equipment.GetNameKey() == "CommonHuntingRifle1").OnPointerClick(null);
-        mml.OnPartyScreenObjectClick("Upgrade");
-        P("dialog " + UIManager.Instance.Find("ConfirmEquipmentUpgradeDialog").activeSelf);
-        mml.OnPartyScreenObjectClick("UpgradeEquipment");
-        var w = pl.GetOwnedWeapons()["CommonHuntingRifle1"];
-        P("lvl " + w.GetLevel() + " rank " + w.GetRank() + " ori " + pl.GetResource(ResourceType.ORICHALCUM));
-        pl.AddResources(ResourceType.ORICHALCUM, 30);
-        mml.OnPartyScreenObjectClick("UpgradeEquipment");
-        P("lvl " + w.GetLevel() + " rank " + w.GetRank() + " ori " + pl.GetResource(ResourceType.ORICHALCUM));
-        mml.OnPartyScreenObjectClick("SwitchTab Abilities");
+        var rifle = P.GetOwnedWeapons()["CommonHuntingRifle1"];
+
+        Go("Party", GameStateEnum.PARTY);
         TestGame.RunFor(0.2f);
-        var atiles = Tiles<EquipmentObjectScript>("EquipmentList");
-        P("atiles " + atiles.Length + " " + string.Join(",", atiles.Select(t => t?.Ability?.GetNameKey())));
-        var ab = atiles.First(t => t.Ability.GetNameKey() == "ChargedShot").Ability;
-        P("costs " + string.Join(",", ab.GetResourceCosts().Select(c => c.GetResourceType() + ":" + c.GetAmount())));
-        foreach (var c in ab.GetResourceCosts()) pl.AddResources(c.GetResourceType(), c.GetAmount());
-        atiles.First(t => t.Ability.GetNameKey() == "ChargedShot").OnPointerClick(null);
-        mml.OnPartyScreenObjectClick("Upgrade");
-        mml.OnPartyScreenObjectClick("UpgradeAbility");
-        P("ab lvl " + ab.GetLevel() + " gold " + pl.GetResource(ResourceType.GOLD));
-        mml.OnPartyScreenObjectClick("SwitchTab Weapons");
+        Tiles<EquipmentObjectScript>("EquipmentList").Single(t => t.Equipment == rifle).OnPointerClick(null);
+        Menu.OnPartyScreenObjectClick("Upgrade");
+        Assert.True(Open("ConfirmEquipmentUpgradeDialog"));
+        Menu.OnPartyScreenObjectClick("UpgradeEquipment");
+        Assert.Equal(1, rifle.GetLevel());
+        P.AddResources(ResourceType.ORICHALCUM, 30);
+        Menu.OnPartyScreenObjectClick("UpgradeEquipment");
+        Assert.Equal((2, 20), (rifle.GetLevel(), P.GetResource(ResourceType.ORICHALCUM)));
+
+        Menu.OnPartyScreenObjectClick("SwitchTab Abilities");
         TestGame.RunFor(0.2f);
-        var blue = Tiles<EquipmentObjectScript>("EquipmentList").First(t => t.Equipment.GetNameKey() == "CommonBlueRifle1");
-        blue.OnPointerClick(null);
-        mml.OnPartyScreenObjectClick("Destroy");
-        mml.OnPartyScreenObjectClick("DestroyEquipment");
-        P("after destroy ori " + pl.GetResource(ResourceType.ORICHALCUM) + " owned " + string.Join(",", pl.GetOwnedWeapons().Keys));
+        var tile = Tiles<EquipmentObjectScript>("EquipmentList").Single(t => t.Ability.GetNameKey() == "ChargedShot");
+        var costs = tile.Ability.GetResourceCosts();
+        Assert.Contains(costs, c => c.GetResourceType() == ResourceType.GOLD);
+        foreach (var c in costs) P.AddResources(c.GetResourceType(), c.GetAmount());
+        tile.OnPointerClick(null);
+        Menu.OnPartyScreenObjectClick("Upgrade");
+        Menu.OnPartyScreenObjectClick("UpgradeAbility");
+        Assert.Equal(2, tile.Ability.GetLevel());
+        Assert.All(costs, c => Assert.Equal(0, P.GetResource(c.GetResourceType())));
+
+        Go("Missions", GameStateEnum.MISSIONS);
+        Menu.OnMissionsScreenObjectClick("Battle 0");
         TestGame.RunFor(1);
-        mml.OnMainMenuButtonClick("Missions");
+        Menu.OnPreparationObjectClick("Weapon 1");
+        var owned = P.GetOwnedWeapons().Values.ToList();
+        Tiles<WeaponLoadoutObjectScript>("SelectionHolder/Holder/List")[owned.FindIndex(w => w.GetNameKey() == "CommonBlueRifle1")].OnPointerClick(null);
+        Menu.OnPartyScreenObjectClick("UseEquipment");
+        Assert.Equal("CommonBlueRifle1", P.GetCurrentParty()[1].GetWeapon().GetNameKey());
+        Menu.OnPreparationObjectClick("Close");
+
+        Go("Party", GameStateEnum.PARTY);
+        TestGame.RunFor(0.2f);
+        Tiles<EquipmentObjectScript>("EquipmentList").Single(t => t.Equipment == rifle).OnPointerClick(null);
+        Menu.OnPartyScreenObjectClick("Destroy");
+        Assert.True(Open("ConfirmEquipmentDestroyDialog"));
+        Menu.OnPartyScreenObjectClick("DestroyEquipment");
+        Assert.Equal(20 + 9, P.GetResource(ResourceType.ORICHALCUM));  // (10 + 25) / 4, rounded up
+        Assert.False(P.GetOwnedWeapons().ContainsKey("CommonHuntingRifle1"));
+
+        Restart();
+        Assert.Equal(29, P.GetResource(ResourceType.ORICHALCUM));
+        Assert.Equal("CommonBlueRifle1", P.GetCurrentParty()[1].GetWeapon().GetNameKey());
+        Assert.Equal(2, P.GetOwnedAbilities().Values.Single(a => a.GetNameKey() == "ChargedShot").GetLevel());
+        Assert.False(P.GetOwnedWeapons().ContainsKey("CommonHuntingRifle1"));
+    }
+
+    [Fact]
+    public void ShopListsItsOffersAndALotteryPaysDrawsAndOpensTheChest()
+    {
+        StartReturning();
+        Go("Shop", GameStateEnum.SHOP);
+        TestGame.RunFor(0.5f);
+        var ids = Tiles<ShopObjectScript>("ShopList").Select(t => t.Item.GetID()).ToList();
+        Assert.Equal(new[] { "FreeLotteryItem1", "FreeLotteryItem2", "GoldLotteryItem1" }, ids.Take(3));
+        Assert.Equal(3, ids.Count(i => i.StartsWith("abilityRotation_")));
+        Assert.DoesNotContain("PremiumLotteryItem2", ids);  // its offer ended in 2016
+
+        P.AddResources(ResourceType.GOLD, 3000);
+        int ranks = P.GetOwnedWeapons().Values.Sum(w => w.GetRank());
+        Tiles<ShopObjectScript>("ShopList").Single(t => t.Item.GetID() == "GoldLotteryItem1").OnPointerClick(null);
+        Assert.True(Open("ConfirmLotteryDialog"));
+        Menu.PurchaseItem(UIManager.Instance.Find("ConfirmLotteryDialog"));
+        Assert.Equal(500, P.GetResource(ResourceType.GOLD));
+        Assert.Equal(ranks + 1, P.GetOwnedWeapons().Values.Sum(w => w.GetRank()));
+        var holder = UIManager.Instance.Find("LotteryResultHolder").transform;
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.CHEST && Open("LotteryResultDialog") && holder.childCount > 0, 10));
+        Assert.Equal(1, holder.childCount);
+        Menu.OnShopObjectClick("CloseLotteryResult");
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.SHOP, 5));
+
+        var free = Tiles<ShopObjectScript>("ShopList").Single(t => t.Item.GetID() == "FreeLotteryItem1");
+        free.OnPointerClick(null);
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.CHEST, 5));
+        Menu.OnShopObjectClick("CloseLotteryResult");
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.SHOP, 5));
+        free.OnPointerClick(null);
         TestGame.RunFor(1);
-        mml.OnMissionsScreenObjectClick("Battle 0");
-        TestGame.RunFor(1);
-        mml.OnPreparationObjectClick("Weapon 1");
-        var wt = Tiles<WeaponLoadoutObjectScript>("SelectionHolder/Holder/List");
-        P("wtiles " + wt.Length);
-        wt[1].OnPointerClick(null);
-        mml.OnPartyScreenObjectClick("UseEquipment");
-        P("agent weapon " + pl.GetCurrentParty()[1].GetWeapon().GetNameKey());
-        TestGame.RunFor(1);
+        Assert.Equal(GameStateEnum.SHOP, TestGame.State);
+        Assert.False(free.Item.CanPurchase());
+
+        Menu.CloseDialog("LotteryResultDialog");
+        var premium = ShopDatabase.Instance.Get("PremiumLotteryItem2");
+        premium.ConfirmPurchase();
+        Assert.True(Open("NotEnoughCurrencyDialog"));
+        Assert.False(Open("ConfirmLotteryDialog"));
+        Assert.False(premium.Purchase());
+        Assert.Equal(500, P.GetResource(ResourceType.GOLD));
+
+        Restart();
+        Assert.Equal(500, P.GetResource(ResourceType.GOLD));
+        Assert.Equal(ranks + 1, P.GetOwnedWeapons().Values.Sum(w => w.GetRank()));
+        Assert.False(ShopDatabase.Instance.Get("FreeLotteryItem1").CanPurchase());
+        Assert.True(ShopDatabase.Instance.Get("FreeLotteryItem2").CanPurchase());
+    }
+
+    [Fact]
+    public void AnnouncementsAreListed()
+    {
+        StartReturning();
+        Go("Home", GameStateEnum.HOME);
+        Menu.OnHomeScreenObjectClick("Announcements");
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.ANNOUNCEMENTS, 5));
+        Assert.Equal(AnnouncementDatabase.Instance.GetAnnouncements().Count, UIManager.Instance.Find("AnnouncementsList").transform.childCount);
+    }
+
+    [Fact]
+    public void SettingsKeepTheVolumeAcrossARestartAndResetStartsANewPlayer()
+    {
+        StartReturning();
+        Go("Home", GameStateEnum.HOME);
+        Menu.OnHomeScreenObjectClick("Settings");
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.SETTINGS, 5));
+        UIManager.Instance.GetComponent<Slider>("MusicSlider").value = 0.5f;
+        Menu.OnSettingsScreenObjectInteraction("Music");
+        Menu.OnSettingsScreenObjectInteraction("Accept");
+        string id = PlayerPrefs.GetString("ID");
+
+        Restart();
+        Assert.Equal(0.1f, UIManager.Instance.GetComponent<AudioSource>("BackgroundMusic").volume, 3);
+        Menu.OnHomeScreenObjectClick("Settings");
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.SETTINGS, 5));
+        Assert.Equal(0.5f, UIManager.Instance.GetComponent<Slider>("MusicSlider").value, 3);
+
+        Menu.OnSettingsScreenObjectInteraction("Reset");
+        UIManager.Instance.GetComponent<Button>("GenericDialogConfirm").onClick.Invoke();
+        TestGame.RunFor(0.1f);
+        Assert.True(TestGame.RunUntil(() => GameLogic.Instance && GameLogic.Instance.CanSaveGame && TestGame.State == GameStateEnum.BATTLE, 30));
+        Assert.NotEqual(id, PlayerPrefs.GetString("ID"));
+        Assert.False(PlayerPrefs.HasKey("MusicVolume"));
+        Assert.False(MissionManager.Instance.HasCompletedMission("World", 0, 0, DifficultyTier.NORMAL));
     }
 }

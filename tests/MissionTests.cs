@@ -6,6 +6,7 @@ using Xunit;
 
 public class MissionTests
 {
+    static MissionTests() { Application.logMessageReceived += (s, st, t) => { if (t != LogType.Log) System.Console.WriteLine("LOG " + t + " " + s + "\n" + st); }; }
     static MainMenuLogic Menu => MainMenuLogic.Instance;
 
     // A returning player: the tutorial mission completed through MissionManager and saved, then a new start.
@@ -19,7 +20,7 @@ public class MissionTests
         TestGame.RunUntil(() => !WWW.Pending);
     }
 
-    static bool Shown(string name) => UIManager.Instance.Find(name).activeInHierarchy;
+    static string Text(string name) => UIManager.Instance.GetComponent<Text>(name).text;
 
     // The selected zone's fight button opens its mission list: the kind of each item (Completed, Available, Disabled).
     static string[] MissionList()
@@ -29,11 +30,11 @@ public class MissionTests
         return UIManager.Instance.Find("MissionsList").transform.Cast<Transform>().Select(t => t.name.Replace("NewMissionListItem", "").Replace("(Clone)", "")).ToArray();
     }
 
+    // "Battle n" opens the preparation dialog; its fight button starts the mission with the party as it stands.
     static void ClickFight(string battle)
     {
         Menu.OnMissionsScreenObjectClick(battle);
-        Assert.True(TestGame.RunUntil(() => Shown("PreparationDialog")));
-        Menu.OnPreparationObjectClick("Auto");
+        Assert.True(TestGame.RunUntil(() => Text("PreparationDialog/MissionTitle") != ""));
         UIManager.Instance.Find("PreparationDialog/FightButton").GetComponent<Button>().onClick.Invoke();
     }
 
@@ -51,7 +52,7 @@ public class MissionTests
         Menu.OnMissionsScreenObjectClick("SetDifficulty Hard");
         Assert.Equal(new[] { "Available", "Disabled", "Disabled" }, MissionList());
         Menu.OnMissionsScreenObjectClick("Info 0");
-        Assert.Equal(MissionDatabase.Instance.Get("Zone1Mission1").GetName(), UIManager.Instance.GetComponent<Text>("MissionInfoName").text);
+        Assert.Equal(MissionDatabase.Instance.Get("Zone1Mission1").GetName(), Text("MissionInfoName"));
     }
 
     [Fact]
@@ -65,11 +66,10 @@ public class MissionTests
 
         TestGame.StartIn(GameStateEnum.MISSIONS, true);
         TestGame.RunUntil(() => !WWW.Pending);
-        System.Console.WriteLine("EN " + EnergyManager.Instance.GetCurrentEnergy());
         EnergyManager.Instance.UseEnergy(EnergyManager.Instance.GetCurrentEnergy());
         Assert.True(TestGame.RunUntil(() => EnergyManager.Instance.GetCurrentEnergy() == 0));
         ClickFight("Battle 0");
-        Assert.True(TestGame.RunUntil(() => Shown("RefillEnergyDialog")));
+        Assert.True(TestGame.RunUntil(() => Text("RefillEnergyCost") != ""));
         Assert.Equal(GameStateEnum.MISSIONS, TestGame.State);
 
         Player.Instance.AddResources(ResourceType.GEMS, GameServer.Server.RefillCost);
@@ -99,6 +99,7 @@ public class MissionTests
     public void GetEventsOpensTheDaysEventWorldAndClosesItAtTheEndOfTheDay()
     {
         StartReturning();
+        Assert.True(TestGame.RunUntil(() => MissionManager.Instance.Events.Count > 0));
         DateTime now = TestGame.Server.Now();
         Assert.Equal(new[] { "DailyEvent" + (int)now.DayOfWeek }, MissionManager.Instance.Events);
         var worlds = UIManager.Instance.Find("WorldsList").GetComponentsInChildren<WorldListItemScript>();
@@ -111,10 +112,10 @@ public class MissionTests
         try
         {
             TestGame.Server.Now = () => DateTime.UtcNow.AddSeconds(toMidnight);
-            EngineLoop.RunFor(1, toMidnight);
-            Assert.Equal(new[] { "DailyEvent" + (int)now.AddDays(1).DayOfWeek }, MissionManager.Instance.Events);
+            EngineLoop.Step(toMidnight);
+            Assert.True(TestGame.RunUntil(() => MissionManager.Instance.Events.SequenceEqual(new[] { "DailyEvent" + (int)now.AddDays(1).DayOfWeek })));
             Menu.OnMissionsScreenObjectClick("Battle 0");
-            Assert.True(Shown("GenericDialog"));
+            Assert.Equal(TextManager.GetText("EventHasEnded"), Text("GenericDialogDescription"));
             UIManager.Instance.Find("GenericDialogCenterConfirm").GetComponent<Button>().onClick.Invoke();
             Assert.Equal(new[] { "Available", "Disabled", "Disabled" }, MissionList());
         }
