@@ -46,3 +46,24 @@ public class BattleTests
         o.WriteLine("state " + TestGame.State + " real " + sw.ElapsedMilliseconds + " t=" + Time.time);
     }
 }
+public class SimExplore
+{
+    [Fact]
+    public void Sim()
+    {
+        TestGame.StartIn(GameStateEnum.BATTLE);
+        foreach (var (z, m) in new[] { (0, 0), (1, 0), (1, 1) })
+        foreach (TurnBasedSimulationStrategy st in new TurnBasedSimulationStrategy[] { new TurnBasedIdleSimulationStrategy(), new RandomActionSimulationStrategy() })
+        {
+            var mission = WorldDatabase.Instance.Get("World").GetZone(z).GetMission(m);
+            int w = 0, d = 0, p = 0;
+            for (int i = 0; i < 100; i++)
+            {
+                var b = new Battle(mission, DifficultyTier.NORMAL, Battle.AssembleParty(Player.Instance.GetCurrentParty(), true), true, 0, st);
+                b.Start(); var r = b.Simulate(90000); b.Stop();
+                if (r.BattleOutcome == BattleOutcome.VICTORY) w++; else if (r.BattleOutcome == BattleOutcome.DEFEAT) d++; else p++;
+            }
+            Console.WriteLine($"SIM {mission.GetNameKey()} {st} win {w} def {d} pend {p}");
+        }
+    }
+}

@@ -6,7 +6,6 @@ using Xunit;
 
 public class MissionTests
 {
-    static MissionTests() { Application.logMessageReceived += (s, st, t) => { if (t != LogType.Log) System.Console.WriteLine("LOG " + t + " " + s + "\n" + st); }; }
     static MainMenuLogic Menu => MainMenuLogic.Instance;
 
     // A returning player: the tutorial mission completed through MissionManager and saved, then a new start.
@@ -108,7 +107,7 @@ public class MissionTests
         TestGame.RunFor(0.1f);
         Assert.Equal(new[] { "Available" }, MissionList());
 
-        float toMidnight = (float)(now.Date.AddDays(1) - now).TotalSeconds + 1;
+        float toMidnight = (float)(MissionManager.Instance.EventsRefreshDate.Value - GameLogic.Instance.GetTimeOnServer()).TotalSeconds + 1;
         try
         {
             TestGame.Server.Now = () => DateTime.UtcNow.AddSeconds(toMidnight);

@@ -51,8 +51,8 @@ public class SocialTests
         Assert.True(UIManager.Instance.Find("EnterTextDialog").activeInHierarchy);
         EnterName(taken);
         Click("EnterTextDialogConfirm");
-        Assert.True(TestGame.RunUntil(() => UIManager.Instance.Find("GenericDialog").activeInHierarchy, 5));
-        Assert.Equal(TextManager.GetText("NameTaken"), UIManager.Instance.GetComponent<Text>("GenericDialogDescription").text);
+        Assert.True(TestGame.RunUntil(() => UIManager.Instance.GetComponent<Text>("GenericDialogDescription").text == TextManager.GetText("NameTaken"), 5));
+        Assert.True(UIManager.Instance.Find("GenericDialog").activeInHierarchy);
         Assert.False(PlayerPrefs.HasKey("ChosenName"));
         Click("GenericDialogCenterConfirm");
         Assert.True(UIManager.Instance.Find("EnterTextDialog").activeInHierarchy);
