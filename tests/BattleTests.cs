@@ -28,6 +28,24 @@ public class BattleTests
     }
 
     [Fact]
+    public void Many()
+    {
+        int w = 0, d = 0;
+        for (int k = 0; k < 20; k++)
+        {
+            TestGame.StartIn(GameStateEnum.BATTLE);
+            TestGame.RunUntil(() =>
+            {
+                Animate();
+                if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
+                foreach (var i in new[] { 1, 0, 2, 3 }) if (F<BattleHero>(B, "ActiveHero") != null) BattleLogic.Instance.OnAbilityButtonClick(i.ToString());
+                return F<BattleOutcome>(B, "outcome") != BattleOutcome.PENDING;
+            }, 600);
+            if (F<BattleOutcome>(B, "outcome") == BattleOutcome.VICTORY) w++; else d++;
+        }
+        o.WriteLine($"MANY win {w} def {d}");
+    }
+    [Fact]
     public void Explore()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
@@ -52,6 +70,7 @@ public class SimExplore
     public void Sim()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
+        ConversationManager.Instance.StopConversation();
         foreach (var (z, m) in new[] { (0, 0), (1, 0), (1, 1) })
         foreach (TurnBasedSimulationStrategy st in new TurnBasedSimulationStrategy[] { new TurnBasedIdleSimulationStrategy(), new RandomActionSimulationStrategy() })
         {
@@ -61,6 +80,7 @@ public class SimExplore
             {
                 var b = new Battle(mission, DifficultyTier.NORMAL, Battle.AssembleParty(Player.Instance.GetCurrentParty(), true), true, 0, st);
                 b.Start(); var r = b.Simulate(90000); b.Stop();
+                ConversationManager.Instance.StopConversation();
                 if (r.BattleOutcome == BattleOutcome.VICTORY) w++; else if (r.BattleOutcome == BattleOutcome.DEFEAT) d++; else p++;
             }
             Console.WriteLine($"SIM {mission.GetNameKey()} {st} win {w} def {d} pend {p}");

@@ -57,7 +57,7 @@ public class StartTests
         Player.Instance.AddResources(ResourceType.GOLD, 1234);
         TestGame.RunFor(2);
         TestGame.Start(keepPlayer: true);
-        Assert.True(TestGame.RunUntil(() => GameLogic.Instance.CanSaveGame));
+        Assert.True(TestGame.RunUntil(() => GameLogic.Instance && GameLogic.Instance.CanSaveGame));
         Assert.Equal(1234, Player.Instance.GetResource(ResourceType.GOLD));
         Assert.Equal("done", GameLogic.Instance.StuffDoneFlags.GetFlag(StuffDoneFlags.UPGRADE_TUTORIAL));
         Assert.True(JsonNode.DeepEquals(Ask("LoadGame"), JsonNode.Parse(GameLogic.Instance.SaveToJSON().ToJSON(0))));
@@ -112,7 +112,9 @@ public class StartTests
         StartReturning();
         var energy = EnergyManager.Instance;
         energy.UseEnergy(energy.GetCurrentEnergy());
-        EngineLoop.RunFor(GameServer.Server.EnergyRefresh + 1, 1f);
+        EngineLoop.RunFor(GameServer.Server.EnergyRefresh - 10, 1f);
+        Assert.Equal("0", Text("EnergyHolder/Energy"));
+        EngineLoop.RunFor(20, 1f);
         Assert.Equal("1", Text("EnergyHolder/Energy"));
 
         MissionManager.Instance.StartMission(WorldDatabase.Instance.Get("World"), 1, 0, DifficultyTier.NORMAL);
@@ -127,14 +129,13 @@ public class StartTests
     public void EnteringAStateWithMissingBundlesGoesThroughLoadingAssets()
     {
         StartReturning();
+        MissionManager.Instance.StartMission(WorldDatabase.Instance.Get("World"), 1, 0, DifficultyTier.NORMAL);
         var needed = new RequiredAssetBundles();
-        needed.AddRequiredAssetBundles(GameLogic.Instance.GameStateManager.FindGameState(GameStateEnum.HOME));
+        needed.AddRequiredAssetBundles(GameLogic.Instance.GameStateManager.FindGameState(GameStateEnum.BATTLE));
         string error;
         Assert.False(AssetBundleManager.HasAllAssetBundles(needed.GetAssetBundleNames(), out error));
-        MainMenuLogic.Instance.OnMainMenuButtonClick("Home");
-        EngineLoop.Step(1 / 30f);
-        Assert.Equal(GameStateEnum.LOADING_ASSETS, TestGame.State);
-        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.HOME));
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.LOADING_ASSETS));
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE));
         Assert.True(AssetBundleManager.HasAllAssetBundles(needed.GetAssetBundleNames(), out error));
     }
 
