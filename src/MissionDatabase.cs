@@ -80,9 +80,9 @@ public class MissionDatabase
 
     void LoadFromCode()
     {
-        // Tutorial: wave 0 (the tutorial's five captors); no energy on normal, since it starts before the energy query returns.
+        // Tutorial: wave 0 (the tutorial's five captors, two levels down: one level-1 hero beats them); no energy on normal, since it starts before the energy query returns.
         // Its 1000 XP is one hero level (GameLogic's first XpNeededPerLevel).
-        Add(NewMission("Tutorial", "Zone0", new[] { 0, 0, 0 }, 0, 0, 1000, 100, ResourceType.RED));
+        Add(NewMission("Tutorial", "Zone0", new[] { 0, 0, 0 }, -2, 0, 1000, 100, ResourceType.RED));
 
         // Energy 5 per normal mission, one more per tier; the enemies gain a level every 4 missions and 3 per tier.
         // XP and gold grow per mission (the arena gives 1000 + 50 per level of XP, ArenaGameState).
@@ -111,8 +111,8 @@ public class MissionDatabase
         Add(new Mission("ArenaMission", ZoneDatabase.Instance.Get("ArenaZone"), arena, "Bridge", null));
     }
 
-    // One MissionDifficulty per tier: the wave drops XP, the mission's material, some orichalcum and now and then a weapon;
-    // each win pays gold and the first win of a tier a weapon and more gold. The scenery scene is named after the zone's
+    // One MissionDifficulty per tier: the wave drops the mission's material, some orichalcum and now and then a weapon (drops
+    // need a prefab, so XP is no drop); each win pays XP and gold (as the arena's does), the first win of a tier a weapon and more gold. The scenery scene is named after the zone's
     // icon (Bridge, Campsite, Mine; Zone0 has none and takes Zone1's).
     private Mission NewMission(string name, string zoneName, int[] waves, int level, int energy, int xp, int gold, ResourceType material)
     {
@@ -123,14 +123,13 @@ public class MissionDatabase
             int scale = 2 + t; // rewards x1, x1.5, x2
             LootTable weapons = t == 0 ? CommonWeapons : UncommonWeapons;
             LootTable loot = new IndependentLootTable()
-                .Add(new PartyXPLootItem(xp * scale / 2), 1f)
                 .Add(new ResourcesLootItem(material, (5 + level) * scale / 2), 0.6f)
                 .Add(new ResourcesLootItem(ResourceType.ORICHALCUM, 5 + level), 0.5f)
                 .Add(weapons, 0.1f);
             LootTable rewards = new IndependentLootTable().Add(new ResourcesLootItem(ResourceType.GOLD, 4 * gold * scale / 2), 1f).Add(weapons, 1f);
-            LootTable repeatable = new IndependentLootTable().Add(new ResourcesLootItem(ResourceType.GOLD, gold * scale / 2), 1f);
+            LootTable repeatable = new IndependentLootTable().Add(new PartyXPLootItem(xp * scale / 2), 1f).Add(new ResourcesLootItem(ResourceType.GOLD, gold * scale / 2), 1f);
             int offset = level + 3 * t;
-            tiers.Add((DifficultyTier)t, new MissionDifficulty(offset + 1, offset, new WaveDifficulty(waves[t], energy + t, loot), rewards, repeatable));
+            tiers.Add((DifficultyTier)t, new MissionDifficulty(offset < 0 ? 1 : offset + 1, offset, new WaveDifficulty(waves[t], energy + t, loot), rewards, repeatable));
         }
         return new Mission(name, zone, tiers, (zone != null ? zone.GetIconName() : null) ?? "Bridge");
     }

@@ -1,20 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 public class BattleTests
 {
-    readonly ITestOutputHelper o;
-    public BattleTests(ITestOutputHelper o) { this.o = o; }
-    static T F<T>(object x, string n) => (T)x.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(x);
-    static Battle B => F<Battle>(BattleGameState.Instance, "Battle");
-
-    // Plays the part of the creatures' animator controllers, which the game's content would hold: the requested state is
-    // entered and "Fire" is sent, through CreatureScript as the controller's state machine behaviours do.
+    // The creatures' animator controllers are content this build lacks (a blank animator plays no states, so every
+    // ability would end in "AnimationFail" with no effect). The test plays their part as the controllers' state machine
+    // behaviours do: each requested state is entered and "Fire" is sent back through the creature's CreatureScript.
     static readonly Dictionary<CreatureScript, int> entered = new Dictionary<CreatureScript, int>();
     static void Animate()
     {
@@ -27,63 +22,123 @@ public class BattleTests
         }
     }
 
-    [Fact]
-    public void Many()
+    // A player who taps away conversations and attacks (or, when attack is held back, the ability next to it).
+    static void Fight(Func<bool> until) => Assert.True(TestGame.RunUntil(() =>
     {
-        int w = 0, d = 0;
-        for (int k = 0; k < 20; k++)
-        {
-            TestGame.StartIn(GameStateEnum.BATTLE);
-            TestGame.RunUntil(() =>
-            {
-                Animate();
-                if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
-                foreach (var i in new[] { 1, 0, 2, 3 }) if (F<BattleHero>(B, "ActiveHero") != null) BattleLogic.Instance.OnAbilityButtonClick(i.ToString());
-                return F<BattleOutcome>(B, "outcome") != BattleOutcome.PENDING;
-            }, 600);
-            if (F<BattleOutcome>(B, "outcome") == BattleOutcome.VICTORY) w++; else d++;
-        }
-        o.WriteLine($"MANY win {w} def {d}");
+        Animate();
+        if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
+        BattleLogic.Instance.OnAbilityButtonClick("0");
+        BattleLogic.Instance.OnAbilityButtonClick("1");
+        return until();
+    }, 300), "battle did not end");
+
+    static GameObject Find(string name) => UIManager.Instance.Find(name);
+
+    // Fights on to the victory dialog, whose exit button comes on once the XP bars have run.
+    static void Win(int zone, int mission, DifficultyTier tier = DifficultyTier.NORMAL)
+    {
+        Fight(() => MissionManager.Instance.HasCompletedMission("World", zone, mission, tier));
+        Assert.True(TestGame.RunUntil(() => Find("BattleWonDialog/ToWorldMapButton").GetComponent<Button>().interactable, 30));
     }
-    [Fact]
-    public void Explore()
+
+    static World ReturningPlayer()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
-        var sw = System.Diagnostics.Stopwatch.StartNew();
-        float next = 0;
-        TestGame.RunUntil(() =>
-        {
-            Animate();
-            var b = B;
-            var ah = F<BattleHero>(b, "ActiveHero");
-            if (Time.time > next) { next += 1; o.WriteLine($"t={Time.time:F1} ms={F<int>(b,"Milliseconds")} bar={F<int>(b,"BarMilliseconds")} step={F<int>(b,"TutorialStep")} active={ah?.Name} out={F<BattleOutcome>(b,"outcome")} conv={ConversationManager.Instance.HasPendingConversationElements()} creatures={F<List<Creature>>(b,"Creatures").Count(c=>!c.IsDead)} hp={string.Join(",", F<List<BattleHero>>(b,"Heroes").Where(h=>h!=null).Select(h=>(int)h.Hitpoints+"/"+h.GetMaxHitpoints()+" atk"+h.GetStat(Stat.ATTACK)+" sci"+h.GetStat(Stat.SCIENCE)+" "+h.GetWeaponType()+" def"+h.GetStat(Stat.DEFENSE)))} en={string.Join(",", F<List<Creature>>(b,"Creatures").Select(h=>(int)h.Hitpoints+"/"+h.GetMaxHitpoints()+" atk"+h.GetStat(Stat.ATTACK)+" def"+h.GetStat(Stat.DEFENSE)))} action={F<CreatureAction>(b,"ActiveAction")?.Ability.GetName()}"); }
-            if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
-            for (int i = 0; i < 5 && F<BattleHero>(B, "ActiveHero") != null; i++) BattleLogic.Instance.OnAbilityButtonClick(i.ToString());
-            return TestGame.State != GameStateEnum.BATTLE || F<bool>(b, "DidProcessOutcome");
-        }, 600);
-        o.WriteLine("state " + TestGame.State + " real " + sw.ElapsedMilliseconds + " t=" + Time.time);
+        Win(0, 0);
+        BattleLogic.Instance.ToWorldMapButtonClick(Find("BattleWonDialog"));
+        TestGame.RunFor(3);
+        TestGame.StartIn(GameStateEnum.MISSIONS, keepPlayer: true);
+        return WorldDatabase.Instance.Get("World");
     }
-}
-public class SimExplore
-{
+
+    static Hero Agent => Player.Instance.GetCurrentParty().First(h => h.GetNameKey() == "Agent");
+
     [Fact]
-    public void Sim()
+    public void NewPlayerWinsTheTutorialBattle()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
-        ConversationManager.Instance.StopConversation();
-        foreach (var (z, m) in new[] { (0, 0), (1, 0), (1, 1) })
-        foreach (TurnBasedSimulationStrategy st in new TurnBasedSimulationStrategy[] { new TurnBasedIdleSimulationStrategy(), new RandomActionSimulationStrategy() })
-        {
-            var mission = WorldDatabase.Instance.Get("World").GetZone(z).GetMission(m);
-            int w = 0, d = 0, p = 0;
-            for (int i = 0; i < 100; i++)
-            {
-                var b = new Battle(mission, DifficultyTier.NORMAL, Battle.AssembleParty(Player.Instance.GetCurrentParty(), true), true, 0, st);
-                b.Start(); var r = b.Simulate(90000); b.Stop();
-                ConversationManager.Instance.StopConversation();
-                if (r.BattleOutcome == BattleOutcome.VICTORY) w++; else if (r.BattleOutcome == BattleOutcome.DEFEAT) d++; else p++;
-            }
-            Console.WriteLine($"SIM {mission.GetNameKey()} {st} win {w} def {d} pend {p}");
-        }
+        Assert.Equal("Tutorial", MissionManager.Instance.CurrentMission.GetNameKey());
+        int gold = Player.Instance.GetResource(ResourceType.GOLD);
+        Fight(() => !BattleLogic.Instance.AbilityButtons[4].activeSelf); // the hero's turn shows no Defend in the tutorial
+        Assert.False(BattleLogic.Instance.PauseButton.activeSelf);
+
+        Win(0, 0);
+        Assert.Equal(2, Agent.GetLevel()); // the tutorial's 1000 XP
+        Assert.True(Player.Instance.GetResource(ResourceType.GOLD) >= gold + 500);
+        BattleLogic.Instance.ToWorldMapButtonClick(Find("BattleWonDialog"));
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.MISSIONS, 5));
+    }
+
+    [Fact]
+    public void MissionBattleWonGrantsLootXpAndProgressAndSavesThem()
+    {
+        var world = ReturningPlayer();
+        int gold = Player.Instance.GetResource(ResourceType.GOLD), xp = Agent.GetXP(), energy = EnergyManager.Instance.GetCurrentEnergy();
+        MissionManager.Instance.StartMission(world, 1, 0, DifficultyTier.NORMAL);
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 10));
+        Assert.Equal(energy - 5, EnergyManager.Instance.GetCurrentEnergy());
+
+        Win(1, 0);
+        gold = Player.Instance.GetResource(ResourceType.GOLD) - gold;
+        Assert.True(gold >= 500, "first-clear and repeatable gold: " + gold);
+        Assert.True(Agent.GetXP() != xp || Agent.GetLevel() > 2);
+        var saved = (gold: Player.Instance.GetResource(ResourceType.GOLD), xp: Agent.GetXP(), level: Agent.GetLevel());
+        BattleLogic.Instance.ToWorldMapButtonClick(Find("BattleWonDialog"));
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.MISSIONS, 5));
+        TestGame.RunFor(3);
+
+        TestGame.StartIn(GameStateEnum.MISSIONS, keepPlayer: true);
+        Assert.True(MissionManager.Instance.HasCompletedMission("World", 1, 0, DifficultyTier.NORMAL));
+        Assert.Equal(saved, (Player.Instance.GetResource(ResourceType.GOLD), Agent.GetXP(), Agent.GetLevel()));
+    }
+
+    [Fact]
+    public void LostBattleRevivesForTenGemsOnlyAndFleeReturnsToMissions()
+    {
+        var world = ReturningPlayer();
+        MissionManager.Instance.StartMission(world, 1, 0, DifficultyTier.HARD);
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 10));
+        Fight(() => Time.timeScale == 0); // the lost dialog pauses the battle
+
+        var confirm = Find("ConfirmReviveDialog/ConfirmButton");
+        BattleLogic.Instance.ReviveButtonClick();
+        Assert.False(confirm.activeSelf);
+        Assert.True(Find("ConfirmReviveDialog/BuyGemsButton").activeSelf);
+
+        Player.Instance.AddResources(ResourceType.GEMS, 10);
+        BattleLogic.Instance.ReviveButtonClick();
+        Assert.True(confirm.activeSelf);
+        BattleLogic.Instance.ConfirmReviveButtonClick(Find("ConfirmReviveDialog"));
+        Assert.Equal(0, Player.Instance.GetResource(ResourceType.GEMS));
+        TestGame.RunFor(4); // a dead party would lose again 3 s on
+        Assert.Equal(1, Time.timeScale);
+
+        BattleLogic.Instance.OpenPauseDialog();
+        Assert.Equal(0, Time.timeScale);
+        BattleLogic.Instance.ContinueMissionButtonClick(Find("PauseDialog"));
+        Assert.Equal(1, Time.timeScale);
+        BattleLogic.Instance.OpenPauseDialog();
+        BattleLogic.Instance.FleeMissionButtonClick(Find("PauseDialog"));
+        BattleLogic.Instance.ConfirmFleeMissionButtonClick(Find("ConfirmFleeDialog"));
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.MISSIONS, 5));
+        Assert.False(MissionManager.Instance.HasCompletedMission("World", 1, 0, DifficultyTier.HARD));
+    }
+
+    [Fact]
+    public void MissionStartWithLeftShiftRunsTheSimulatorAndRestoresThePlayer()
+    {
+        var world = ReturningPlayer();
+        var player = Player.Instance;
+        int energy = EnergyManager.Instance.GetCurrentEnergy(), level = Agent.GetLevel(), xp = Agent.GetXP();
+        Input.Press(KeyCode.LeftShift);
+        MissionManager.Instance.StartMission(world, 1, 0, DifficultyTier.NORMAL);
+        Input.Release(KeyCode.LeftShift);
+        TestGame.RunFor(2);
+
+        Assert.False(Simulator.IsRunning);
+        Assert.Equal(GameStateEnum.MISSIONS, TestGame.State);
+        Assert.Equal(energy, EnergyManager.Instance.GetCurrentEnergy());
+        Assert.NotSame(player, Player.Instance);
+        Assert.Equal((level, xp), (Agent.GetLevel(), Agent.GetXP()));
     }
 }

@@ -95,6 +95,7 @@ public class SocialTests
         Assert.True(TestGame.RunUntil(() => F<Friend>(Row(other), "Friend").State == FriendState.FRIEND, 5));
         F<Button>(Row(other), "AcceptButton").onClick.Invoke();
         Assert.True(TestGame.RunUntil(() => F<Friend>(Row(other), "Friend").TimeToNextHelp > GameLogic.Instance.GetTimeOnServer(), 5));
+        TestGame.RunFor(1);
         Assert.False(F<Button>(Row(other), "AcceptButton").interactable);
         var now = TestGame.Server.Now;
         try
@@ -107,11 +108,97 @@ public class SocialTests
         UIManager.Instance.GetComponent<Button>("GenericDialogConfirm").onClick.Invoke();
         Assert.True(TestGame.RunUntil(() => F<Friend>(Row(other), "Friend").State == FriendState.NOT_FRIEND, 5));
         Assert.Equal(0, Send(other, "GetFriends").Item2["friends"].AsArray().Count);
-        Assert.True(UIManager.Instance.GetComponent<Button>("FriendChestHolder").interactable);
+        Assert.True(TestGame.RunUntil(() => UIManager.Instance.GetComponent<Button>("FriendChestHolder").interactable, 5));
         int gold = Player.Instance.GetResource(ResourceType.GOLD) + Player.Instance.GetResource(ResourceType.RED) + Player.Instance.GetResource(ResourceType.GREEN) + Player.Instance.GetResource(ResourceType.YELLOW) + Player.Instance.GetResource(ResourceType.ORICHALCUM);
         MainMenuLogic.Instance.OnCommunityObjectClick("Chest");
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.CHEST, 5));
         Assert.True(Player.Instance.GetResource(ResourceType.GOLD) + Player.Instance.GetResource(ResourceType.RED) + Player.Instance.GetResource(ResourceType.GREEN) + Player.Instance.GetResource(ResourceType.YELLOW) + Player.Instance.GetResource(ResourceType.ORICHALCUM) > gold);
         Assert.Equal(0, Send(Me, "GetFriends").Item2["points"].GetValue<int>());
+    }
+
+    // The texts of the chat lines shown under that list.
+    static List<string> Lines(string list) => UIManager.Instance.GetComponent<RectTransform>(list).Cast<Transform>().Select(t => t.GetComponentInChildren<Text>().text).ToList();
+
+    [Fact]
+    public void J14_Chat()
+    {
+        var other = NewName("C");
+        Send(other, "CreateUserName", "{\"name\":\"" + other + "\"}");
+        StartReturning();
+        EnterSocial("Chat");
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.CHAT, 5));
+        UIManager.Instance.GetComponent<InputField>("ChatScreen/Image/Right/ChatInputField").onEndEdit.Invoke("hi <b>" + other + "</b>");
+        Func<JsonNode> mine = () => Send(other, "ChatGetMessages", "{\"selection\":{\"n\":100,\"startIndex\":0}}").Item2["groups"][0]["messages"].AsArray().LastOrDefault(m => m["from"]["guuid"].GetValue<string>() == Me);
+        Assert.True(TestGame.RunUntil(() => mine() != null, 5));
+        Assert.Equal(("hi " + other, PlayerPrefs.GetString("ChosenName")), (mine()["m"].GetValue<string>(), mine()["from"]["name"].GetValue<string>()));
+        Send(other, "ChatSendGroupMessage", "{\"groupId\":\"1\",\"message\":\"yo\"}");
+        Assert.True(TestGame.RunUntil(() => Lines("ChatScreen/Image/Right/Scroll View/Viewport/ChatList").Contains("<b>" + other + "</b>: yo"), 10));
+        Assert.False(UIManager.Instance.Find("NewContentIconChat").activeSelf);
+        Send(other, "ChatSendDirectMessage", "{\"targetGuuid\":\"" + Me + "\",\"message\":\"psst\"}");
+        MainMenuLogic.Instance.OnChatScreenObjectInteraction("CloseChat");
+        Assert.True(TestGame.RunUntil(() => UIManager.Instance.Find("NewContentIconChat").activeSelf, 10));
+        Assert.Contains("<b>" + other + "</b>: psst", Lines("Chat/Scroll View/Viewport/Content"));
+    }
+
+    // The creatures' animator controllers are content this build lacks: the test plays their part as in BattleTests
+    // (each requested state entered, "Fire" sent back), and taps conversations away and attacks.
+    static readonly Dictionary<CreatureScript, int> entered = new Dictionary<CreatureScript, int>();
+    static bool Fight(Func<bool> until) => TestGame.RunUntil(() =>
+    {
+        foreach (var cs in UnityEngine.Object.FindObjectsOfType<CreatureScript>())
+        {
+            var a = cs.GetComponent<Animator>();
+            int s = a.GetInteger("TargetState");
+            if (!entered.TryGetValue(cs, out int e) || e != s) { entered[cs] = s; cs.OnStateEnter("AnimationState " + s); }
+            if (a.GetBool("Fire")) { a.ResetTrigger("Fire"); cs.HandleAnimationEvent(new AnimationEvent { stringParameter = "Fire" }); }
+        }
+        if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
+        BattleLogic.Instance.OnAbilityButtonClick("0");
+        BattleLogic.Instance.OnAbilityButtonClick("1");
+        if (TestGame.State != GameStateEnum.BATTLE) { Console.WriteLine("DBG left " + Environment.StackTrace); return true; }
+        return until();
+    }, 300);
+
+    static void EnterFirstArena()
+    {
+        MainMenuLogic.Instance.OnMainMenuButtonClick("Arena");
+        Assert.True(TestGame.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArenaListItemScript>().Length > 0, 5));
+        UnityEngine.Object.FindObjectsOfType<ArenaListItemScript>().OrderBy(i => F<Arena>(i, "Arena").Id).First().OnPointerClick(null);
+    }
+
+    static JsonNode MyArenaEntry() => Send(Me, "GetArenaInfo", "{\"arenaId\":" + ArenaGameState.Instance.GetArenaId() + "}").Item2["arena"]["player"];
+
+    [Fact]
+    public void J15_Arena()
+    {
+        var now = TestGame.Server.Now;
+        long cycle = (long)(DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds / GameServer.Server.ArenaCycle;
+        var battlePhase = DateTime.UnixEpoch.AddSeconds(cycle * GameServer.Server.ArenaCycle + 3600);
+        TestGame.Server.Now = () => battlePhase;
+        try
+        {
+            StartReturning();
+            Application.logMessageReceived += (a, st, t) => { if (t != LogType.Log) Console.WriteLine("LOG " + t + " " + a + "\n" + st); };
+            EnterFirstArena();
+            EnterName(NewName("A"));
+            Click("EnterTextDialogConfirm");
+            Assert.True(TestGame.RunUntil(() => ArenaGameState.Instance.GetArenaId() != 0, 5));
+            Assert.Equal(0, MyArenaEntry()["points"].GetValue<int>());
+            int tokens = TokenManager.Instance.GetCurrentToken();
+            MainMenuLogic.Instance.OnArenaObjectClick("Battle");
+            var ar = F<Arena>(ArenaGameState.Instance, "CurrentArena");
+            Console.WriteLine("DBG " + ar.Environment + " " + GameLogic.Instance.GetTimeOnServer() + " " + ar.RewardPhaseStart + " " + ar.Expiration);
+            TestGame.RunFor(2);
+            Console.WriteLine("DBG " + UIManager.Instance.Find("PreparationDialog").activeSelf + " " + UIManager.Instance.Find("PreparationDialog").activeInHierarchy + " " + UIManager.Instance.Find("DialogWindows").activeSelf+ " " + F<string>(GameLogic.Instance, "LoadedSceneName"));
+            Assert.True(TestGame.RunUntil(() => UIManager.Instance.Find("PreparationDialog").activeInHierarchy, 5));
+            MainMenuLogic.Instance.OnPreparationObjectClick("Auto");
+            Click("PreparationDialog/FightButton");
+            Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 5));
+            Console.WriteLine("DBG " + TestGame.State + " " + BattleGameState.Instance);
+            Assert.Equal(tokens - 1, TokenManager.Instance.GetCurrentToken());
+            Assert.True(Fight(() => UIManager.Instance.Find("ArenaResultDialog").activeInHierarchy));
+            Assert.True(MyArenaEntry()["points"].GetValue<int>() > 0);
+        }
+        finally { TestGame.Server.Now = now; }
     }
 }
