@@ -15,6 +15,7 @@ using UnityEngine.UI;
 public class GameLogic : MonoBehaviour {
     //for debugging
     public static void DebugLog<T>(T text) {
+        Debug.Log(text);
     }
     public static void DebugLogError<T>(T text) {
 #if UNITY_EDITOR
@@ -476,7 +477,7 @@ public class GameLogic : MonoBehaviour {
     }
 
     public void SetState(GameStateEnum newState) {
-        GameStateManager.SetState(newState);
+        GameStateManager.SetState(newState); if (newState == GameStateEnum.ARENA) System.Console.WriteLine("DBGSET " + System.Environment.StackTrace); //P5TMP
     }
 
     void Cheats() {
