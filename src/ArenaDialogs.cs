@@ -88,7 +88,7 @@ public class ArenaDialogs
 				ArenaRewardListItemScript newRewardScript = newRewardObject.GetComponent<ArenaRewardListItemScript>();
 				if(newRewardScript)
 				{
-					string parameter = string.Format((Points > key) ? "<color=#00ff00>{0}+</color>" : "{0}+", key);
+					string parameter = string.Format((Points >= key) ? "<color=#00ff00>{0}+</color>" : "{0}+", key);
 					newRewardScript.InitObject(parameter, ArenaRewards.JsonToLootTable(ArenaRewards.PointsToRewards[key]).Draw());
 				}
 			}

@@ -477,7 +477,7 @@ public class GameLogic : MonoBehaviour {
     }
 
     public void SetState(GameStateEnum newState) {
-        GameStateManager.SetState(newState); if (newState == GameStateEnum.ARENA) System.Console.WriteLine("DBGSET " + System.Environment.StackTrace); //P5TMP
+        GameStateManager.SetState(newState);
     }
 
     void Cheats() {

@@ -44,4 +44,24 @@ public class BattleRuleTests
         Assert.False(bar.AddResource(AbilityResource.GREEN, 1));
         Assert.Equal(new[] { AbilityResource.RED, AbilityResource.RED }, bar.GetResourceBar(false, cost)[..2]);
     }
+
+    [Fact]
+    public void TargetingTreeKeepsItsTargetUntilItDiesOrThreeTurnsPass()
+    {
+        var me = Robot(new Resistances());
+        var foes = new[] { Robot(new Resistances()), Robot(new Resistances()), Robot(new Resistances()) };
+        int next = 0;
+        var tree = new Tree(); // SimpleTurnBasedAI's targeting, picking foes in order instead of at random
+        tree.Add(new SelectorAINode(
+            new SequenceAINode(new InverterAINode(new HasTargetAINode()), new SelectLambdaAINode(c => foes[next++], null)),
+            new SequenceAINode(new WaitTurnsAINode(3), new SelectLambdaAINode(c => foes[next++], null)).SetMemory(true)));
+        var context = new AIContext(null, me, null);
+        var picked = new List<Creature>();
+        for (me.Turn = 0; me.Turn < 6; me.Turn++) { tree.Tick(context); picked.Add(me.GetAutoAttackTarget()); }
+        Assert.Equal(new[] { foes[0], foes[0], foes[0], foes[0], foes[1], foes[1] }, picked);
+
+        foes[1].Die();
+        tree.Tick(context);
+        Assert.Same(foes[2], me.GetAutoAttackTarget());
+    }
 }

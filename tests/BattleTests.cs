@@ -130,10 +130,17 @@ public class BattleTests
         var world = ReturningPlayer();
         var player = Player.Instance;
         int energy = EnergyManager.Instance.GetCurrentEnergy(), level = Agent.GetLevel(), xp = Agent.GetXP();
+        var log = new List<string>();
+        Application.LogCallback onLog = (text, _, _) => log.Add(text);
+        Application.logMessageReceived += onLog;
         Input.Press(KeyCode.LeftShift);
         MissionManager.Instance.StartMission(world, 1, 0, DifficultyTier.NORMAL);
         Input.Release(KeyCode.LeftShift);
         TestGame.RunFor(2);
+        Application.logMessageReceived -= onLog;
+
+        Assert.Contains(log, l => l.StartsWith("Simulation results with hero level offset 1") && l.Contains("Using strategy"));
+        Assert.Contains(log, l => l.StartsWith("Measured difficulty: "));
 
         Assert.False(Simulator.IsRunning);
         Assert.Equal(GameStateEnum.MISSIONS, TestGame.State);

@@ -23,7 +23,7 @@ public class SocialTests
 
     internal static string NewName(string p) => p + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-    // A returning player (tutorial done through the game's own code) in MISSIONS, optionally with a chosen name.
+    // A returning player (tutorial done through the game's own code) in MISSIONS.
     internal static void StartReturning()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
@@ -41,6 +41,11 @@ public class SocialTests
     internal static void EnterSocial(string button)
     {
         MainMenuLogic.Instance.OnMainMenuButtonClick(button);
+        ChooseName();
+    }
+
+    internal static void ChooseName()
+    {
         EnterName(NewName("M"));
         Click("EnterTextDialogConfirm");
     }
@@ -155,15 +160,40 @@ public class SocialTests
         if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
         BattleLogic.Instance.OnAbilityButtonClick("0");
         BattleLogic.Instance.OnAbilityButtonClick("1");
-        if (TestGame.State != GameStateEnum.BATTLE) { Console.WriteLine("DBG left " + Environment.StackTrace); return true; }
         return until();
     }, 300);
 
-    static void EnterFirstArena()
+    // The starter party can't beat an arena's waves quickly: the enemies die through the creatures' own Die, and the
+    // battle finishes by its own path.
+    static bool Win(Func<bool> until) => Fight(() =>
+    {
+        F<Battle>(BattleGameState.Instance, "Battle").Creatures.Where(c => !(c is BattleHero) && c.CountsForWave && !c.IsDead).ToList().ForEach(c => c.Die());
+        return until();
+    });
+
+    internal static void EnterFirstArena()
     {
         MainMenuLogic.Instance.OnMainMenuButtonClick("Arena");
         Assert.True(TestGame.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArenaListItemScript>().Length > 0, 5));
         UnityEngine.Object.FindObjectsOfType<ArenaListItemScript>().OrderBy(i => F<Arena>(i, "Arena").Id).First().OnPointerClick(null);
+    }
+
+    // The arena's "Battle" button, then the preparation dialog's auto party and fight.
+    static void ArenaBattle()
+    {
+        MainMenuLogic.Instance.OnArenaObjectClick("Battle");
+        TestGame.RunFor(1); // the arena's scenery loads, then the preparation dialog opens
+        MainMenuLogic.Instance.OnPreparationObjectClick("Auto");
+        Click("PreparationDialog/FightButton");
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 5));
+    }
+
+    // The server's clock stopped an hour into this arena cycle's battle phase (restore Server.Now after).
+    internal static void InBattlePhase()
+    {
+        long cycle = (long)(DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds / GameServer.Server.ArenaCycle;
+        var battlePhase = DateTime.UnixEpoch.AddSeconds(cycle * GameServer.Server.ArenaCycle + 3600);
+        TestGame.Server.Now = () => battlePhase;
     }
 
     static JsonNode MyArenaEntry() => Send(Me, "GetArenaInfo", "{\"arenaId\":" + ArenaGameState.Instance.GetArenaId() + "}").Item2["arena"]["player"];
@@ -172,32 +202,49 @@ public class SocialTests
     public void J15_Arena()
     {
         var now = TestGame.Server.Now;
-        long cycle = (long)(DateTime.UtcNow - DateTime.UnixEpoch).TotalSeconds / GameServer.Server.ArenaCycle;
-        var battlePhase = DateTime.UnixEpoch.AddSeconds(cycle * GameServer.Server.ArenaCycle + 3600);
-        TestGame.Server.Now = () => battlePhase;
+        InBattlePhase();
         try
         {
             StartReturning();
-            Application.logMessageReceived += (a, st, t) => { if (t != LogType.Log) Console.WriteLine("LOG " + t + " " + a + "\n" + st); };
             EnterFirstArena();
-            EnterName(NewName("A"));
-            Click("EnterTextDialogConfirm");
+            ChooseName();
             Assert.True(TestGame.RunUntil(() => ArenaGameState.Instance.GetArenaId() != 0, 5));
             Assert.Equal(0, MyArenaEntry()["points"].GetValue<int>());
             int tokens = TokenManager.Instance.GetCurrentToken();
+            Assert.Equal(GameServer.Server.MaxTokens, tokens);
+            ArenaBattle();
+            Assert.Equal(tokens - 1, TokenManager.Instance.GetCurrentToken());
+            Assert.True(Win(() => UIManager.Instance.GetComponent<Text>("ArenaResultsTitle").text != ""));
+            var entry = MyArenaEntry();
+            Assert.True(entry["points"].GetValue<int>() > 0);
+            Assert.Equal((2, 1), (entry["multiplier"].GetValue<int>(), entry["additional_difficulty"].GetValue<int>()));
+            BattleLogic.Instance.ToWorldMapButtonClick(UIManager.Instance.Find("BattleWonDialog"));
+            Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.ARENA, 5));
+            for (int i = 1; i < tokens; i++)
+            {
+                ArenaBattle();
+                BattleLogic.Instance.ConfirmFleeMissionButtonClick(UIManager.Instance.Find("ConfirmFleeDialog"));
+                Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.MISSIONS, 5));
+                MainMenuLogic.Instance.OnMainMenuButtonClick("Arena");
+            }
+            Assert.Equal(0, TokenManager.Instance.GetCurrentToken());
             MainMenuLogic.Instance.OnArenaObjectClick("Battle");
-            var ar = F<Arena>(ArenaGameState.Instance, "CurrentArena");
-            Console.WriteLine("DBG " + ar.Environment + " " + GameLogic.Instance.GetTimeOnServer() + " " + ar.RewardPhaseStart + " " + ar.Expiration);
-            TestGame.RunFor(2);
-            Console.WriteLine("DBG " + UIManager.Instance.Find("PreparationDialog").activeSelf + " " + UIManager.Instance.Find("PreparationDialog").activeInHierarchy + " " + UIManager.Instance.Find("DialogWindows").activeSelf+ " " + F<string>(GameLogic.Instance, "LoadedSceneName"));
-            Assert.True(TestGame.RunUntil(() => UIManager.Instance.Find("PreparationDialog").activeInHierarchy, 5));
+            TestGame.RunFor(1);
             MainMenuLogic.Instance.OnPreparationObjectClick("Auto");
             Click("PreparationDialog/FightButton");
-            Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 5));
-            Console.WriteLine("DBG " + TestGame.State + " " + BattleGameState.Instance);
-            Assert.Equal(tokens - 1, TokenManager.Instance.GetCurrentToken());
-            Assert.True(Fight(() => UIManager.Instance.Find("ArenaResultDialog").activeInHierarchy));
-            Assert.True(MyArenaEntry()["points"].GetValue<int>() > 0);
+            TestGame.RunFor(1);
+            Assert.Equal((GameStateEnum.ARENA, TextManager.GetText("NotEnoughEnergyForArenaMission")), (TestGame.State, UIManager.Instance.GetComponent<Text>("GenericDialogDescription").text));
+
+            var rewardPhase = ArenaManager.Instance.GetArena(ArenaGameState.Instance.GetArenaId()).RewardPhaseStart.AddSeconds(60);
+            TestGame.Server.Now = () => rewardPhase;
+            TestGame.StartIn(GameStateEnum.MISSIONS, true);
+            int gold = Player.Instance.GetResource(ResourceType.GOLD);
+            EnterFirstArena();
+            Assert.True(TestGame.RunUntil(() => ArenaGameState.Instance.GetArenaId() != 0, 5));
+            MainMenuLogic.Instance.OnArenaObjectClick("Battle");
+            Assert.True(TestGame.RunUntil(() => MyArenaEntry()["rewards_collected"].GetValue<int>() == 1, 5));
+            TestGame.RunFor(1);
+            Assert.Equal(gold + 3000, Player.Instance.GetResource(ResourceType.GOLD)); // rank 1 of 1
         }
         finally { TestGame.Server.Now = now; }
     }
