@@ -9,7 +9,9 @@ public class P6Probe {
     static void Fight(Func<bool> until) => typeof(BattleTests).GetMethod("Fight", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { (Func<bool>)(() => { Sample(); return until(); }) });
     [Fact] public void Probe() {
         var logs = new List<string>();
+        AppDomain.CurrentDomain.FirstChanceException += (_, e) => { lock (logs) logs.Add("FCE " + e.Exception.GetType().Name + ": " + e.Exception.Message + " @ " + new System.Diagnostics.StackTrace(1).ToString().Split('\n').Skip(0).Take(6).Aggregate("", (a, b) => a + " | " + b.Trim())); };
         Application.logMessageReceived += (s, st, t) => { if (t != LogType.Log) logs.Add(t + ": " + s + "\n" + st); };
+        try { throw new InvalidOperationException("probe"); } catch { }
         TestGame.StartIn(GameStateEnum.BATTLE);
         Fight(() => MissionManager.Instance.HasCompletedMission("World", 0, 0, DifficultyTier.NORMAL));
         TestGame.RunUntil(() => { Sample(); return false; }, 10);
@@ -21,6 +23,15 @@ public class P6Probe {
         TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 10);
         Fight(() => MissionManager.Instance.HasCompletedMission("World", 1, 0, DifficultyTier.NORMAL));
         TestGame.RunUntil(() => { Sample(); return false; }, 10);
+        BattleLogic.Instance.ToWorldMapButtonClick(UIManager.Instance.Find("BattleWonDialog"));
+        TestGame.RunUntil(() => TestGame.State == GameStateEnum.MISSIONS, 5);
+        MissionManager.Instance.StartMission(world, 1, 0, DifficultyTier.HARD);
+        TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 10);
+        Fight(() => Time.timeScale == 0);
+        Player.Instance.AddResources(ResourceType.GEMS, 10);
+        BattleLogic.Instance.ReviveButtonClick();
+        BattleLogic.Instance.ConfirmReviveButtonClick(UIManager.Instance.Find("ConfirmReviveDialog"));
+        Fight(() => Time.timeScale == 0);
         o.WriteLine("SEEN: " + string.Join(" ", seen.OrderBy(x => x)));
         o.WriteLine("ACTIVE: " + string.Join(" ", active.OrderBy(x => x)));
         o.WriteLine("LOGS: " + string.Join("\n", logs.Distinct()));
