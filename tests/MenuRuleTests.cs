@@ -43,7 +43,7 @@ public class MenuRuleTests
     [Fact]
     public void ShopRotationIsKeptUntilItExpiresThenDrawnAnew()
     {
-        MenuTests.StartReturning();
+        TestGame.StartReturning();
         List<string> Rotation() => ShopDatabase.Instance.GetShopItems().Select(i => i.GetID()).Where(i => i.StartsWith("abilityRotation_")).OrderBy(i => i).ToList();
         TestGame.RunFor(1);
         var first = Rotation();

@@ -8,15 +8,6 @@ public class MenuTests
     static MainMenuLogic Menu => MainMenuLogic.Instance;
     static Player P => Player.Instance;
 
-    // A player past the tutorial: mission progress saved through the game, then a new start of the same player.
-    internal static void StartReturning()
-    {
-        TestGame.StartIn(GameStateEnum.BATTLE);
-        MissionManager.Instance.GetProgress("World", DifficultyTier.NORMAL).Update(0, 1);
-        GameLogic.Instance.SaveGame();
-        TestGame.RunFor(1);
-        TestGame.StartIn(GameStateEnum.MISSIONS, true);
-    }
 
     static void Go(string button, GameStateEnum state)
     {
@@ -38,7 +29,7 @@ public class MenuTests
     [Fact]
     public void HomeAndHeroesScreensShowTheHeroesAndAHerosInfo()
     {
-        StartReturning();
+        TestGame.StartReturning();
         Go("Home", GameStateEnum.HOME);
         var mid = UIManager.Instance.Find("HomeMidHeroHolder").GetComponent<HeroObjectScript>();
         Assert.Equal("Agent", mid.Hero.GetNameKey());
@@ -58,7 +49,7 @@ public class MenuTests
     [Fact]
     public void PartyUpgradesEquipsAndDestroysForTheirCostsAndSaves()
     {
-        StartReturning();
+        TestGame.StartReturning();
         new WeaponLootItem("CommonHuntingRifle1").Collect();
         new AbilityLootItem("ChargedShot").Collect();
         new WeaponLootItem("CommonBlueRifle1").Collect();
@@ -116,7 +107,7 @@ public class MenuTests
     [Fact]
     public void ShopListsItsOffersAndALotteryPaysDrawsAndOpensTheChest()
     {
-        StartReturning();
+        TestGame.StartReturning();
         Go("Shop", GameStateEnum.SHOP);
         TestGame.RunFor(0.5f);
         var ids = Tiles<ShopObjectScript>("ShopList").Select(t => t.Item.GetID()).ToList();
@@ -165,7 +156,7 @@ public class MenuTests
     [Fact]
     public void AnnouncementsAreListed()
     {
-        StartReturning();
+        TestGame.StartReturning();
         Go("Home", GameStateEnum.HOME);
         Menu.OnHomeScreenObjectClick("Announcements");
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.ANNOUNCEMENTS, 5));
@@ -175,7 +166,7 @@ public class MenuTests
     [Fact]
     public void SettingsKeepTheVolumeAcrossARestartAndResetStartsANewPlayer()
     {
-        StartReturning();
+        TestGame.StartReturning();
         Go("Home", GameStateEnum.HOME);
         Menu.OnHomeScreenObjectClick("Settings");
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.SETTINGS, 5));

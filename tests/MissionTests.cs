@@ -8,16 +8,6 @@ public class MissionTests
 {
     static MainMenuLogic Menu => MainMenuLogic.Instance;
 
-    // A returning player: the tutorial mission completed through MissionManager and saved, then a new start.
-    static void StartReturning()
-    {
-        TestGame.StartIn(GameStateEnum.BATTLE);
-        MissionManager.Instance.GetProgress("World", DifficultyTier.NORMAL).Update(0, 1);
-        GameLogic.Instance.SaveGame();
-        TestGame.RunUntil(() => !WWW.Pending);
-        TestGame.StartIn(GameStateEnum.MISSIONS, true);
-        TestGame.RunUntil(() => !WWW.Pending);
-    }
 
     static string Text(string name) => UIManager.Instance.GetComponent<Text>(name).text;
 
@@ -40,7 +30,7 @@ public class MissionTests
     [Fact]
     public void HubShowsMissionsPerDifficultyAndAHigherTierStaysLockedUntilTheLowerIsCompleted()
     {
-        StartReturning();
+        TestGame.StartReturning();
         Assert.Equal(new[] { "Available", "Disabled", "Disabled" }, MissionList());
         Menu.OnMissionsScreenObjectClick("SetDifficulty Hard");
         Assert.Null(MissionsGameState.Instance.SelectedFightButton);
@@ -57,7 +47,7 @@ public class MissionTests
     [Fact]
     public void AMissionWithEnoughEnergySpendsItAndOneWithoutOpensTheRefillDialogThenStartsAfterARefill()
     {
-        StartReturning();
+        TestGame.StartReturning();
         int energy = EnergyManager.Instance.GetCurrentEnergy();
         ClickFight("Battle 0");
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE));
@@ -81,7 +71,7 @@ public class MissionTests
     [Fact]
     public void TheHubsFirstVisitConversationShowsItsLineAndATapHidesIt()
     {
-        StartReturning();
+        TestGame.StartReturning();
         Assert.True(ConversationDialog.IsActive);
         var bubble = UIManager.Instance.Find("ConversationBubble").transform.Cast<Transform>().ToList();
         Assert.Equal(TextManager.GetText("MissionTutorial_Step1"), bubble[0].GetComponent<Text>().text);
@@ -97,7 +87,7 @@ public class MissionTests
     [Fact]
     public void GetEventsOpensTheDaysEventWorldAndClosesItAtTheEndOfTheDay()
     {
-        StartReturning();
+        TestGame.StartReturning();
         Assert.True(TestGame.RunUntil(() => MissionManager.Instance.Events.Count > 0));
         DateTime now = TestGame.Server.Now();
         Assert.Equal(new[] { "DailyEvent" + (int)now.DayOfWeek }, MissionManager.Instance.Events);

@@ -14,7 +14,7 @@ public class SocialRuleTests
     [Fact]
     public void ChatCursorFollowsTheServerAcrossPolls()
     {
-        SocialTests.StartReturning();
+        TestGame.StartReturning();
         var other = SocialTests.NewName("R");
         SocialTests.Send(other, "ChatSendGroupMessage", "{\"groupId\":\"1\",\"message\":\"one " + other + "\"}");
         Assert.True(TestGame.RunUntil(() => Count("one " + other) == 1, 10));
@@ -32,7 +32,7 @@ public class SocialRuleTests
         SocialTests.InBattlePhase();
         try
         {
-            SocialTests.StartReturning();
+            TestGame.StartReturning();
             SocialTests.EnterFirstArena();
             SocialTests.ChooseName();
             Assert.True(TestGame.RunUntil(() => ArenaGameState.Instance.GetArenaId() != 0, 5));

@@ -23,15 +23,6 @@ public class SocialTests
 
     internal static string NewName(string p) => p + Guid.NewGuid().ToString("N").Substring(0, 8);
 
-    // A returning player (tutorial done through the game's own code) in MISSIONS.
-    internal static void StartReturning()
-    {
-        TestGame.StartIn(GameStateEnum.BATTLE);
-        MissionManager.Instance.GetProgress("World", DifficultyTier.NORMAL).Update(0, 1);
-        GameLogic.Instance.SaveGame();
-        TestGame.RunFor(1);
-        TestGame.StartIn(GameStateEnum.MISSIONS, true);
-    }
 
     static void Click(string button) => UIManager.Instance.Find(button).GetComponent<Button>().onClick.Invoke();
 
@@ -53,7 +44,7 @@ public class SocialTests
     [Fact]
     public void J12_SocialName()
     {
-        StartReturning();
+        TestGame.StartReturning();
         var taken = NewName("T");
         Assert.Equal(200, Send("other-" + taken, "CreateUserName", "{\"name\":\"" + taken + "\"}").Item1);
         MainMenuLogic.Instance.OnMainMenuButtonClick("Community");
@@ -87,7 +78,7 @@ public class SocialTests
     {
         var other = NewName("F");
         Send(other, "CreateUserName", "{\"name\":\"" + other + "\"}");
-        StartReturning();
+        TestGame.StartReturning();
         EnterSocial("Community");
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.COMMUNITY, 5));
         UIManager.Instance.GetComponent<InputField>("PlayerSearchInputField").onEndEdit.Invoke(other);
@@ -129,7 +120,7 @@ public class SocialTests
     {
         var other = NewName("C");
         Send(other, "CreateUserName", "{\"name\":\"" + other + "\"}");
-        StartReturning();
+        TestGame.StartReturning();
         EnterSocial("Chat");
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.CHAT, 5));
         UIManager.Instance.GetComponent<InputField>("ChatScreen/Image/Right/ChatInputField").onEndEdit.Invoke("hi <b>" + other + "</b>");
@@ -205,7 +196,7 @@ public class SocialTests
         InBattlePhase();
         try
         {
-            StartReturning();
+            TestGame.StartReturning();
             EnterFirstArena();
             ChooseName();
             Assert.True(TestGame.RunUntil(() => ArenaGameState.Instance.GetArenaId() != 0, 5));

@@ -45,4 +45,15 @@ public static class TestGame
         Start(keepPlayer);
         Xunit.Assert.True(RunUntil(() => GameLogic.Instance && GameLogic.Instance.GameStateManager != null && GameLogic.Instance.CanSaveGame && State == state), "game never reached " + state);
     }
+
+    /// A player past the tutorial: its mission completed through MissionManager and saved, then a new start of the same player.
+    public static void StartReturning()
+    {
+        StartIn(GameStateEnum.BATTLE);
+        MissionManager.Instance.GetProgress("World", DifficultyTier.NORMAL).Update(0, 1);
+        GameLogic.Instance.SaveGame();
+        RunUntil(() => !WWW.Pending);
+        StartIn(GameStateEnum.MISSIONS, true);
+        RunUntil(() => !WWW.Pending);
+    }
 }
