@@ -136,27 +136,9 @@ public class SocialTests
         Assert.Contains("<b>" + other + "</b>: psst", Lines("Chat/Scroll View/Viewport/Content"));
     }
 
-    // The creatures' animator controllers are content this build lacks: the test plays their part as in BattleTests
-    // (each requested state entered, "Fire" sent back), and taps conversations away and attacks.
-    static readonly Dictionary<CreatureScript, int> entered = new Dictionary<CreatureScript, int>();
-    static bool Fight(Func<bool> until) => TestGame.RunUntil(() =>
-    {
-        foreach (var cs in UnityEngine.Object.FindObjectsOfType<CreatureScript>())
-        {
-            var a = cs.GetComponent<Animator>();
-            int s = a.GetInteger("TargetState");
-            if (!entered.TryGetValue(cs, out int e) || e != s) { entered[cs] = s; cs.OnStateEnter("AnimationState " + s); }
-            if (a.GetBool("Fire")) { a.ResetTrigger("Fire"); cs.HandleAnimationEvent(new AnimationEvent { stringParameter = "Fire" }); }
-        }
-        if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
-        BattleLogic.Instance.OnAbilityButtonClick("0");
-        BattleLogic.Instance.OnAbilityButtonClick("1");
-        return until();
-    }, 300);
-
     // The starter party can't beat an arena's waves quickly: the enemies die through the creatures' own Die, and the
     // battle finishes by its own path.
-    static bool Win(Func<bool> until) => Fight(() =>
+    static bool Win(Func<bool> until) => TestGame.Fight(() =>
     {
         F<Battle>(BattleGameState.Instance, "Battle").Creatures.Where(c => !(c is BattleHero) && c.CountsForWave && !c.IsDead).ToList().ForEach(c => c.Die());
         return until();
