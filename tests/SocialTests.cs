@@ -105,10 +105,11 @@ public class SocialTests
         Assert.True(TestGame.RunUntil(() => F<Friend>(Row(other), "Friend").State == FriendState.NOT_FRIEND, 5));
         Assert.Equal(0, Send(other, "GetFriends").Item2["friends"].AsArray().Count);
         Assert.True(TestGame.RunUntil(() => UIManager.Instance.GetComponent<Button>("FriendChestHolder").interactable, 5));
-        int gold = Player.Instance.GetResource(ResourceType.GOLD) + Player.Instance.GetResource(ResourceType.RED) + Player.Instance.GetResource(ResourceType.GREEN) + Player.Instance.GetResource(ResourceType.YELLOW) + Player.Instance.GetResource(ResourceType.ORICHALCUM);
+        Func<int> resources = () => new[] { ResourceType.GOLD, ResourceType.RED, ResourceType.GREEN, ResourceType.YELLOW, ResourceType.ORICHALCUM }.Sum(Player.Instance.GetResource);
+        int before = resources();
         MainMenuLogic.Instance.OnCommunityObjectClick("Chest");
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.CHEST, 5));
-        Assert.True(Player.Instance.GetResource(ResourceType.GOLD) + Player.Instance.GetResource(ResourceType.RED) + Player.Instance.GetResource(ResourceType.GREEN) + Player.Instance.GetResource(ResourceType.YELLOW) + Player.Instance.GetResource(ResourceType.ORICHALCUM) > gold);
+        Assert.True(resources() > before);
         Assert.Equal(0, Send(Me, "GetFriends").Item2["points"].GetValue<int>());
     }
 
