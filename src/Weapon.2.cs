@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public partial class Weapon
 {
-    public Weapon(string nameKey, string iconName, string prefabName, Stats stats, Stats statsPerLevel, EquipmentRarity rarity, WeaponType type, AbilityResource generatedResource, int id = 1, PassiveAbility passiveAbility = null)
+    public Weapon(string nameKey, string iconName, string prefabName, Stats stats, Stats statsPerLevel, EquipmentRarity rarity, WeaponType type, AbilityResource generatedResource, int id = -1, PassiveAbility passiveAbility = null)
         : base(nameKey, iconName ?? DEFAULT_ICON_NAME, prefabName, stats, statsPerLevel, rarity, 1, passiveAbility, id)
     {
         Type = type;
