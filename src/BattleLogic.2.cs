@@ -446,7 +446,7 @@ public partial class Battle
 
         public SpiritAnimal SpawnSpiritAnimal(Creature originator, Vector3 position, DamageType damageType, float attackDamage, float damageMultiplier, float healingMultiplier, ProjectileTemplate spiritTemplate)
         {
-            SpiritAnimal spiritAnimal = new SpiritAnimal(originator, position, damageType, attackDamage, damageMultiplier, healingMultiplier);
+            SpiritAnimal spiritAnimal = new SpiritAnimal(null, position, damageType, attackDamage, damageMultiplier, 0.5f);
             SpawnBattleObjectVisualisation(spiritAnimal, spiritTemplate, position);
             AddBattleObject(spiritAnimal);
             return spiritAnimal;
