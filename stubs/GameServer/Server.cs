@@ -27,7 +27,6 @@ namespace GameServer
             public Dictionary<string, DateTime> Bought = new Dictionary<string, DateTime>(), NextHelp = new Dictionary<string, DateTime>();
             public HashSet<string> Friends = new HashSet<string>(), Incoming = new HashSet<string>(), Outgoing = new HashSet<string>();
             public List<string> Analytics = new List<string>();
-            public bool InGroupChat;
         }
         class Msg { public int Id; public DateTime Ts; public string From, To, Text; }
         class Entry { public string Guuid; public int Points, AddDiff, Mult = 1; public bool Collected, InBattle; }
@@ -293,7 +292,6 @@ namespace GameServer
                     p.Name = name;
                     return (200, new JsonObject { ["success"] = name });
                 case "EnterGroupChat":
-                    p.InGroupChat = true;
                     return (200, ok);
                 case "ChatSendDirectMessage":
                 case "ChatSendGroupMessage":

@@ -34,8 +34,6 @@ namespace AssetBundles
         static readonly Dictionary<string, int> loading = new Dictionary<string, int>();
         static readonly Dictionary<string, LoadedAssetBundle> loaded = new Dictionary<string, LoadedAssetBundle>();
 
-        public static string BaseDownloadingURL { get { return baseURL; } }
-
         public static void SetSourceAssetBundleURL(string url) { baseURL = url; }
 
         public static AssetBundleLoadManifestOperation Initialize() { return LoadAssetBundleManifest(); }

@@ -4,17 +4,13 @@ using System.Collections.Generic;
 public static class NotificationHandler
 {
     public static readonly List<string> Registrations = new List<string>();
-    public static string RegisteredId;
-    public static int PrefsResets;
 
     public static void Register(string appId)
     {
-        RegisteredId = appId;
         Registrations.Add(appId);
     }
 
     public static void ResetNotificationPrefs()
     {
-        PrefsResets++;
     }
 }

@@ -43,11 +43,6 @@ namespace SimpleJSON
             get { float f; return float.TryParse(Value, NumberStyles.Float, CI, out f) ? f : 0f; }
             set { SetData(value.ToString(CI), JSONKind.Number); }
         }
-        public virtual double AsDouble
-        {
-            get { double d; return double.TryParse(Value, NumberStyles.Float, CI, out d) ? d : 0d; }
-            set { SetData(value.ToString(CI), JSONKind.Number); }
-        }
         public virtual bool AsBool
         {
             get
@@ -115,7 +110,6 @@ namespace SimpleJSON
         JSONKind kind;
         public JSONData(string value) { SetData(value, value == null ? JSONKind.Null : JSONKind.String); }
         internal JSONData(string value, JSONKind kind) { SetData(value, kind); }
-        public JSONKind Kind { get { return kind; } }
         public override string Value { get { return kind == JSONKind.Null ? "" : text; } }
         internal override void SetData(string t, JSONKind k) { text = t; kind = t == null ? JSONKind.Null : k; }
         internal override bool IsNull { get { return kind == JSONKind.Null; } }

@@ -11,7 +11,6 @@ public static class Application {
     internal static void Raise(string s, string st, LogType t) => logMessageReceived?.Invoke(s, st, t);
     public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
     public static bool isEditor => false;
-    public static bool isMobilePlatform => false;
     public static bool isPlaying => true;
     public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
     public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;

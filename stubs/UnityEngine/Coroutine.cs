@@ -18,7 +18,5 @@ public sealed class WaitForEndOfFrame : YieldInstruction { }
 public class AsyncOperation : YieldInstruction {
     public bool isDone { get; internal set; }
     public float progress { get; internal set; }
-    public bool allowSceneActivation { get; set; } = true;
-    public int priority { get; set; }
 }
 }

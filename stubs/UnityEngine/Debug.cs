@@ -6,7 +6,6 @@ public static class Debug {
     public static bool isDebugBuild { get; set; }
     public static void Log(object m) => Write(LogType.Log, m);
     public static void Log(object m, Object context) => Write(LogType.Log, m);
-    public static void LogFormat(string f, params object[] a) => Write(LogType.Log, string.Format(f, a));
     public static void LogWarning(object m) => Write(LogType.Warning, m);
     public static void LogWarning(object m, Object context) => Write(LogType.Warning, m);
     public static void LogError(object m) => Write(LogType.Error, m);

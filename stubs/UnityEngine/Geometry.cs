@@ -27,7 +27,7 @@ namespace UnityEngine
     {
         public float x, y, width, height;
         public Rect(float x, float y, float w, float h) { this.x = x; this.y = y; width = w; height = h; }
-        public float xMin => x; public float yMin => y; public float xMax => x + width; public float yMax => y + height;
+        public float xMin => x; public float xMax => x + width;
         public Vector2 center => new Vector2(x + width / 2, y + height / 2);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: only the keys and touches that the start or a test presses (Press/Release/SetTouches).
+// Stand-in for UnityEngine.Input: only the keys that the start or a test presses (Press/Release); no touches.
 using System.Collections.Generic;
 namespace UnityEngine {
 public enum KeyCode {
@@ -8,11 +8,9 @@ public enum KeyCode {
 }
 public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 public struct Touch {
-    public int fingerId { get; set; }
     public Vector2 position { get; set; }
     public Vector2 deltaPosition { get; set; }
     public float deltaTime { get; set; }
-    public int tapCount { get; set; }
     public TouchPhase phase { get; set; }
 }
 public static class Input {
@@ -20,7 +18,6 @@ public static class Input {
     static Touch[] touches = new Touch[0];
     public static void Press(KeyCode k) { if (held.Add(k)) down.Add(k); }
     public static void Release(KeyCode k) { if (held.Remove(k)) up.Add(k); }
-    public static void SetTouches(params Touch[] t) => touches = t ?? new Touch[0];
     public static bool GetKey(KeyCode k) => held.Contains(k);
     public static bool GetKeyDown(KeyCode k) => down.Contains(k);
     public static bool GetKeyUp(KeyCode k) => up.Contains(k);

@@ -38,7 +38,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rnd = new System.Random();
-        public static void InitState(int seed) { rnd = new System.Random(seed); }
         public static float value => (float)rnd.NextDouble();
         public static int Range(int min, int max) => min < max ? rnd.Next(min, max) : min == max ? min : max + 1 + rnd.Next(min - max);
         public static float Range(float min, float max) => min + (float)(rnd.Next() / (double)(int.MaxValue - 1)) * (max - min);

@@ -9,7 +9,6 @@ public class Object {
     string nm;
     public virtual string name { get => nm; set => nm = value; }
     internal bool destroyed;
-    public HideFlags hideFlags { get; set; }
     public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
     public static bool operator ==(Object a, Object b) { bool an = a is null || a.destroyed, bn = b is null || b.destroyed; return an || bn ? an && bn : ReferenceEquals(a, b); }
     public static bool operator !=(Object a, Object b) => !(a == b);
@@ -105,5 +104,4 @@ public class Object {
         return r.ToArray();
     }
 }
-[Flags] public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 }

@@ -23,7 +23,6 @@ public static class PlayerPrefs {
     public static float GetFloat(string k) => GetFloat(k, 0);
     public static float GetFloat(string k, float def) => D.f.TryGetValue(k, out var v) ? v : def;
     public static bool HasKey(string k) => D.s.ContainsKey(k) || D.i.ContainsKey(k) || D.f.ContainsKey(k);
-    public static void DeleteKey(string k) => Del(k);
     public static void DeleteAll() => d = new Data();
     public static void Save() {
         var dir = Path.GetDirectoryName(Path.GetFullPath(path));

@@ -53,7 +53,6 @@ namespace UnityEngine
         public void SetTextureOffset(string name, Vector2 v) { offsets[name] = v; }
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;
         public void EnableKeyword(string k) { keywords.Add(k); }
-        public bool IsKeywordEnabled(string k) => keywords.Contains(k);
     }
 
     public class Texture : Object { public int width, height; }

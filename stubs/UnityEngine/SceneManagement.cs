@@ -20,9 +20,6 @@ public static class SceneManager {
     internal static readonly List<SceneData> scenes = new List<SceneData>();
     internal static SceneData active;
     internal static readonly List<(SceneData, AsyncOperation, LoadSceneMode)> pending = new List<(SceneData, AsyncOperation, LoadSceneMode)>();
-    public static int sceneCount => scenes.Count;
-    public static Scene GetActiveScene() => new Scene(active);
-    public static Scene GetSceneAt(int i) => new Scene(scenes[i]);
     public static Scene GetSceneByName(string name) => new Scene(scenes.LastOrDefault(s => s.name == name));
     public static bool SetActiveScene(Scene s) { if (!s.isLoaded) return false; active = s.d; return true; }
     public static void LoadScene(int i) => LoadSceneAsync(EngineLoop.BuildScenes[i], LoadSceneMode.Single);
@@ -46,7 +43,6 @@ public static class SceneManager {
         if (active == s.d) active = scenes.FirstOrDefault(x => x.loaded);
         return true;
     }
-    public static AsyncOperation UnloadSceneAsync(string name) => new AsyncOperation { isDone = UnloadScene(name), progress = 1 };
     // Runs the loads asked since the last frame.
     internal static void ProcessLoads() {
         while (pending.Count > 0) {

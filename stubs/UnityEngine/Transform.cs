@@ -11,7 +11,6 @@ public class Transform : Component, IEnumerable {
     public Transform parent { get => par; set => SetParent(value); }
     public Transform root { get { var t = this; while (t.par != null) t = t.par; return t; } }
     public int childCount => children.Count;
-    public Transform GetChild(int i) => children[i];
     public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.par) if (t == p) return true; return false; }
     public void SetParent(Transform p) => SetParent(p, true);
@@ -30,11 +29,8 @@ public class Transform : Component, IEnumerable {
         if (go.inWorld && was != go.activeInHierarchy) EngineLoop.ActivationChanged(go, !was);
     }
     static float Div(float a, float b) => b == 0 ? 0 : a / b;
-    public int GetSiblingIndex() => par?.children.IndexOf(this) ?? 0;
     public void SetSiblingIndex(int i) { if (par == null) return; par.children.Remove(this); par.children.Insert(Math.Clamp(i, 0, par.children.Count), this); }
-    public void SetAsFirstSibling() => SetSiblingIndex(0);
     public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-    public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null); }
     // Relative path lookup; under a placeholder, what is missing is a placeholder too.
     public Transform Find(string path) {
         var t = FindReal(path);
@@ -79,8 +75,6 @@ public class Transform : Component, IEnumerable {
         return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
     }
     public Vector3 TransformDirection(Vector3 d) => rotation * d;
-    public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-    public void Translate(Vector3 d) => position += TransformDirection(d);
     public void Rotate(Vector3 euler) => lr = lr * Quaternion.Euler(euler);
     public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
     public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);

@@ -19,7 +19,6 @@ public class WWW : IDisposable {
     public float progress => done ? 1 : 0;
     public byte[] bytes => done ? body : new byte[0];
     public string text => done ? Encoding.UTF8.GetString(body) : "";
-    public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
     public WWW(string url) : this(url, (WWWForm)null) { }
     public WWW(string url, WWWForm form) {
         this.url = url;
@@ -31,7 +30,6 @@ public class WWW : IDisposable {
         try {
             using var r = await http.SendAsync(req);
             body = await r.Content.ReadAsByteArrayAsync();
-            foreach (var h in r.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
             if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
         } catch (Exception e) { error = e is TaskCanceledException ? "Request timeout" : e.GetBaseException().Message; }
         done = true;
