@@ -4,6 +4,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -17,9 +18,15 @@ public static class GameHost
     {
         EngineLoop.Reset();
         AssetBundles.AssetBundleManager.Reset();
-        foreach (var type in typeof(GameLogic).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
-            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-                if (field.FieldType == type && !field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
+        // The game's statics as a new process has them: each type's fields cleared and its static initializers run
+        // again (the types with a static constructor of their own first, so the singletons they touch are cleared after).
+        foreach (var type in typeof(GameLogic).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition).OrderBy(t => t.Attributes.HasFlag(TypeAttributes.BeforeFieldInit)))
+        {
+            foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!field.IsLiteral && !field.IsInitOnly) field.SetValue(null, null);
+            if (type.TypeInitializer != null) Rerun(type.TypeInitializer);
+        }
+        Resources.BlankMade = CreatureAnimatorController.Attach;
         EngineLoop.SceneBuilder = BuildScene;
         SceneManager.LoadScene(0);
     }
@@ -50,6 +57,16 @@ public static class GameHost
             battle.AbilityCosts = Five(i => GameObject.Find("BattleInterface/AbilityButton" + i + "/AbilityCost"));
             battle.AbilityCooldowns = Five(i => Blank<Image>("BattleInterface/AbilityButton" + i + "/Cooldown"));
         }
+    }
+
+    // The runtime runs a static initializer only once; a call of it runs it again.
+    static void Rerun(ConstructorInfo initializer)
+    {
+        var method = new DynamicMethod("Rerun", null, Type.EmptyTypes, typeof(GameHost).Module, true);
+        var il = method.GetILGenerator();
+        il.Emit(OpCodes.Call, initializer);
+        il.Emit(OpCodes.Ret);
+        method.Invoke(null, null);
     }
 
     // A blank placeholder object at that path, with the asked component.

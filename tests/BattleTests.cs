@@ -12,9 +12,9 @@ public class BattleTests
     static GameObject Find(string name) => UIManager.Instance.Find(name);
 
     // Fights on to the victory dialog, whose exit button comes on once the XP bars have run.
-    static void Win(int zone, int mission, DifficultyTier tier = DifficultyTier.NORMAL)
+    static void Win(int zone, int mission, DifficultyTier tier = DifficultyTier.NORMAL, Action eachFrame = null)
     {
-        Fight(() => MissionManager.Instance.HasCompletedMission("World", zone, mission, tier));
+        Fight(() => { eachFrame?.Invoke(); return MissionManager.Instance.HasCompletedMission("World", zone, mission, tier); });
         Assert.True(TestGame.RunUntil(() => Find("BattleWonDialog/ToWorldMapButton").GetComponent<Button>().interactable, 30));
     }
 
@@ -36,10 +36,17 @@ public class BattleTests
         TestGame.StartIn(GameStateEnum.BATTLE);
         Assert.Equal("Tutorial", MissionManager.Instance.CurrentMission.GetNameKey());
         int gold = Player.Instance.GetResource(ResourceType.GOLD);
-        Fight(() => !BattleLogic.Instance.AbilityButtons[4].activeSelf); // the hero's turn shows no Defend in the tutorial
+        var lines = new List<string>(); // the conversation lines, as the bubble shows them
+        void Read()
+        {
+            foreach (Transform line in Find("ConversationBubble").transform)
+                if (line.GetComponent<Text>().text is string text && text != "" && (lines.Count == 0 || lines[^1] != text)) lines.Add(text);
+        }
+        Fight(() => { Read(); return !BattleLogic.Instance.AbilityButtons[4].activeSelf; }); // the hero's turn shows no Defend in the tutorial
         Assert.False(BattleLogic.Instance.PauseButton.activeSelf);
 
-        Win(0, 0);
+        Win(0, 0, eachFrame: Read);
+        Assert.Equal(new[] { "TutorialStep1", "TutorialStep5", "TutorialStep7" }, lines);
         Assert.Equal(2, Agent.GetLevel()); // the tutorial's 1000 XP
         Assert.True(Player.Instance.GetResource(ResourceType.GOLD) >= gold + 500);
         BattleLogic.Instance.ToWorldMapButtonClick(Find("BattleWonDialog"));

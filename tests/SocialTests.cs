@@ -137,14 +137,6 @@ public class SocialTests
         Assert.Contains("<b>" + other + "</b>: psst", Lines("Chat/Scroll View/Viewport/Content"));
     }
 
-    // The starter party can't beat an arena's waves quickly: the enemies die through the creatures' own Die, and the
-    // battle finishes by its own path.
-    static bool Win(Func<bool> until) => TestGame.Fight(() =>
-    {
-        F<Battle>(BattleGameState.Instance, "Battle").Creatures.Where(c => !(c is BattleHero) && c.CountsForWave && !c.IsDead).ToList().ForEach(c => c.Die());
-        return until();
-    });
-
     internal static void EnterFirstArena()
     {
         MainMenuLogic.Instance.OnMainMenuButtonClick("Arena");
@@ -188,11 +180,11 @@ public class SocialTests
             Assert.Equal(GameServer.Server.MaxTokens, tokens);
             ArenaBattle();
             Assert.Equal(tokens - 1, TokenManager.Instance.GetCurrentToken());
-            Assert.True(Win(() => UIManager.Instance.GetComponent<Text>("ArenaResultsTitle").text != ""));
-            var entry = MyArenaEntry();
-            Assert.True(entry["points"].GetValue<int>() > 0);
-            Assert.Equal((2, 1), (entry["multiplier"].GetValue<int>(), entry["additional_difficulty"].GetValue<int>()));
-            BattleLogic.Instance.ToWorldMapButtonClick(UIManager.Instance.Find("BattleWonDialog"));
+            // Agent alone falls to the arena's waves; the defeat sends FinishArenaBattle, whose answer the results show.
+            Assert.True(TestGame.Fight(() => UIManager.Instance.GetComponent<Text>("ArenaResultsTitle").text != ""));
+            Assert.True(UIManager.Instance.Find("BattleLostDialog").activeSelf);
+            Assert.Equal((0, 1), (MyArenaEntry()["points"].GetValue<int>(), MyArenaEntry()["multiplier"].GetValue<int>()));
+            BattleLogic.Instance.ToWorldMapAndFleeButtonClick(UIManager.Instance.Find("BattleLostDialog"));
             Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.ARENA, 5));
             for (int i = 1; i < tokens; i++)
             {

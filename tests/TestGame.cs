@@ -1,7 +1,6 @@
 // Starts the game for a test through the host's code, against the server stand-in in this process,
 // on simulated time.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -58,25 +57,9 @@ public static class TestGame
         RunUntil(() => !WWW.Pending);
     }
 
-    // The creatures' animator controllers are content this build lacks (a blank animator plays no states, so every
-    // ability would end in "AnimationFail" with no effect). The test plays their part as the controllers' state machine
-    // behaviours do: each requested state is entered and "Fire" is sent back through the creature's CreatureScript.
-    static readonly Dictionary<CreatureScript, int> entered = new Dictionary<CreatureScript, int>();
-    static void Animate()
-    {
-        foreach (var cs in UnityEngine.Object.FindObjectsOfType<CreatureScript>())
-        {
-            var a = cs.GetComponent<Animator>();
-            int s = a.GetInteger("TargetState");
-            if (!entered.TryGetValue(cs, out int e) || e != s) { entered[cs] = s; cs.OnStateEnter("AnimationState " + s); }
-            if (a.GetBool("Fire")) { a.ResetTrigger("Fire"); cs.HandleAnimationEvent(new AnimationEvent { stringParameter = "Fire" }); }
-        }
-    }
-
     // A player who taps away conversations and attacks (or, when attack is held back, the ability next to it).
     public static bool Fight(Func<bool> until) => RunUntil(() =>
     {
-        Animate();
         if (ConversationManager.Instance.HasPendingConversationElements()) MainMenuLogic.Instance.OnConversationObjectClick("Background");
         BattleLogic.Instance.OnAbilityButtonClick("0");
         BattleLogic.Instance.OnAbilityButtonClick("1");

@@ -6,7 +6,7 @@ namespace UnityEngine
     {
         public T LoadAsset<T>(string name) where T : Object
         {
-            return Resources.Load(name, typeof(T)) as T;
+            return Resources.Load(this.name + "/" + name, typeof(T)) as T;
         }
     }
 }

@@ -12,6 +12,7 @@ namespace UnityEngine {
 public static class EngineLoop {
     internal static readonly List<GameObject> objects = new List<GameObject>();
     internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+    static readonly List<Animator> animators = new List<Animator>();
     internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
     internal static readonly List<(Object o, float t)> destroyQueue = new List<(Object, float)>();
     static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
@@ -53,10 +54,10 @@ public static class EngineLoop {
         void Walk(GameObject x) { if (!x.inWorld) { x.inWorld = true; all.Add(x); } foreach (var c in x.transform.children) Walk(c.go); }
         Walk(g);
         objects.AddRange(all);
-        foreach (var x in all) behaviours.AddRange(x.comps.OfType<MonoBehaviour>());
+        foreach (var x in all) { behaviours.AddRange(x.comps.OfType<MonoBehaviour>()); animators.AddRange(x.comps.OfType<Animator>()); }
         foreach (var x in all) foreach (var m in x.comps.OfType<MonoBehaviour>().ToArray()) if (!x.destroyed && x.activeInHierarchy) Wake(m);
     }
-    internal static void Added(Component c) { if (c is MonoBehaviour m) { behaviours.Add(m); if (m.go.activeInHierarchy) Wake(m); } }
+    internal static void Added(Component c) { if (c is Animator a) animators.Add(a); if (c is MonoBehaviour m) { behaviours.Add(m); if (m.go.activeInHierarchy) Wake(m); } }
     static void Wake(MonoBehaviour m) {
         if (deferred != null) { deferred.Add(m); return; }
         if (m.destroyed) return;
@@ -158,6 +159,7 @@ public static class EngineLoop {
         }
         foreach (var m in behaviours.ToArray()) if (m.started && Live(m)) Send(m, Msg.Update);
         RunCoroutines(false);
+        if (Time.timeScale > 0) foreach (var a in animators.ToArray()) if (!a.destroyed && a.isActiveAndEnabled) try { a.Step(); } catch (Exception e) { Debug.LogException(e); }
         foreach (var m in behaviours.ToArray()) if (m.started && Live(m)) Send(m, Msg.LateUpdate);
         RunCoroutines(true);
         for (bool any = true; any;) {
@@ -168,6 +170,7 @@ public static class EngineLoop {
         }
         Input.EndFrame();
         behaviours.RemoveAll(m => m.destroyed);
+        animators.RemoveAll(a => a.destroyed);
         objects.RemoveAll(g => g.destroyed);
         coroutines.RemoveAll(c => c.done);
     }
@@ -202,7 +205,7 @@ public static class EngineLoop {
     }
     public static void Reset() {
         foreach (var g in objects.ToArray()) if (!g.destroyed && g.transform.par == null) DestroyNow(g);
-        objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); startQueue.Clear();
+        objects.Clear(); behaviours.Clear(); animators.Clear(); coroutines.Clear(); destroyQueue.Clear(); startQueue.Clear();
         SceneManager.scenes.Clear(); SceneManager.pending.Clear(); SceneManager.active = null;
         deferred = null; loading = null; quit = false;
         Time.Reset(); Input.Reset(); PlayerPrefs.Reload();

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Resources: a real file under ./Resources/ (text -> TextAsset) if one stands there,
-// else a blank asset of the asked type (a GameObject is a blank placeholder prefab).
+// else a blank asset of the asked type (a GameObject is a blank placeholder prefab), which the start may fill in.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,6 +8,8 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine {
 public static class Resources {
     static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
+    /// Called with each blank asset made and its path, so the start can give it the content it stands for.
+    public static Action<string, Object> BlankMade;
     static string Root => Path.Combine(Directory.GetCurrentDirectory(), "Resources");
     static string Rel(string f) => Path.ChangeExtension(Path.GetRelativePath(Root, f), null).Replace('\\', '/');
     static IEnumerable<string> Files() => Directory.Exists(Root) ? Directory.EnumerateFiles(Root, "*", SearchOption.AllDirectories) : new string[0];
@@ -17,7 +19,9 @@ public static class Resources {
         var key = (path.ToLowerInvariant(), t);
         if (cache.TryGetValue(key, out var o) && o) return o;
         var file = Files().FirstOrDefault(f => string.Equals(Rel(f), path, StringComparison.OrdinalIgnoreCase));
-        return cache[key] = Make(path, t, file);
+        o = cache[key] = Make(path, t, file);
+        if (file == null) BlankMade?.Invoke(path, o);
+        return o;
     }
     public static T[] LoadAll<T>(string path) where T : Object {
         var dir = Files().Where(f => Rel(f).StartsWith(path.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase)).ToList();
