@@ -18,16 +18,6 @@ public class BattleTests
         Assert.True(TestGame.RunUntil(() => Find("BattleWonDialog/ToWorldMapButton").GetComponent<Button>().interactable, 30));
     }
 
-    static World ReturningPlayer()
-    {
-        TestGame.StartIn(GameStateEnum.BATTLE);
-        Win(0, 0);
-        BattleLogic.Instance.ToWorldMapButtonClick(Find("BattleWonDialog"));
-        TestGame.RunFor(3);
-        TestGame.StartIn(GameStateEnum.MISSIONS, keepPlayer: true);
-        return WorldDatabase.Instance.Get("World");
-    }
-
     static Hero Agent => Player.Instance.GetCurrentParty().First(h => h.GetNameKey() == "Agent");
 
     [Fact]
@@ -56,7 +46,8 @@ public class BattleTests
     [Fact]
     public void MissionBattleWonGrantsLootXpAndProgressAndSavesThem()
     {
-        var world = ReturningPlayer();
+        TestGame.StartReturning();
+        var world = WorldDatabase.Instance.Get("World");
         int gold = Player.Instance.GetResource(ResourceType.GOLD), xp = Agent.GetXP(), energy = EnergyManager.Instance.GetCurrentEnergy();
         MissionManager.Instance.StartMission(world, 1, 0, DifficultyTier.NORMAL);
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 10));
@@ -79,7 +70,8 @@ public class BattleTests
     [Fact]
     public void LostBattleRevivesForTenGemsOnlyAndFleeReturnsToMissions()
     {
-        var world = ReturningPlayer();
+        TestGame.StartReturning();
+        var world = WorldDatabase.Instance.Get("World");
         MissionManager.Instance.StartMission(world, 1, 0, DifficultyTier.HARD);
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 10));
         Fight(() => Time.timeScale == 0); // the lost dialog pauses the battle
@@ -111,7 +103,8 @@ public class BattleTests
     [Fact]
     public void MissionStartWithLeftShiftRunsTheSimulatorAndRestoresThePlayer()
     {
-        var world = ReturningPlayer();
+        TestGame.StartReturning();
+        var world = WorldDatabase.Instance.Get("World");
         var player = Player.Instance;
         int energy = EnergyManager.Instance.GetCurrentEnergy(), level = Agent.GetLevel(), xp = Agent.GetXP();
         var log = new List<string>();

@@ -71,21 +71,23 @@ public class MenuTests
         var tile = Tiles<EquipmentObjectScript>("EquipmentList").Single(t => t.Ability.GetNameKey() == "ChargedShot");
         var costs = tile.Ability.GetResourceCosts();
         Assert.Contains(costs, c => c.GetResourceType() == ResourceType.GOLD);
+        var had = costs.Select(c => P.GetResource(c.GetResourceType())).ToList();
         foreach (var c in costs) P.AddResources(c.GetResourceType(), c.GetAmount());
         tile.OnPointerClick(null);
         Menu.OnPartyScreenObjectClick("Upgrade");
         Menu.OnPartyScreenObjectClick("UpgradeAbility");
         Assert.Equal(2, tile.Ability.GetLevel());
-        Assert.All(costs, c => Assert.Equal(0, P.GetResource(c.GetResourceType())));
+        Assert.Equal(had, costs.Select(c => P.GetResource(c.GetResourceType())));
 
         Go("Missions", GameStateEnum.MISSIONS);
         Menu.OnMissionsScreenObjectClick("Battle 0");
         TestGame.RunFor(1);
         Menu.OnPreparationObjectClick("Weapon 1");
-        var owned = P.GetOwnedWeapons().Values.ToList();
-        Tiles<WeaponLoadoutObjectScript>("SelectionHolder/Holder/List")[owned.FindIndex(w => w.GetNameKey() == "CommonBlueRifle1")].OnPointerClick(null);
+        var starter = P.GetCurrentParty()[1].GetWeapon();
+        Tiles<WeaponLoadoutObjectScript>("SelectionHolder/Holder/List").Single(t => SocialTests.F<Weapon>(t, "Weapon").GetNameKey() == "CommonBlueRifle1").OnPointerClick(null);
         Menu.OnPartyScreenObjectClick("UseEquipment");
         Assert.Equal("CommonBlueRifle1", P.GetCurrentParty()[1].GetWeapon().GetNameKey());
+        Assert.Null(P.GetHeroUsingEquipment(starter)); // no teaser hero's weapon shares its id
         Menu.OnPreparationObjectClick("Close");
 
         Go("Party", GameStateEnum.PARTY);
@@ -115,12 +117,12 @@ public class MenuTests
         Assert.Equal(3, ids.Count(i => i.StartsWith("abilityRotation_")));
         Assert.DoesNotContain("PremiumLotteryItem2", ids);  // its offer ended in 2016
 
-        P.AddResources(ResourceType.GOLD, 3000);
-        int ranks = P.GetOwnedWeapons().Values.Sum(w => w.GetRank());
+        P.AddResources(ResourceType.GOLD, 2500);
+        int gold = P.GetResource(ResourceType.GOLD), ranks = P.GetOwnedWeapons().Values.Sum(w => w.GetRank());
         Tiles<ShopObjectScript>("ShopList").Single(t => t.Item.GetID() == "GoldLotteryItem1").OnPointerClick(null);
         Assert.True(Open("ConfirmLotteryDialog"));
         Menu.PurchaseItem(UIManager.Instance.Find("ConfirmLotteryDialog"));
-        Assert.Equal(500, P.GetResource(ResourceType.GOLD));
+        Assert.Equal(gold - 2500, P.GetResource(ResourceType.GOLD));
         Assert.Equal(ranks + 1, P.GetOwnedWeapons().Values.Sum(w => w.GetRank()));
         var holder = UIManager.Instance.Find("LotteryResultHolder").transform;
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.CHEST && Open("LotteryResultDialog") && holder.childCount > 0, 10));

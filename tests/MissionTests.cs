@@ -66,6 +66,7 @@ public class MissionTests
         Menu.RefillEnergy();
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE));
         Assert.Equal((gems - GameServer.Server.RefillCost, GameServer.Server.MaxEnergy - 5), (Player.Instance.GetResource(ResourceType.GEMS), EnergyManager.Instance.GetCurrentEnergy()));
+        Assert.Equal(GameServer.Server.MaxEnergy - 5, StartTests.Ask("QueryEnergy")["energyLeft"].GetValue<int>());
     }
 
     [Fact]

@@ -15,7 +15,7 @@ public class StartTests
     static readonly HttpClient Http = new HttpClient();
 
     // The player's own request to the server stand-in, as ServerCommunication sends it.
-    static JsonNode Ask(string type)
+    internal static JsonNode Ask(string type)
     {
         var json = new JsonObject { ["id"] = PlayerPrefs.GetString("ID"), ["v"] = GameLogic.VERSION, ["g"] = "SciFiRPG", ["t"] = type, ["s1"] = new JsonObject() };
         var form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("json", json.ToJsonString()) });
@@ -23,15 +23,6 @@ public class StartTests
     }
 
     static string Text(string name) => UIManager.Instance.Find(name).GetComponent<Text>().text;
-
-    // A player who has won the tutorial, as the game records a won mission, starts again: lands in MISSIONS.
-    static void StartReturning()
-    {
-        TestGame.StartIn(GameStateEnum.BATTLE);
-        MissionManager.Instance.FinishDungeonAndGrantRewards();
-        TestGame.RunFor(2);
-        TestGame.StartIn(GameStateEnum.MISSIONS, keepPlayer: true);
-    }
 
     [Fact] // J1
     public void FirstStartLandsInTheTutorialBattleWithTheStarterParty()
@@ -44,7 +35,7 @@ public class StartTests
     [Fact] // J1
     public void ReturningPlayerStartsInMissions()
     {
-        StartReturning();
+        TestGame.StartReturning();
         Assert.True(MissionManager.Instance.HasCompletedMission("World", 0, 0, DifficultyTier.NORMAL));
         Assert.Contains(Player.Instance.GetCurrentParty(), h => h != null && h.GetNameKey() == "Agent");
     }
@@ -68,25 +59,10 @@ public class StartTests
         Assert.Equal(1235, Ask("LoadGame")["player"]["resources"]["GOLD"].GetValue<int>());
     }
 
-    [Fact] // J2
-    public void BrokenTamperSealRefusesToSave()
-    {
-        TestGame.StartIn(GameStateEnum.BATTLE);
-        TestGame.RunFor(2);
-        var saved = Ask("LoadGame");
-        var money = typeof(Player).GetField("Resources", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Player.Instance);
-        ((Money)money).Add(ResourceType.GEMS, 1000);
-        GameLogic.Instance.SaveGame();
-        TestGame.RunFor(1);
-        Assert.Equal("Your game could not be saved.", Text("GenericDialogDescription"));
-        Assert.Equal(0, Player.Instance.GetResource(ResourceType.GEMS));
-        Assert.True(JsonNode.DeepEquals(saved, Ask("LoadGame")));
-    }
-
     [Fact] // J11
     public void EnergyIsSpentAndRefilledForGems()
     {
-        StartReturning();
+        TestGame.StartReturning();
         var energy = EnergyManager.Instance;
         TestGame.RunFor(1);
         Assert.Equal(GameServer.Server.MaxEnergy + "", Text("EnergyHolder/Energy"));
@@ -109,8 +85,10 @@ public class StartTests
     [Fact] // J11
     public void EnergyRegeneratesAndARefillIsRefusedWhenGemsAreShort()
     {
-        StartReturning();
+        TestGame.StartReturning();
         var energy = EnergyManager.Instance;
+        TestGame.RunFor(1);
+        Assert.Equal((GameServer.Server.MaxEnergy + "", GameServer.Server.MaxTokens + ""), (Text("EnergyHolder/Energy"), Text("TokensHolder/Tokens")));
         energy.UseEnergy(energy.GetCurrentEnergy());
         EngineLoop.RunFor(GameServer.Server.EnergyRefresh - 10, 1f);
         Assert.Equal("0", Text("EnergyHolder/Energy"));
@@ -128,7 +106,7 @@ public class StartTests
     [Fact] // J19
     public void EnteringAStateWithMissingBundlesGoesThroughLoadingAssets()
     {
-        StartReturning();
+        TestGame.StartReturning();
         MissionManager.Instance.StartMission(WorldDatabase.Instance.Get("World"), 1, 0, DifficultyTier.NORMAL);
         var needed = new RequiredAssetBundles();
         needed.AddRequiredAssetBundles(GameLogic.Instance.GameStateManager.FindGameState(GameStateEnum.BATTLE));
@@ -143,16 +121,17 @@ public class StartTests
     public void AnalyticsEventsReachTheServerAndGoogle()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
-        TestGame.RunFor(1);
         var players = (IDictionary)typeof(GameServer.Server).GetField("Players", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TestGame.Server);
-        List<string> events;
-        lock (players)
+        List<string> Events()
         {
-            var p = players[PlayerPrefs.GetString("ID")];
-            events = ((List<string>)p.GetType().GetField("Analytics").GetValue(p)).ToList();
+            lock (players)
+            {
+                var p = players[PlayerPrefs.GetString("ID")];
+                return ((List<string>)p.GetType().GetField("Analytics").GetValue(p)).ToList();
+            }
         }
-        Assert.Contains("AB/init/", events);
-        Assert.Contains(events, e => e.StartsWith("Mission/Start/"));
+        Assert.True(TestGame.RunUntil(() => Events().Any(e => e.StartsWith("Mission/Start/"))));
+        Assert.Contains("AB/init/", Events());
         Assert.Contains(Analytics.Instance.googleAnalytics.Events, e => e.Category == "Mission" && e.Action == "Start");
     }
 

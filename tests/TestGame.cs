@@ -46,13 +46,12 @@ public static class TestGame
         Xunit.Assert.True(RunUntil(() => GameLogic.Instance && GameLogic.Instance.GameStateManager != null && GameLogic.Instance.CanSaveGame && State == state), "game never reached " + state);
     }
 
-    /// A player past the tutorial: its mission completed through MissionManager and saved, then a new start of the same player.
+    /// A player who has won the tutorial, as the game records a won mission, starts again: lands in MISSIONS.
     public static void StartReturning()
     {
         StartIn(GameStateEnum.BATTLE);
-        MissionManager.Instance.GetProgress("World", DifficultyTier.NORMAL).Update(0, 1);
-        GameLogic.Instance.SaveGame();
-        RunUntil(() => !WWW.Pending);
+        MissionManager.Instance.FinishDungeonAndGrantRewards();
+        RunFor(2);
         StartIn(GameStateEnum.MISSIONS, true);
         RunUntil(() => !WWW.Pending);
     }
