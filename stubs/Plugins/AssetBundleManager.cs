@@ -29,12 +29,11 @@ namespace AssetBundles
     public static class AssetBundleManager
     {
         public const int FramesToLoad = 3;
-        static string baseURL;
         static bool manifest;
         static readonly Dictionary<string, int> loading = new Dictionary<string, int>();
         static readonly Dictionary<string, LoadedAssetBundle> loaded = new Dictionary<string, LoadedAssetBundle>();
 
-        public static void SetSourceAssetBundleURL(string url) { baseURL = url; }
+        public static void SetSourceAssetBundleURL(string url) { }
 
         public static AssetBundleLoadManifestOperation Initialize() { return LoadAssetBundleManifest(); }
 
@@ -107,7 +106,6 @@ namespace AssetBundles
         // For test isolation: forget the manifest and every bundle.
         public static void Reset()
         {
-            baseURL = null;
             manifest = false;
             loading.Clear();
             loaded.Clear();

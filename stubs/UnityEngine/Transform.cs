@@ -74,7 +74,6 @@ public class Transform : Component, IEnumerable {
         var v = Quaternion.Inverse(lr) * ((par == null ? w : par.InverseTransformPoint(w)) - lp);
         return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
     }
-    public Vector3 TransformDirection(Vector3 d) => rotation * d;
     public void Rotate(Vector3 euler) => lr = lr * Quaternion.Euler(euler);
     public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
     public void Rotate(Vector3 axis, float angle) => lr = lr * Quaternion.AngleAxis(angle, axis);
