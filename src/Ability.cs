@@ -10,7 +10,7 @@ public class Ability : ISerializable
     {
         if (id == 0)
         {
-            throw new ArgumentNullException("id must not be 0");
+            throw new ArgumentOutOfRangeException("id", "id must not be 0");
         }
         this.NameKey = nameKey;
         this.ID = id;

@@ -15,7 +15,7 @@ public class Banner
         // Zero, including the default argument, throws, so every caller must supply a non-zero id.
         if (id == 0)
         {
-            throw new ArgumentNullException("id must not be 0");
+            throw new ArgumentOutOfRangeException("id", "id must not be 0");
         }
 
         NameKey = nameKey;

@@ -24,7 +24,7 @@ public class Equipment : IRequiresAssetBundles, ISerializable, ISignable
     {
         if (id == 0)
         {
-            throw new ArgumentNullException("id must not be 0");
+            throw new ArgumentOutOfRangeException("id", "id must not be 0");
         }
         this.NameKey = nameKey;
         this.IconName = iconName;

@@ -27,7 +27,7 @@ public class Hero : IRequiresAssetBundles, ISerializable {
 	public Hero(string nameKey, string iconName, string prefabName, Stats baseStats, Stats statsPerLevel, UnlockStatus unlockStatus, List<WeaponType> equippableWeapons, Dictionary<int, string> unlockedAbilities,
 		AbilityResource primaryResource, AbilityResource secondaryResource, Weapon weapon, string[] abilities, int id = 0, List<ResourceCost> unlockCosts = null) {
 		if (id == 0) {
-			throw new System.ArgumentNullException("id must not be 0");
+			throw new System.ArgumentOutOfRangeException("id", "id must not be 0");
 		}
 		this.NameKey = nameKey;
 		this.IconName = iconName;
@@ -49,7 +49,7 @@ public class Hero : IRequiresAssetBundles, ISerializable {
 
 	public Hero(string nameKey, UnlockStatus unlockStatus, int id = 0) {
 		if (id == 0) {
-			throw new System.ArgumentNullException("id must not be 0");
+			throw new System.ArgumentOutOfRangeException("id", "id must not be 0");
 		}
 		this.NameKey = nameKey;
 		this.UnlockStatus = unlockStatus;
