@@ -167,7 +167,7 @@ public class AbilityDatabase
             configuration.Add(4, new AbilityConfiguration(0.7f, 0, 8, 0, 60000, 0));
             configuration.Add(5, new AbilityConfiguration(0.875f, 0, 8, 0, 60000, 0));
             configuration.Add(6, new AbilityConfiguration(0.95f, 0, 10, 0, 60000, 0));
-            configuration.Add(7, new AbilityConfiguration(1.5f, 0, 10, 0, 60000, 0));
+            configuration.Add(7, new AbilityConfiguration(1.05f, 0, 10, 0, 60000, 0));
             configuration.Add(8, new AbilityConfiguration(1.15f, 0, 10, 0, 60000, 0));
             configuration.Add(9, new AbilityConfiguration(1.25f, 0, 10, 0, 60000, 0));
             configuration.Add(10, new AbilityConfiguration(1.4f, 0, 10, 0, 60000, 0));
