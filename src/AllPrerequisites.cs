@@ -59,6 +59,10 @@ public class AllPrerequisites : Prerequisite
 
     public override bool isMet(PrerequisiteContext context = null)
     {
+        if (prerequisites == null)
+        {
+            return true;
+        }
         foreach(Prerequisite prerequisite in prerequisites)
         {
             if (!prerequisite.isMet(context))
@@ -84,7 +88,7 @@ public class AllPrerequisites : Prerequisite
                 descriptionOutput = "<color=red>" + TextManager.GetText(descriptionKey) + "</color>";
             }
         }
-        else
+        else if (prerequisites != null)
         {
             foreach (Prerequisite prerequisite in prerequisites)
             {

@@ -68,7 +68,7 @@ public class SomePrerequisites : Prerequisite
             return true;
         }
 
-        foreach (Prerequisite prerequisite in prerequisites)
+        foreach (Prerequisite prerequisite in prerequisites ?? new Prerequisite[0])
         {
             if (prerequisite.isMet(context))
             {
@@ -100,7 +100,7 @@ public class SomePrerequisites : Prerequisite
             {
                 return TextManager.GetText("prerequisiteNone");
             }
-            if (numberToMeet < prerequisites.Length)
+            if (prerequisites != null && numberToMeet < prerequisites.Length)
             {
                 descriptionOutput = string.Format(TextManager.GetText("prerequisiteSomeAtLeast"), numberToMeet.ToString());
             }
@@ -109,7 +109,7 @@ public class SomePrerequisites : Prerequisite
                 descriptionOutput = TextManager.GetText("prerequisiteAll");
             }
 
-            foreach (Prerequisite prerequisite in prerequisites)
+            foreach (Prerequisite prerequisite in prerequisites ?? new Prerequisite[0])
             {
                 descriptionOutput += "\n  " + prerequisite;
             }
