@@ -48,6 +48,8 @@ public class AnimatePositionScript2D : MonoBehaviour
 			yield return null;
 		}
 		
+		this.transform.position = EndPosition;
+		
 		if (OnComplete != null) {
 			this.OnComplete ();
 		}
