@@ -52,7 +52,8 @@ public class AnimatedMovementExperiment : MovementInterface
                 if (Creature.Go)
                     Creature.Position = Creature.Go.transform.position;
                 IsMoving = false;
-                GetAnimator().SetTrigger("StopWalkTrigger");
+                if (Creature.Go)
+                    GetAnimator().SetTrigger("StopWalkTrigger");
             }
             if (Creature.Go)
                 Creature.Position = Creature.Go.transform.position;
