@@ -195,7 +195,8 @@ public class AnimatedRepresentation : RepresentationInterface
             SetTargetAnimationState(CreatureAnimationState.WALK);
 
             Animator animator = GetAnimator();
-            animator.SetFloat("MovementSpeed", speed);
+            if (animator)
+                animator.SetFloat("MovementSpeed", speed);
         }
     }
 
@@ -449,7 +450,12 @@ public class AnimatedRepresentation : RepresentationInterface
         if (WeaponPoint)
         {
             if (WeaponGo)
+            {
                 Object.Destroy(WeaponGo);
+                WeaponGo = null;
+                if (CreatureScript)
+                    ProjectilePoint = CreatureScript.ProjectilePoint;
+            }
 
             if (weapon != null)
             {
@@ -529,7 +535,8 @@ public class AnimatedRepresentation : RepresentationInterface
 
         if (Go)
         {
-            GetAnimator().SetBool("Dead", true);
+            if (GetAnimator())
+                GetAnimator().SetBool("Dead", true);
 
             Collider collider = Go.GetComponentInChildren<Collider>();
             if (collider)
