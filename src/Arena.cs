@@ -101,7 +101,7 @@ public class Arena
 
 	public List<LootItem> Collect(int rank)
 	{
-		if (ThisPlayer != null && !ThisPlayer.RewardsCollected)
+		if (ThisPlayer != null && !ThisPlayer.RewardsCollected && Rewards != null)
 		{
 			ThisPlayer.SetRewardsCollected();
 
