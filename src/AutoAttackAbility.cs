@@ -311,7 +311,7 @@ public class AutoAttackAbility : SimpleBattleAbility
             break;
 
         case WeaponType.GADGET:
-            battle.SpawnHomingBullet( attacker, firePosition, target, damageType, power, spread, ProjectileDatabase.Gadget );
+            Projectile = battle.SpawnHomingBullet( attacker, firePosition, target, damageType, power, spread, ProjectileDatabase.Gadget );
             break;
 
         case WeaponType.HANDGUN:
@@ -344,5 +344,6 @@ public class AutoAttackAbility : SimpleBattleAbility
         assetBundles.AddRequiredAssetBundles( ProjectileDatabase.Laser );
         assetBundles.AddRequiredAssetBundles( ProjectileDatabase.SniperBullet );
         assetBundles.AddRequiredAssetBundles( ProjectileDatabase.Thrown );
+        assetBundles.AddRequiredAssetBundles( ProjectileDatabase.ShotgunBullet );
     }
 }
