@@ -775,7 +775,7 @@ public partial class Battle
 
         public AbilityResource GetRandomAbilityResource()
         {
-            switch(UnityEngine.Random.Range(0, 4))
+            switch(UnityEngine.Random.Range(0, 5))
             {
                 case 0: return AbilityResource.RED;
                 case 1: return AbilityResource.YELLOW;
