@@ -218,6 +218,7 @@ public class BattleLogic : MonoBehaviour
         }
         SoundManager.Instance.PlayXPSound(false);
         RunningXpAnimations.Clear();
+        FinishedXpAnimations = 0;
     }
     public void OpenBattleLostDialog()
     {
@@ -444,6 +445,10 @@ public class BattleLogic : MonoBehaviour
     /// </summary>
     List<Coroutine> RunningXpAnimations = new List<Coroutine>();
     /// <summary>
+    /// Number of XP bar coroutines from the current group that have reached their end.
+    /// </summary>
+    int FinishedXpAnimations = 0;
+    /// <summary>
     /// The state entered when leaving through the world-map buttons.
     /// </summary>
     GameStateEnum ReturnState = GameStateEnum.MISSIONS;
@@ -485,7 +490,7 @@ public class BattleLogic : MonoBehaviour
             currentXp += Mathf.Max(1, Mathf.CeilToInt(Time.unscaledDeltaTime * xpPerSecond));
 
             //While there is more XP than needed for a level up, dump XP into the leveling up process
-            while (currentXp >= neededForLevel) 
+            while (currentLevel < newLevel && currentXp >= neededForLevel) 
             {
                 // Clamps to a full bar so the level-up is drawn at 100%. Surplus XP from this
                 // frame is not carried into the next level.
@@ -550,9 +555,13 @@ public class BattleLogic : MonoBehaviour
             yield return null;
         }
         // Only reached when the loop finishes. For stopped routines, StopRunningXpAnimations
-        // switches the sound off instead.
-        SoundManager.Instance.PlayXPSound(false);
-        UIManager.Instance.EnableButton(UIManager.Instance.Find("BattleWonDialog/ToWorldMapButton"), true);
+        // switches the sound off instead. The last routine of the group to finish does this.
+        FinishedXpAnimations++;
+        if (FinishedXpAnimations >= RunningXpAnimations.Count)
+        {
+            SoundManager.Instance.PlayXPSound(false);
+            UIManager.Instance.EnableButton(UIManager.Instance.Find("BattleWonDialog/ToWorldMapButton"), true);
+        }
     }
 
     /// <summary>

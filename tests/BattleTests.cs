@@ -68,6 +68,16 @@ public class BattleTests
     }
 
     [Fact]
+    public void VictoryWithAHeroAtTheLastLevelCanBeLeft()
+    {
+        TestGame.StartReturning();
+        Agent.AddXP(int.MaxValue / 2); // to level 25, whose XP stays at that level's requirement
+        MissionManager.Instance.StartMission(WorldDatabase.Instance.Get("World"), 1, 0, DifficultyTier.NORMAL);
+        Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.BATTLE, 10));
+        Win(1, 0);
+    }
+
+    [Fact]
     public void LostBattleRevivesForTenGemsOnlyAndFleeReturnsToMissions()
     {
         TestGame.StartReturning();
