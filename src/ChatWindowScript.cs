@@ -24,6 +24,7 @@ public class ChatWindowScript : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 
     public void OnPointerDown(PointerEventData data)
     {
+        hasDragged = false;
         IsDragging = true;
     }
 
