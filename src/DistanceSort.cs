@@ -14,7 +14,6 @@ public class DistanceSort : IComparer<Creature>, ICreatureSort {
     }
     
     public int Compare(Creature a, Creature b) {
-    	return Vector3.Distance(a.Position, Origin) < Vector3.Distance(b.Position, Origin)
-            ? -1 : 1;
+    	return Vector3.Distance(a.Position, Origin).CompareTo(Vector3.Distance(b.Position, Origin));
     }
 }
