@@ -56,7 +56,7 @@ public class Drone : BattleObject {
 		targetPosition.y = 0;
 		Vector3 desiredPosition = Target.Position + targetPosition.normalized * RANGE * SPEED + Vector3.up * FLY_HEIGHT;
 		
-		float distanceToTarget = Vector3.Distance(Position, Target.Position);
+		float distanceToTarget = targetPosition.magnitude;
 		
 		Position = Vector3.MoveTowards(Position, desiredPosition, SPEED * milliseconds / 1000);
 		if (distanceToTarget < RANGE && battle.Milliseconds >= NextAutoAttackTime) {
