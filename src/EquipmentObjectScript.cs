@@ -163,9 +163,11 @@ public class EquipmentObjectScript : MonoBehaviour, IPointerDownHandler, IPointe
             }
         }
 
-        // Adds one icon for the resource this item generates; the cast requires the equipment to
-        // be a Weapon.
-        AddWeaponResourceUI(((Weapon)equipment).GetGeneratedResource(), gameObject.transform.Find("EquipmentInfo/EquipmentResourceGenerated/EquipmentResourceHolder"));
+        // Adds one icon for the resource this item generates; only a Weapon generates one.
+        Weapon weapon = equipment as Weapon;
+        if (weapon != null) {
+            AddWeaponResourceUI(weapon.GetGeneratedResource(), gameObject.transform.Find("EquipmentInfo/EquipmentResourceGenerated/EquipmentResourceHolder"));
+        }
 
         // Sets a 0.1 second button fade on the card.
         UIManager.Instance.SetButtonFadeDuration(gameObject, 0.1f);
