@@ -15,6 +15,6 @@ public class FixedLocation : ISpawnLocation
 
 	public Vector3 Get ()
 	{
-		return new Vector3 (X, 0, Z);
+		return new Vector3 (X, Y, Z);
 	}
 }
