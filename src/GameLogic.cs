@@ -241,10 +241,17 @@ public class GameLogic : MonoBehaviour {
                 else if (json["success"] != null) {
                     GetTimeFromServer();
                 }
+                else {
+                    GetTimeFromServer();
+                }
+            }
+            else {
+                GetTimeFromServer();
             }
         }
         catch (Exception ex) {
-            ;
+            DebugLogError(ex.ToString());
+            GetTimeFromServer();
         }
     }
 
@@ -840,6 +847,7 @@ public class GameLogic : MonoBehaviour {
     void RestoreRenderTextures() {
         foreach (RenderTextureStruct rt in renderTextures) {
             rt.Texture.DiscardContents();
+            Destroy(rt.Texture);
             rt.Texture = new RenderTexture(rt.Width, rt.Height, 24);
             if (rt.Components != null) {
                 for (int i = 0; i < rt.Components.Length; ++i) {
@@ -865,6 +873,7 @@ public class GameLogic : MonoBehaviour {
                         LoadScene(sceneName, async, onSuccess, onFailure);
                     },
                     OnFailure: () => {
+                        MainMenuLogic.Instance.CloseDialog("LoadingDialog");
                         onFailure?.Invoke();
                     });
                 return;
