@@ -104,6 +104,7 @@ public class GenericDialogs
             ServerCommunication.Instance.RegisterUserName(name, (WWW www, int handle) =>
             {
                 bool success = false;
+                bool answered = false;
                 try
                 {
                     JSONNode statusResult = JSON.Parse(www.text);
@@ -111,6 +112,7 @@ public class GenericDialogs
                     {
                         if (statusResult["error"] != null)
                         {
+                            answered = true;
                             UnityAction destroyCallback = () =>
                             {
                                 ShowEnterNameDialog(onSuccess, onCancel);
@@ -127,6 +129,14 @@ public class GenericDialogs
                 catch (Exception)
                 {
                     // No internet connection or the server is down probably.
+                }
+                if (!success && !answered)
+                {
+                    UnityAction retryCallback = () =>
+                    {
+                        ShowEnterNameDialog(onSuccess, onCancel);
+                    };
+                    ShowGenericOKDialog(TextManager.GetText("ConnectionError", string.Empty), TextManager.GetText("ConnectionErrorOk", string.Empty), retryCallback);
                 }
                 if (success && onSuccess != null)
                 {
