@@ -178,6 +178,7 @@ public class Hero : IRequiresAssetBundles, ISerializable {
 	public void LevelUp() {
 		while(XP >= GameLogic.Instance.GetXPNeededForLevel(Level) && Level != 25) {
 			Level++;
+			CheckAbilityUnlock();
 			if ( Level < 25) {
 				XP -= GameLogic.Instance.GetXPNeededForLevel(Level - 1);
 			}
@@ -186,7 +187,6 @@ public class Hero : IRequiresAssetBundles, ISerializable {
 			Level = 25;
 			XP = GameLogic.Instance.GetXPNeededForLevel(Level);
 		}
-		CheckAbilityUnlock();
 		RecalculateCurrentStats();
 	}
 
@@ -256,8 +256,9 @@ public class Hero : IRequiresAssetBundles, ISerializable {
 
 	public void StripHero() {
 		Weapon = null;
-		Abilities[0] = null;
-		Abilities[1] = null;
+		for (int i = 0; i < Abilities.Length; i++) {
+			Abilities[i] = null;
+		}
 		RecalculateCurrentStats();
 	}
 
