@@ -20,9 +20,9 @@ public class lightScript : MonoBehaviour
     {
         if (Impact == true)
         {
-            // Each frame subtracts Sqr*0.0001/deltaTime: at 60 frames per second that is
+            // Each frame subtracts Sqr*0.0001*3600*deltaTime: at 60 frames per second that is
             // 49*0.0001*60 ≈ 0.29, so about 24 frames.
-            gameObject.GetComponent<Light>().intensity = gameObject.GetComponent<Light>().intensity - (1 / Time.deltaTime * Sqr * 0.0001f);
+            gameObject.GetComponent<Light>().intensity = gameObject.GetComponent<Light>().intensity - (Time.deltaTime * 3600f * Sqr * 0.0001f);
             if (this.gameObject.GetComponent<Light>().intensity <= 0)
             {
                 Destroy(gameObject);
