@@ -11,7 +11,8 @@ public class LimiterAINode : DecoratorAINode
         if (CountRemaining > 0)
         {
             AINodeStatus result = Child.Execute(context);
-            CountRemaining--;
+            if (result != AINodeStatus.ONGOING)
+                CountRemaining--;
             return result;
         }
         else
