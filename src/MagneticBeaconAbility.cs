@@ -17,7 +17,7 @@ public class MagneticBeaconAbility : SimpleBattleAbility
         var spawned = battle.SpawnEnemy(NAME_OF_SPAWNED_CREATURE, 1, originator.Position + UnityEngine.Vector3.left * 1.66f );
         if(spawned != null)
         {
-            battle.AddStatusEffect(spawned, new TimedLifeStatusEffect(7500), StatusEffectType.TIMED_LIFE);
+            battle.AddStatusEffect(spawned, new TimedLifeStatusEffect(DurationInMs), StatusEffectType.TIMED_LIFE);
             battle.AddStatusEffect(spawned, new StatsStatusEffect(new Stats().Set(Stat.HITPOINTS, originator.GetStat(Stat.HITPOINTS, false) * HpBonusMultiplier), 1000000), StatusEffectType.NONE);
             spawned.Heal(spawned.GetMaxHitpoints() );
         }
