@@ -736,6 +736,7 @@ public class MainMenuLogic : MonoBehaviour
             Sprite icon = item.GetCostIcon();
             if (icon != null)
             {
+                UIManager.Instance.EnableObject(costIcon, true);
                 UIManager.Instance.SetSprite(costIcon, icon);
             }
             else
