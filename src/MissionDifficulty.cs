@@ -21,7 +21,7 @@ public class MissionDifficulty : IRequiresAssetBundles, ISerializable, ISignable
         this.DisplayedDifficulty = displayedDifficulty;
         this.MonsterLevelOffset = monsterLevelOffset;
         this.Completed = completed;
-        this.Prerequisite = prerequisite;
+        this.Prerequisite = prerequisite ?? this.Prerequisite;
         this.RepeatableRewards = repeatableRewards;
         this.Rewards = rewards;
         this.WaveDifficulty = waveDifficulty;
