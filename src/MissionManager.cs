@@ -141,6 +141,7 @@ public class MissionManager : MonoBehaviour {
 			int tokensCost = CurrentMission.GetMissionDifficulty(CurrentDifficulty).GetWaveDifficulty().GetEnergy();
 
 			onSuccess = delegate () {
+				ServerCommunication.Instance.StartArenaBattle(ArenaGameState.Instance.GetArenaId(), null);
 				FinalStartMission();
 			};
 
@@ -151,8 +152,6 @@ public class MissionManager : MonoBehaviour {
 			};
 
 			TokenManager.Instance.UseToken(onSuccess, onFailure);
-
-            ServerCommunication.Instance.StartArenaBattle(ArenaGameState.Instance.GetArenaId(), null);
 		}
 		else
 		{
@@ -219,10 +218,10 @@ public class MissionManager : MonoBehaviour {
 
 	public int GetTotalEnergyCost(Mission mission, DifficultyTier difficulty)
 	{
-		MissionDifficulty difficultyBlock = mission.GetMissionDifficulty(difficulty);
+		MissionDifficulty difficultyBlock = mission != null ? mission.GetMissionDifficulty(difficulty) : null;
 		int energy = 0;
 
-		if (difficultyBlock.GetWaveDifficulty() != null)
+		if (difficultyBlock != null && difficultyBlock.GetWaveDifficulty() != null)
 		{
 			energy += difficultyBlock.GetWaveDifficulty().GetEnergy();
 		}
