@@ -203,7 +203,7 @@ public class MissionsGameState : GameState
 		else if ( SelectedZone != null )
 		{
 			Mission mission = SelectedZone.GetMission( missionIndex );
-			LastMissionWasNew = MissionManager.Instance.HasUnlockedMission( SelectedWorld.GetNameKey(), SelectedZoneIndex, missionIndex, SelectedDifficulty );
+			LastMissionWasNew = !MissionManager.Instance.HasCompletedMission( SelectedWorld.GetNameKey(), SelectedZoneIndex, missionIndex, SelectedDifficulty );
 
 			GameLogic.Instance.LoadScene( mission.GetScenerySceneName(), true, delegate() 
 			{
@@ -329,7 +329,7 @@ public class MissionsGameState : GameState
 		CompletionRewardsItems.Clear();
 		CompletionRewardsItems = LootUtility.Populate( CompletionRewardsList, LootUtility.Compress( loot ), true );
 
-		Analytics.Instance.GenericSendEvent( "ButtonClick", "MissionsScreen", String.Format( "MissionInfo {0}", mission.GetAnalyticsName( MissionManager.Instance.CurrentDifficulty ) ) );
+		Analytics.Instance.GenericSendEvent( "ButtonClick", "MissionsScreen", String.Format( "MissionInfo {0}", mission.GetAnalyticsName( difficulty ) ) );
 		UIManager.Instance.ToggleCanvasGroup( "MissionInfoHolder", true );
 		
 	}
