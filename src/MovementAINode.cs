@@ -23,7 +23,7 @@ public abstract class MovementAINode : TaskAINode
                 targetPosition = position + (Quaternion.Euler(0, Random.Range(225, 315), 0) * Vector3.forward) * range;
                 tries--;
             } while (tries >= 0 && !Battle.IsInBattleField(targetPosition));
-            if (tries <= 0)
+            if (!Battle.IsInBattleField(targetPosition))
             {
                 targetPosition = position + range * (mover.Position - position).normalized;
             }
