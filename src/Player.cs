@@ -259,7 +259,7 @@ public class Player {
 
 					if (_hero.GetWeapon() != null) {
 						Weapon heroStarterWeapon = AddEquipment(WeaponDatabase.Instance.GenerateWeapon(_hero.GetWeapon().GetNameKey(), 0f, 1f));
-						_hero.SetWeapon(heroStarterWeapon);
+						_hero.SetWeapon(GetHeroUsingEquipment(heroStarterWeapon) == null ? heroStarterWeapon : null);
 					}
 
 					// Add Starter Abilities -----------
@@ -671,7 +671,8 @@ public class Player {
 				if (bestWeapons != null) {
 					for (int weaponIndex = 0; weaponIndex < bestWeapons.Count; weaponIndex++) {
 						Weapon weapon = bestWeapons[weaponIndex];
-						if (partyHero.CanEquipWeaponType(weapon.GetWeaponType())) {
+						Hero weaponUser = GetHeroUsingEquipment(weapon);
+						if (partyHero.CanEquipWeaponType(weapon.GetWeaponType()) && (weaponUser == null || weaponUser == partyHero)) {
 							partyHero.SetWeapon(weapon);
 							break; // Best weapon is found. Continue
 						}
