@@ -54,7 +54,7 @@ public class Powersurge : BattleObject {
 			SparkTime -= SPARK_PERIOD_IN_MS;
 			Creature hitCreature = CreatureSearch.GetRandom(CreatureSearch.Search(battle.AllCreatures, new ICreatureFilter[] {
 				new IsAliveFilter(),
-				new EnemyFilter(Faction.HEROES),
+				new EnemyFilter(Faction),
 				new InSphereFilter(Position, Radius),
 				new ExcludeFilter(Target)
 			}));
