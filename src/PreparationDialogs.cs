@@ -755,6 +755,11 @@ public class PreparationDialogs
 				WeaponLoadoutObjectScript weaponsLoadoutScript = item.GetComponent<WeaponLoadoutObjectScript>();
 				weaponsLoadoutScript.InitWeaponObject(item, weapon, i);
 
+				if (weapon == currentWeapon)
+				{
+					currentlyEquippedUI = item;
+				}
+
 				// Hide equipped indicator on unused weapons
 				if (!weaponsInUse.Contains(weapon))
 				{
