@@ -47,7 +47,7 @@ public class ResourcesLotteryItem : LootItem
     {
 		return new List<LootItem>
 		{
-			new ResourcesLootItem(this.ResourceType, Random.Range(this.Min, this.Max))
+			new ResourcesLootItem(this.ResourceType, Random.Range(this.Min, this.Max + 1))
 		};
     }
 
