@@ -78,8 +78,14 @@ public class SaveGameManager
             GameLogic.Instance.CanSaveGame = true;
             GameLogic.Instance.OnLoadedSavegame();
         }
-        else
+        else if (handle == LoadHandle)
         {
+            GenericDialogs.ShowGenericOKDialog(
+                TextManager.GetText("ConnectionError", string.Empty),
+                TextManager.GetText("ConnectionErrorOk", string.Empty),
+                () => {
+                    Load();
+                });
         }
     }
 
