@@ -6,10 +6,14 @@ public class ScaleParticles : MonoBehaviour {
     public float scaleFactor = 1f;
 
     private int dir;
+    private float baseSizeMin;
+    private float baseSizeMax;
 
 	// Use this for initialization
 	void Start () {
         particleSystem = gameObject.GetComponent<ParticleSystem>();
+        baseSizeMin = particleSystem.sizeOverLifetime.size.constantMin;
+        baseSizeMax = particleSystem.sizeOverLifetime.size.constantMax;
         SetScale();
 	}
 
@@ -36,7 +40,7 @@ public class ScaleParticles : MonoBehaviour {
         vel.y = new ParticleSystem.MinMaxCurve(scaleFactor * dir, scaleFactor * dir);
 
         var size = particleSystem.sizeOverLifetime;
-        size.size = new ParticleSystem.MinMaxCurve(size.size.constantMin * scaleFactor, size.size.constantMax * scaleFactor);
+        size.size = new ParticleSystem.MinMaxCurve(baseSizeMin * scaleFactor, baseSizeMax * scaleFactor);
         ParticleSystem.MinMaxCurve newSize = size.size;
     }
 }
