@@ -128,6 +128,7 @@ public class ScrollScript : MonoBehaviour {
 	public void ReInit(int items, List<GameObject> tabs=null) {
 		Target = 0;
 		Tabs = tabs;
+		scroll = gameObject.GetComponent<ScrollRect>();
 		scroll.horizontalNormalizedPosition = 0;
 		scroll.verticalNormalizedPosition = 0;
 		dragStartNearest = 0;
@@ -171,17 +172,18 @@ public class ScrollScript : MonoBehaviour {
 	}
 
     public void DragEnd() {
-        // The nearest page is taken from the horizontal position, as in OnDrag.
-        Target = FindNearest(scroll.horizontalNormalizedPosition, points);
+        // The nearest page is taken from the position on the snapping axis, as in OnDrag.
+        Target = FindNearest(SnapsVerticallyOnly() ? scroll.verticalNormalizedPosition : scroll.horizontalNormalizedPosition, points);
+        float axisVelocity = SnapsVerticallyOnly() ? scroll.velocity.y : scroll.velocity.x;
 
         if (Target == dragStartNearest) {
             // Comparing squared values avoids a square root. Example: cutoff 200 and velocity
             // (-300, 0) give 90000 > 40000, so Target becomes the start page plus one, clamped to
             // the last page.
             if (scroll.velocity.sqrMagnitude > inertiaCutoffMagnitude * inertiaCutoffMagnitude) {
-                if (scroll.velocity.x < 0) {
+                if (axisVelocity < 0) {
                     Target = dragStartNearest + 1;
-                } else if (scroll.velocity.x > 1) {
+                } else if (axisVelocity > 1) {
                     Target = dragStartNearest - 1;
                 }
 
@@ -243,7 +245,7 @@ public class ScrollScript : MonoBehaviour {
     public void OnDrag() {
         click = false;
         if (dragInit) {
-            dragStartNearest = FindNearest(scroll.horizontalNormalizedPosition, points);
+            dragStartNearest = FindNearest(SnapsVerticallyOnly() ? scroll.verticalNormalizedPosition : scroll.horizontalNormalizedPosition, points);
             dragInit = false;
         }
 
@@ -280,5 +282,9 @@ public class ScrollScript : MonoBehaviour {
 
     public int GetTarget() {
         return Target;
+    }
+
+    bool SnapsVerticallyOnly() {
+        return !(scroll.horizontal && snapInH) && scroll.vertical && snapInV;
     }
 }
