@@ -169,6 +169,7 @@ public class ServerCommunication : MonoBehaviour
         {
             callback(w, handle);
         }
+        w.Dispose();
     }
 
     #region Query
