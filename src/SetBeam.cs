@@ -90,9 +90,12 @@ public class SetBeam : MonoBehaviour {
         UpdatePosition(); //For updating the beam position just by calling the same method
         SetColors();
         // matColors is indexed by material slot, so slot i takes the colour field numbered i+1.
-        for (int i = 0; i < beamMats.Length; i++)
+        for (int i = 0; i < beamMats.Length && i < matColors.Length; i++)
         {
-            LR.materials[i].SetColor("_TintColor", matColors[i]); //Changes the color of the beams by changing the "_TintColor" of each shader
+            if (beamMats[i] != null)
+            {
+                LR.materials[i].SetColor("_TintColor", matColors[i]); //Changes the color of the beams by changing the "_TintColor" of each shader
+            }
         }
 	}
 
