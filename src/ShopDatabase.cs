@@ -216,6 +216,10 @@ public class ShopDatabase
         IsGettingRotationSettings = true;
         NextRotationTime = null;
         RotationAbilities.Clear();
+        foreach (var oldItem in RotationItems)
+        {
+            Items.Remove(oldItem.GetID());
+        }
         RotationItems.Clear();
         GetRotationSettings();
     }
@@ -249,8 +253,10 @@ public class ShopDatabase
                 AddRotationItems(RotationAbilities, NextRotationTime.Value);
             }
         }
-        catch
-        { }
+        catch (Exception e)
+        {
+            GameLogic.DebugLogError("Error while parsing Shop rotation settings: " + e.Message);
+        }
         IsGettingRotationSettings = false;
     }
 
@@ -265,6 +271,7 @@ public class ShopDatabase
                 var idKey = string.Format("abilityRotation_{0}_{1}", i, expiryDate.ToUnixTime());
                 var item = new RotatingAbilityShopItem(nameKey, idKey, ability.GetShopPrice(), expiryDate, abilityNames[i]);
                 Add(item);
+                RotationItems.Add(item);
             }
         }
 
