@@ -63,6 +63,7 @@ public class SimulatedRepresentation : RepresentationInterface {
 	public override void MoveTo(Vector3 position, int milliSeconds, string variant) {
 		if (milliSeconds == 0) {
 			// Instant teleport
+			IsMoving = false;
 			this.TargetPosition = position;
 			if (this.TargetPosition != this.Position) {
 				Orientation = Quaternion.LookRotation((TargetPosition - Position).normalized);
