@@ -95,13 +95,13 @@ public sealed class SoundManager
     /// </summary>
 	public void PlayXPSound(bool play)
     {
-        if (XPSound != null && !IsMusicMuted)
+        if (XPSound != null)
         {
             if (play == false)
             {
                 XPSound.Stop();
             }
-            else
+            else if (!IsMusicMuted)
             {
                 XPSound.Play();
             }
