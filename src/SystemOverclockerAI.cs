@@ -5,7 +5,7 @@ public class SystemOverclockerAI : TreeBasedAI
         AddNode(
                 new SelectorAINode(
                         new SequenceAINode(new SelectRandomEnemyAINode(),
-                                           new TurnBasedAbilityAINode("ChargedShot", Creature.FriendTarget)),
+                                           new TurnBasedAbilityAINode("ChargedShot", Creature.AutoAttackTarget)),
                         new SequenceAINode(new SelectRandomEnemyAINode(), new AutoAttackAINode()),
                         new SequenceAINode(new TurnBasedAbilityAINode("SystemOverclock", Creature.SelfTarget)))
                         .SetRandom(true));
