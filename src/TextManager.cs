@@ -43,7 +43,7 @@ public class TextManager : MonoBehaviour
         {
 
 			// ignore empty lines, and comments
-			if (line.Length <= 2 || line [0] == '/' || line [1] == '/')
+			if (line.Length <= 2 || line [0] == '/' || line [1] == '/' || line [0] == '#')
 				continue;
 
 #pragma warning disable	// Disable "variable assigned, but never used"
@@ -62,7 +62,7 @@ public class TextManager : MonoBehaviour
 
 			if (key != null && value != null) 
             {
-				TextTable.Add (key, value.Replace("\\n", "\n"));
+				TextTable [key] = value.Replace("\\n", "\n");
 				value = null; key = null;
 			} 
             else if (line.Trim().Length > 0 && line[0] != '#') 
