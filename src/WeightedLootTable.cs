@@ -79,7 +79,7 @@ public class WeightedLootTable : LootTable, ISerializable
     {
         List<LootItem> drawnItems = new List<LootItem>();
 
-        while (drawnItems.Count < 1)
+        for (int i = 0; (i < 100 && drawnItems.Count < 1); i++)
         {
             LootTable drawnLootTable = this.list.Draw();
             if (drawnLootTable != null)
