@@ -113,19 +113,19 @@ public abstract class BattleAbility : IRequiresAssetBundles
 		switch (ability.GetNameKey())
 		{
 		case "AdrenalineShot":
-			battleAbility = new HasteAbility(name, abilityCooldown, charges, (float)c.DamageMultiplier, c.Duration);
+			battleAbility = new HasteAbility(name, abilityCooldown, charges, c.DamageMultiplier, c.Duration);
 			break;
 		case "AerialStrike":
-			battleAbility = new AerialStrikeAbility(name, abilityCooldown, charges, (float)c.DamageMultiplier);
+			battleAbility = new AerialStrikeAbility(name, abilityCooldown, charges, c.DamageMultiplier);
 			break;
 		case "AutoAttack":
 			battleAbility = new AutoAttackAbility(name, abilityCooldown, charges);
 			break;
 		case "Charge":
-			battleAbility = new ChargeAbility(name, abilityCooldown, charges, (float)c.DamageMultiplier, c.Turns, c.Turns2);
+			battleAbility = new ChargeAbility(name, abilityCooldown, charges, c.DamageMultiplier, c.Turns, c.Turns2);
 		  break;
 		case "ChargedShot":
-			battleAbility = new ChargedShotAbility(name, abilityCooldown, charges, (float)c.DamageMultiplier);
+			battleAbility = new ChargedShotAbility(name, abilityCooldown, charges, c.DamageMultiplier);
 			break;
 		case "ConcussionPunch":
 		{
@@ -138,16 +138,16 @@ public abstract class BattleAbility : IRequiresAssetBundles
 			break;
 		}
 		case "CorrosiveAcid":
-			battleAbility = new CorrosiveAcidAbility(name, abilityCooldown, charges, c.Duration, (float)c.DamageMultiplier, (float)c.DamageMultiplier2, c.StatChange);
+			battleAbility = new CorrosiveAcidAbility(name, abilityCooldown, charges, c.Duration, c.DamageMultiplier, c.DamageMultiplier2, c.StatChange);
 			break;
 		case "Crosswire":
 			battleAbility = new CrosswireAbility(name, abilityCooldown, charges, c.Duration, c.StatChange);
 			break;
 		case "Cut":
-			battleAbility = new CutAbility(name, abilityCooldown, charges, (float)c.DamageMultiplier, (float)c.DamageMultiplier2, c.Turns);
+			battleAbility = new CutAbility(name, abilityCooldown, charges, c.DamageMultiplier, c.DamageMultiplier2, c.Turns);
 			break;
 		case "DecayLaser":
-			battleAbility = new ResourceDepletionAbility(name, abilityCooldown, charges, (float)c.DamageMultiplier);
+			battleAbility = new ResourceDepletionAbility(name, abilityCooldown, charges, c.DamageMultiplier);
 			break;	
 		case "Defend":
 			battleAbility = new DefendAbility(name);
@@ -201,7 +201,7 @@ public abstract class BattleAbility : IRequiresAssetBundles
 			battleAbility = new LockdownAbility(name, abilityCooldown, charges, c.Turns);
 			break;
 		case "MagneticBeacon":
-			battleAbility = new MagneticBeaconAbility(name, abilityCooldown, charges, (float)c.DamageMultiplier, c.Duration);
+			battleAbility = new MagneticBeaconAbility(name, abilityCooldown, charges, c.DamageMultiplier, c.Duration);
 			break;
 		case "Mark":
 			battleAbility = new MarkAbility(name, abilityCooldown, charges, c.Duration, c.StatChange);
@@ -251,7 +251,7 @@ public abstract class BattleAbility : IRequiresAssetBundles
 			battleAbility = new HealAbility(name, abilityCooldown, charges, c.DamageMultiplier, c.DamageMultiplier2, c.Duration, VisualStatusEffectType.REPAIR, CreatureAnimationState.REPAIR); 
 			break;
         case "Sentry":
-            battleAbility = new SentryAbility(name, abilityCooldown, charges, (float)c.DamageMultiplier, c.Turns, c.Duration);
+            battleAbility = new SentryAbility(name, abilityCooldown, charges, c.DamageMultiplier, c.Turns, c.Duration);
             break;
 		case "SmallDynamiteStick":
 			battleAbility = new SmallDynamiteStickAbility(name, abilityCooldown, charges, c.DamageMultiplier);

@@ -248,17 +248,17 @@ public class Creature
             {
                 //Red Text
                 if (IsHero())
-                    SpawnFlyingText(string.Format("<i><color=#FF8888>{0}</color></i>", (int)Mathf.RoundToInt(hitpointDelta)), 0.5f);
+                    SpawnFlyingText(string.Format("<i><color=#FF8888>{0}</color></i>", Mathf.RoundToInt(hitpointDelta)), 0.5f);
                 else
-                    SpawnFlyingText(string.Format("<color=red>{0}</color>", (int)Mathf.RoundToInt(hitpointDelta)), 0.5f);
+                    SpawnFlyingText(string.Format("<color=red>{0}</color>", Mathf.RoundToInt(hitpointDelta)), 0.5f);
             }
             else if (hitpointDelta < 0)
             {
                 //Green text
                 if (IsHero())
-                    SpawnFlyingText(string.Format("<i><color=#88FF88>{0}</color></i>", Mathf.Abs((int)(Mathf.RoundToInt(hitpointDelta)))), 0.5f);
+                    SpawnFlyingText(string.Format("<i><color=#88FF88>{0}</color></i>", Mathf.Abs(Mathf.RoundToInt(hitpointDelta))), 0.5f);
                 else
-                    SpawnFlyingText(string.Format("<color=green>{0}</color>", Mathf.Abs((int)(Mathf.RoundToInt(hitpointDelta)))), 0.5f);
+                    SpawnFlyingText(string.Format("<color=green>{0}</color>", Mathf.Abs(Mathf.RoundToInt(hitpointDelta))), 0.5f);
             }
 
             if (Battle != null && !Battle.IsSimulating && Mathf.RoundToInt(hitpointDelta) != 0)

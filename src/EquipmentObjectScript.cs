@@ -87,31 +87,31 @@ public class EquipmentObjectScript : MonoBehaviour, IPointerDownHandler, IPointe
         if (defTransform) {
             // Stats are rounded with Mathf.RoundToInt, which rounds halves to the even integer:
             // 12.5 shows as 12 and 13.5 as 14.
-            string text = string.Format(TextManager.GetText("DisplayStatDEF"), Mathf.RoundToInt((float)equipment.GetStat(Stat.DEFENSE)));
+            string text = string.Format(TextManager.GetText("DisplayStatDEF"), Mathf.RoundToInt(equipment.GetStat(Stat.DEFENSE)));
             UIManager.Instance.SetCanvasText(defTransform.gameObject, text);
         }
 
         Transform resTransform = gameObject.transform.Find("EquipmentInfo/EquipmentStats/EquipmentStatsRES");
         if (resTransform) {
-            string text = string.Format(TextManager.GetText("DisplayStatRES"), Mathf.RoundToInt((float)equipment.GetStat(Stat.RESISTANCE)));
+            string text = string.Format(TextManager.GetText("DisplayStatRES"), Mathf.RoundToInt(equipment.GetStat(Stat.RESISTANCE)));
             UIManager.Instance.SetCanvasText(resTransform.gameObject, text);
         }
 
         Transform hpTransform = gameObject.transform.Find("EquipmentInfo/EquipmentStatsHPHolder/EquipmentStatsHP");
         if (hpTransform) {
-            string text = string.Format(TextManager.GetText("DisplayStatHP"), Mathf.RoundToInt((float)equipment.GetStat(Stat.HITPOINTS)));
+            string text = string.Format(TextManager.GetText("DisplayStatHP"), Mathf.RoundToInt(equipment.GetStat(Stat.HITPOINTS)));
             UIManager.Instance.SetCanvasText(hpTransform.gameObject, text);
         }
 
         Transform atkTransform = gameObject.transform.Find("EquipmentInfo/EquipmentStats/EquipmentStatsATK");
         if (atkTransform) {
-            string text = string.Format(TextManager.GetText("DisplayStatATK"), Mathf.RoundToInt((float)equipment.GetStat(Stat.ATTACK)));
+            string text = string.Format(TextManager.GetText("DisplayStatATK"), Mathf.RoundToInt(equipment.GetStat(Stat.ATTACK)));
             UIManager.Instance.SetCanvasText(atkTransform.gameObject, text);
         }
 
         Transform sciTransform = gameObject.transform.Find("EquipmentInfo/EquipmentStats/EquipmentStatsSCI");
         if (sciTransform) {
-            string text = string.Format(TextManager.GetText("DisplayStatSCI"), Mathf.RoundToInt((float)equipment.GetStat(Stat.SCIENCE)));
+            string text = string.Format(TextManager.GetText("DisplayStatSCI"), Mathf.RoundToInt(equipment.GetStat(Stat.SCIENCE)));
             UIManager.Instance.SetCanvasText(sciTransform.gameObject, text);
         }
 

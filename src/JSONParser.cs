@@ -371,7 +371,7 @@ public class JSONParser
         if (json == null || json.AsArray == null) { return null; }
         if (json is JSONArray)
         {
-            JSONArray jsonArray = (JSONArray)json.AsArray;
+            JSONArray jsonArray = json.AsArray;
             T[] returnArray = new T[jsonArray.Count];
             for (int i = 0; i < jsonArray.Count; i++)
             {

@@ -192,7 +192,7 @@ public sealed class ResourceManager
 
         if (original != null)
         {
-            obj = (GameObject)GameObject.Instantiate(original);
+            obj = GameObject.Instantiate(original);
         }
 
         return obj;

@@ -147,10 +147,10 @@ public class ShopDatabase
         {
             JSONClass itemJSON = new JSONClass();
             itemJSON["name"] = RotationAbilities[i];
-            itemsArray.Add((JSONNode)itemJSON);
+            itemsArray.Add(itemJSON);
         }
-        rotationJSON["items"] = (JSONNode)itemsArray;
-        json["rotation"] = (JSONNode)rotationJSON;
+        rotationJSON["items"] = itemsArray;
+        json["rotation"] = rotationJSON;
         return json;
     }
     public void LoadFromJSON(JSONClass json)

@@ -31,7 +31,7 @@ public class Stats : ISignable {
 	public static Stats FromJSON(SimpleJSON.JSONNode json) {
 		Stats stats = new Stats();
 		foreach (string statName in json.AsObject.GetKeys()) {
-			stats.Set((Stat)(int)Enum.Parse(typeof(Stat), statName), json[statName].AsFloat);
+			stats.Set((Stat)Enum.Parse(typeof(Stat), statName), json[statName].AsFloat);
 		}
 		return stats;
 	}

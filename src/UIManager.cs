@@ -533,21 +533,21 @@ public sealed class UIManager
 		}
 		else if (time < 60 * 60)
 		{
-			int minutes = (int)Mathf.CeilToInt(time / 60f);
+			int minutes = Mathf.CeilToInt(time / 60f);
 			return minutes == 1 ?
 				String.Format(TextManager.GetText("TimerMinute", String.Empty), minutes) :
 				String.Format(TextManager.GetText("TimerMinutes", String.Empty), minutes);
 		}
 		else if (time < 24 * 60 * 60)
 		{
-			int hours = (int)Mathf.CeilToInt(time / 3600f);
+			int hours = Mathf.CeilToInt(time / 3600f);
 			return hours == 1 ?
 				String.Format(TextManager.GetText("TimerHour", String.Empty), hours) :
 				String.Format(TextManager.GetText("TimerHours", String.Empty), hours);
 		}
 		else
 		{
-			int days = (int)Mathf.CeilToInt(time / 86400f);
+			int days = Mathf.CeilToInt(time / 86400f);
 			return days == 1 ?
 				String.Format(TextManager.GetText("TimerDay", String.Empty), days) :
 				String.Format(TextManager.GetText("TimerDays", String.Empty), days);
