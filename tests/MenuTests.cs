@@ -84,7 +84,7 @@ public class MenuTests
         TestGame.RunFor(1);
         Menu.OnPreparationObjectClick("Weapon 1");
         var starter = P.GetCurrentParty()[1].GetWeapon();
-        Tiles<WeaponLoadoutObjectScript>("SelectionHolder/Holder/List").Single(t => SocialTests.F<Weapon>(t, "Weapon").GetNameKey() == "CommonBlueRifle1").OnPointerClick(null);
+        Tiles<WeaponLoadoutObjectScript>("SelectionHolder/Holder/List").Single(t => SocialTests.PrivateField<Weapon>(t, "Weapon").GetNameKey() == "CommonBlueRifle1").OnPointerClick(null);
         Menu.OnPartyScreenObjectClick("UseEquipment");
         Assert.Equal("CommonBlueRifle1", P.GetCurrentParty()[1].GetWeapon().GetNameKey());
         Assert.Null(P.GetHeroUsingEquipment(starter)); // no teaser hero's weapon shares its id

@@ -7,7 +7,7 @@ using Xunit;
 
 public class SocialRuleTests
 {
-    static T F<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+    static T PrivateField<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
     static int Count(string text) => ChatManager.Instance.GetMixedMessages(ChatFilter.GENERAL, false, 0).Count(m => m.text == text);
 
@@ -68,7 +68,7 @@ public class SocialRuleTests
     }
 
     static string[] Rows() => UIManager.Instance.GetComponent<Transform>("AllArenaRewardsContent").Cast<Transform>()
-        .Where(t => t.gameObject).Select(t => F<Text>(t.GetComponent<ArenaRewardListItemScript>(), "LabelText").text).ToArray();
+        .Where(t => t.gameObject).Select(t => PrivateField<Text>(t.GetComponent<ArenaRewardListItemScript>(), "LabelText").text).ToArray();
 
     [Fact]
     public void StripTagsRemovesMarkupOnly()

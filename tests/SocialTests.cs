@@ -42,7 +42,7 @@ public class SocialTests
     }
 
     [Fact]
-    public void J12_SocialName()
+    public void ChosenSocialNameMustBeFreeAndOpensCommunityAndChat()
     {
         TestGame.StartReturning();
         var taken = NewName("T");
@@ -66,15 +66,15 @@ public class SocialTests
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.CHAT, 5));
     }
 
-    internal static T F<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+    internal static T PrivateField<T>(object o, string n) => (T)o.GetType().GetField(n, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
     // The community list row showing that player (the row's buttons are the prefab's inspector fields).
-    static FriendListItemScript Row(string guuid) => UnityEngine.Object.FindObjectsOfType<FriendListItemScript>().LastOrDefault(r => F<Friend>(r, "Friend").Guuid == guuid);
+    static FriendListItemScript Row(string guuid) => UnityEngine.Object.FindObjectsOfType<FriendListItemScript>().LastOrDefault(r => PrivateField<Friend>(r, "Friend").Guuid == guuid);
 
     static string Me => PlayerPrefs.GetString("ID");
 
     [Fact]
-    public void J13_CommunityAndFriends()
+    public void CommunityFindsRequestsHelpsAndRemovesFriendsAndOpensFriendChest()
     {
         var other = NewName("F");
         Send(other, "CreateUserName", "{\"name\":\"" + other + "\"}");
@@ -83,26 +83,26 @@ public class SocialTests
         Assert.True(TestGame.RunUntil(() => TestGame.State == GameStateEnum.COMMUNITY, 5));
         UIManager.Instance.GetComponent<InputField>("PlayerSearchInputField").onEndEdit.Invoke(other);
         Assert.True(TestGame.RunUntil(() => Row(other) != null, 5));
-        Assert.Equal(FriendState.NOT_FRIEND, F<Friend>(Row(other), "Friend").State);
-        F<Button>(Row(other), "AcceptButton").onClick.Invoke();
-        Assert.True(TestGame.RunUntil(() => F<Friend>(Row(other), "Friend").State == FriendState.OUTGOING_REQUEST, 5));
+        Assert.Equal(FriendState.NOT_FRIEND, PrivateField<Friend>(Row(other), "Friend").State);
+        PrivateField<Button>(Row(other), "AcceptButton").onClick.Invoke();
+        Assert.True(TestGame.RunUntil(() => PrivateField<Friend>(Row(other), "Friend").State == FriendState.OUTGOING_REQUEST, 5));
         Assert.Equal(200, Send(other, "AcceptPlayer", "{\"guuid\":\"" + Me + "\"}").Item1);
         CommunityGameState.Instance.FetchFriendList();
-        Assert.True(TestGame.RunUntil(() => F<Friend>(Row(other), "Friend").State == FriendState.FRIEND, 5));
-        F<Button>(Row(other), "AcceptButton").onClick.Invoke();
-        Assert.True(TestGame.RunUntil(() => F<Friend>(Row(other), "Friend").TimeToNextHelp > GameLogic.Instance.GetTimeOnServer(), 5));
+        Assert.True(TestGame.RunUntil(() => PrivateField<Friend>(Row(other), "Friend").State == FriendState.FRIEND, 5));
+        PrivateField<Button>(Row(other), "AcceptButton").onClick.Invoke();
+        Assert.True(TestGame.RunUntil(() => PrivateField<Friend>(Row(other), "Friend").TimeToNextHelp > GameLogic.Instance.GetTimeOnServer(), 5));
         TestGame.RunFor(1);
-        Assert.False(F<Button>(Row(other), "AcceptButton").interactable);
+        Assert.False(PrivateField<Button>(Row(other), "AcceptButton").interactable);
         var now = TestGame.Server.Now;
         try
         {
             for (int i = 1; i <= 9; i++) { var t = now().AddHours(4 * i + 1); TestGame.Server.Now = () => t; Assert.Equal(200, Send(other, "HelpFriend", "{\"guuid\":\"" + Me + "\"}").Item1); }
         }
         finally { TestGame.Server.Now = now; }
-        F<Button>(Row(other), "FullButton").onClick.Invoke();
+        PrivateField<Button>(Row(other), "FullButton").onClick.Invoke();
         UIManager.Instance.GetComponent<Button>("FriendDialogDelete").onClick.Invoke();
         UIManager.Instance.GetComponent<Button>("GenericDialogConfirm").onClick.Invoke();
-        Assert.True(TestGame.RunUntil(() => F<Friend>(Row(other), "Friend").State == FriendState.NOT_FRIEND, 5));
+        Assert.True(TestGame.RunUntil(() => PrivateField<Friend>(Row(other), "Friend").State == FriendState.NOT_FRIEND, 5));
         Assert.Equal(0, Send(other, "GetFriends").Item2["friends"].AsArray().Count);
         Assert.True(TestGame.RunUntil(() => UIManager.Instance.GetComponent<Button>("FriendChestHolder").interactable, 5));
         Func<int> resources = () => new[] { ResourceType.GOLD, ResourceType.RED, ResourceType.GREEN, ResourceType.YELLOW, ResourceType.ORICHALCUM }.Sum(Player.Instance.GetResource);
@@ -117,7 +117,7 @@ public class SocialTests
     static List<string> Lines(string list) => UIManager.Instance.GetComponent<RectTransform>(list).Cast<Transform>().Select(t => t.GetComponentInChildren<Text>().text).ToList();
 
     [Fact]
-    public void J14_Chat()
+    public void ChatSendsAndShowsGroupAndDirectMessages()
     {
         var other = NewName("C");
         Send(other, "CreateUserName", "{\"name\":\"" + other + "\"}");
@@ -141,7 +141,7 @@ public class SocialTests
     {
         MainMenuLogic.Instance.OnMainMenuButtonClick("Arena");
         Assert.True(TestGame.RunUntil(() => UnityEngine.Object.FindObjectsOfType<ArenaListItemScript>().Length > 0, 5));
-        UnityEngine.Object.FindObjectsOfType<ArenaListItemScript>().OrderBy(i => F<Arena>(i, "Arena").Id).First().OnPointerClick(null);
+        UnityEngine.Object.FindObjectsOfType<ArenaListItemScript>().OrderBy(i => PrivateField<Arena>(i, "Arena").Id).First().OnPointerClick(null);
     }
 
     // The arena's "Battle" button, then the preparation dialog's auto party and fight.
@@ -165,7 +165,7 @@ public class SocialTests
     static JsonNode MyArenaEntry() => Send(Me, "GetArenaInfo", "{\"arenaId\":" + ArenaGameState.Instance.GetArenaId() + "}").Item2["arena"]["player"];
 
     [Fact]
-    public void J15_Arena()
+    public void ArenaBattlesSpendTokensScorePointsAndPayRewards()
     {
         var now = TestGame.Server.Now;
         InBattlePhase();

@@ -24,7 +24,7 @@ public class StartTests
 
     static string Text(string name) => UIManager.Instance.Find(name).GetComponent<Text>().text;
 
-    [Fact] // J1
+    [Fact]
     public void FirstStartLandsInTheTutorialBattleWithTheStarterParty()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
@@ -32,7 +32,7 @@ public class StartTests
         Assert.Equal("Tutorial", MissionManager.Instance.CurrentMission.GetNameKey());
     }
 
-    [Fact] // J1
+    [Fact]
     public void ReturningPlayerStartsInMissions()
     {
         TestGame.StartReturning();
@@ -40,7 +40,7 @@ public class StartTests
         Assert.Contains(Player.Instance.GetCurrentParty(), h => h != null && h.GetNameKey() == "Agent");
     }
 
-    [Fact] // J2
+    [Fact]
     public void ChangesAreSavedAndRestoredByTheNextStartAndOnQuit()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
@@ -59,7 +59,7 @@ public class StartTests
         Assert.Equal(1235, Ask("LoadGame")["player"]["resources"]["GOLD"].GetValue<int>());
     }
 
-    [Fact] // J11
+    [Fact]
     public void EnergyIsSpentAndRefilledForGems()
     {
         TestGame.StartReturning();
@@ -82,7 +82,7 @@ public class StartTests
         Assert.Equal(left, Ask("QueryEnergy")["energyLeft"].GetValue<int>());
     }
 
-    [Fact] // J11
+    [Fact]
     public void EnergyRegeneratesAndARefillIsRefusedWhenGemsAreShort()
     {
         TestGame.StartReturning();
@@ -103,7 +103,7 @@ public class StartTests
         Assert.Equal(1, energy.GetCurrentEnergy());
     }
 
-    [Fact] // J19
+    [Fact]
     public void EnteringAStateWithMissingBundlesGoesThroughLoadingAssets()
     {
         TestGame.StartReturning();
@@ -117,7 +117,7 @@ public class StartTests
         Assert.True(AssetBundleManager.HasAllAssetBundles(needed.GetAssetBundleNames(), out error));
     }
 
-    [Fact] // J20
+    [Fact]
     public void AnalyticsEventsReachTheServerAndGoogle()
     {
         TestGame.StartIn(GameStateEnum.BATTLE);
@@ -135,7 +135,7 @@ public class StartTests
         Assert.Contains(Analytics.Instance.googleAnalytics.Events, e => e.Category == "Mission" && e.Action == "Start");
     }
 
-    [Fact] // J22
+    [Fact]
     public void StartRegistersForPushNotifications()
     {
         NotificationHandler.Registrations.Clear();
