@@ -167,17 +167,17 @@ public class ActiveAbility : Ability, IRequiresAssetBundles, ISerializable {
 
     public Dictionary<ResourceType, float> GetDestroyRefunds()
     {
-        Dictionary<ResourceType, float> re = new Dictionary<ResourceType, float>();
-        List<ResourceCost> val;
-        if (Template.UpgradeCosts.TryGetValue(1, out val))
+        Dictionary<ResourceType, float> refunds = new Dictionary<ResourceType, float>();
+        List<ResourceCost> costs;
+        if (Template.UpgradeCosts.TryGetValue(1, out costs))
         {
-            foreach (ResourceCost a in val)
+            foreach (ResourceCost cost in costs)
             {
-                re[a.GetResourceType()] = a.GetAmount();
+                refunds[cost.GetResourceType()] = cost.GetAmount();
             }
         }
 
-        return re;
+        return refunds;
     }
 
 

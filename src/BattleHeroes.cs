@@ -309,9 +309,9 @@ public partial class Battle
         {
             float cameraRelativeZ = CameraZoom * 10f;
             Vector3 locationForward = DefaultCameraPosition + DefaultCameraRotation * Vector3.forward * 10;
-            Quaternion roatibi = Quaternion.Euler(DefaultCameraRotation.eulerAngles + new Vector3(0f, -CameraRotationY, 0f));
-            BattleLogic.Instance.BattleCamera.transform.position = locationForward + roatibi * Vector3.back * cameraRelativeZ;
-            BattleLogic.Instance.BattleCamera.transform.rotation = roatibi;
+            Quaternion cameraRotation = Quaternion.Euler(DefaultCameraRotation.eulerAngles + new Vector3(0f, -CameraRotationY, 0f));
+            BattleLogic.Instance.BattleCamera.transform.position = locationForward + cameraRotation * Vector3.back * cameraRelativeZ;
+            BattleLogic.Instance.BattleCamera.transform.rotation = cameraRotation;
 
             for (int i = 0; i < Heroes.Count; i++)
             {

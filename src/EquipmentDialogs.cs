@@ -12,7 +12,7 @@ public class EquipmentDialogs
     {
         MainMenuLogic.Instance.OpenDialog("EquipmentEquipDialog");
         UIManager.Instance.SetCanvasText("EquipmentEquipItemName", string.Format(TextManager.GetText("EquipmentEquipItemName"), newItem.GetName()));
-        Stat[] array = new Stat[5]
+        Stat[] stats = new Stat[5]
         {
             Stat.HITPOINTS,
             Stat.ATTACK,
@@ -20,7 +20,7 @@ public class EquipmentDialogs
             Stat.DEFENSE,
             Stat.RESISTANCE
         };
-        string[] array2 = new string[5]
+        string[] statTextIds = new string[5]
         {
             "EquipmentEquipStatsHP",
             "EquipmentEquipStatsATK",
@@ -28,24 +28,24 @@ public class EquipmentDialogs
             "EquipmentEquipStatsDEF",
             "EquipmentEquipStatsRES"
         };
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < stats.Length; i++)
         {
-            Stat index = array[i];
-            string text = array2[i];
-            float num = Mathf.RoundToInt(hero.GetStat(index));
-            float num2 = Mathf.RoundToInt(hero.GetPotentialStat(index, newItem));
-            UIManager.Instance.SetCanvasText(text, string.Format(TextManager.GetText("EquipmentStatChange"), num, num2));
-            if ((int)num == (int)num2)
+            Stat stat = stats[i];
+            string statTextId = statTextIds[i];
+            float currentValue = Mathf.RoundToInt(hero.GetStat(stat));
+            float newValue = Mathf.RoundToInt(hero.GetPotentialStat(stat, newItem));
+            UIManager.Instance.SetCanvasText(statTextId, string.Format(TextManager.GetText("EquipmentStatChange"), currentValue, newValue));
+            if ((int)currentValue == (int)newValue)
             {
-                UIManager.Instance.SetCanvasTextColor(text, new Color(0.19607843f, 0.19607843f, 0.19607843f, 1f));
+                UIManager.Instance.SetCanvasTextColor(statTextId, new Color(0.19607843f, 0.19607843f, 0.19607843f, 1f));
             }
-            else if (num > num2)
+            else if (currentValue > newValue)
             {
-                UIManager.Instance.SetCanvasTextColor(text, Color.red);
+                UIManager.Instance.SetCanvasTextColor(statTextId, Color.red);
             }
             else
             {
-                UIManager.Instance.SetCanvasTextColor(text, Color.green);
+                UIManager.Instance.SetCanvasTextColor(statTextId, Color.green);
             }
         }
         Hero heroUsingEquipment = GameLogic.Instance.Player.GetHeroUsingEquipment(newItem);
@@ -69,9 +69,9 @@ public class EquipmentDialogs
         }
         if (oldItem != null && oldItem.GetIconName() != null)
         {
-            Sprite sprite2 = ResourceManager.Instance.LoadResource<Sprite>(oldItem.GetIconName());
+            Sprite oldItemSprite = ResourceManager.Instance.LoadResource<Sprite>(oldItem.GetIconName());
             UIManager.Instance.EnableObject(UIManager.Instance.Find("EquipmentEquipOldItemImage/Image"), true);
-            UIManager.Instance.SetSprite(UIManager.Instance.Find("EquipmentEquipOldItemImage/Image"), sprite2);
+            UIManager.Instance.SetSprite(UIManager.Instance.Find("EquipmentEquipOldItemImage/Image"), oldItemSprite);
         }
         else
         {
@@ -79,9 +79,9 @@ public class EquipmentDialogs
         }
         if (hero.GetIconName() != null)
         {
-            Sprite sprite3 = ResourceManager.Instance.LoadResource<Sprite>(hero.GetIconName());
+            Sprite heroSprite = ResourceManager.Instance.LoadResource<Sprite>(hero.GetIconName());
             UIManager.Instance.EnableObject(UIManager.Instance.Find("EquipmentEquipHeroImage"), true);
-            UIManager.Instance.SetSprite(UIManager.Instance.Find("EquipmentEquipHeroImage/Image"), sprite3);
+            UIManager.Instance.SetSprite(UIManager.Instance.Find("EquipmentEquipHeroImage/Image"), heroSprite);
         }
         else
         {
@@ -106,15 +106,15 @@ public class EquipmentDialogs
         UIManager.Instance.SetCanvasText("EquipmentInfoStatsDEF", string.Format(TextManager.GetText("DisplayStatDEF"), Mathf.RoundToInt(equipment.GetStat(Stat.DEFENSE))));
         UIManager.Instance.SetCanvasText("EquipmentInfoStatsRES", string.Format(TextManager.GetText("DisplayStatRES"), Mathf.RoundToInt(equipment.GetStat(Stat.RESISTANCE))));
         UIManager.Instance.SetCanvasText("EquipmentInfoStatsHP", string.Format(TextManager.GetText("DisplayStatHP"), Mathf.RoundToInt(equipment.GetStat(Stat.HITPOINTS))));
-        string text2 = TextManager.GetText("EmptyPassiveAbilityName");
-        string text3 = string.Empty;
+        string passiveName = TextManager.GetText("EmptyPassiveAbilityName");
+        string passiveDescription = string.Empty;
         if (equipment.GetPassiveAbility() != null)
         {
-            text2 = equipment.GetPassiveAbility().GetName();
-            text3 = equipment.GetPassiveAbility().GetDescription();
+            passiveName = equipment.GetPassiveAbility().GetName();
+            passiveDescription = equipment.GetPassiveAbility().GetDescription();
         }
-        UIManager.Instance.SetCanvasText("EquipmentInfoPassive", string.Format(TextManager.GetText("PassiveAbilityName"), text2));
-        UIManager.Instance.SetCanvasText("EquipmentInfoPassiveDescription", text3);
+        UIManager.Instance.SetCanvasText("EquipmentInfoPassive", string.Format(TextManager.GetText("PassiveAbilityName"), passiveName));
+        UIManager.Instance.SetCanvasText("EquipmentInfoPassiveDescription", passiveDescription);
         Hero heroUsingEquipment = GameLogic.Instance.Player.GetHeroUsingEquipment(equipment);
         if (heroUsingEquipment != null)
         {
@@ -164,7 +164,7 @@ public class EquipmentDialogs
         UIManager.Instance.SetSprite(UIManager.Instance.Find("ConfirmEquipmentUpgradeDialog/ConfirmEquipmentAbility/AbilityBackground/Image"), sprite);
         Sprite rarityIcon = PreparationDialogs.GetRarityIcon(equipment.GetRarity());
         UIManager.Instance.SetSprite(UIManager.Instance.Find("ConfirmEquipmentUpgradeDialog/ConfirmEquipmentRarity"), rarityIcon);
-        Stat[] array = new Stat[5]
+        Stat[] stats = new Stat[5]
         {
             Stat.HITPOINTS,
             Stat.ATTACK,
@@ -172,7 +172,7 @@ public class EquipmentDialogs
             Stat.DEFENSE,
             Stat.RESISTANCE
         };
-        string[] array2 = new string[5]
+        string[] statTextIds = new string[5]
         {
             "ConfirmEquipmentStatsHP",
             "ConfirmEquipmentStatsATK",
@@ -186,37 +186,37 @@ public class EquipmentDialogs
             text = equipment.GetPassiveAbility().GetDescription();
         }
         UIManager.Instance.SetCanvasText(UIManager.Instance.Find("ConfirmEquipmentUpgradeDialog/ConfirmEquipmentPassive"), string.Format(TextManager.GetText("PassiveAbilityName"), text));
-        string text2 = string.Empty;
+        string costText = string.Empty;
         List<ResourceCost> resourceCosts = equipment.GetResourceCosts();
         if (resourceCosts != null)
         {
             foreach (ResourceCost item in resourceCosts)
             {
-                string arg = TextManager.GetText(item.GetResourceType().ToString());
+                string resourceName = TextManager.GetText(item.GetResourceType().ToString());
                 int resource = Player.Instance.GetResource(item.GetResourceType());
-                int num = resource - item.GetAmount();
-                if (num >= 0)
+                int remaining = resource - item.GetAmount();
+                if (remaining >= 0)
                 {
-                    text2 += string.Format(TextManager.GetText("UpgradeAbilityCost"), arg, resource, num, item.GetAmount());
+                    costText += string.Format(TextManager.GetText("UpgradeAbilityCost"), resourceName, resource, remaining, item.GetAmount());
                 }
                 else
                 {
-                    text2 += string.Format(TextManager.GetText("UpgradeAbilityCostNotEnough"), arg, resource, num, item.GetAmount());
+                    costText += string.Format(TextManager.GetText("UpgradeAbilityCostNotEnough"), resourceName, resource, remaining, item.GetAmount());
                 }
-                text2 += System.Environment.NewLine;
+                costText += System.Environment.NewLine;
             }
         }
-        UIManager.Instance.SetCanvasText("ConfirmEquipmentUpgradeCost", text2);
+        UIManager.Instance.SetCanvasText("ConfirmEquipmentUpgradeCost", costText);
         if (!equipment.CanLevelUp())
         {
             UIManager.Instance.EnableButton(UIManager.Instance.Find("ConfirmEquipmentUpgradeDialog/ConfirmButton"), false);
             UIManager.Instance.SetCanvasText("ConfirmEquipmentUpgradeLevel", string.Format(TextManager.GetText("UpgradeLevel"), equipment.GetLevel(), equipment.GetLevel()));
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < stats.Length; i++)
             {
-                Stat stat = array[i];
-                string canvasElementId = array2[i];
-                float stat2 = Mathf.RoundToInt(equipment.GetStat(stat));
-                UIManager.Instance.SetCanvasText(canvasElementId, string.Format(TextManager.GetText("EquipmentStatChange"), stat2, stat2));
+                Stat stat = stats[i];
+                string canvasElementId = statTextIds[i];
+                float value = Mathf.RoundToInt(equipment.GetStat(stat));
+                UIManager.Instance.SetCanvasText(canvasElementId, string.Format(TextManager.GetText("EquipmentStatChange"), value, value));
             }
         }
         else
@@ -226,23 +226,23 @@ public class EquipmentDialogs
             {
                 UIManager.Instance.EnableButton(UIManager.Instance.Find("ConfirmEquipmentUpgradeDialog/ConfirmButton"), false);
             }
-            for (int j = 0; j < array.Length; j++)
+            for (int j = 0; j < stats.Length; j++)
             {
-                Stat stat3 = array[j];
-                string canvasElementId2 = array2[j];
-                float num2 = Mathf.RoundToInt(equipment.GetStat(stat3));
-                float num3 = Mathf.RoundToInt(equipment.GetStat(stat3) + equipment.GetStatPerLevel(stat3));
-                if ((int)num2 == (int)num3)
+                Stat stat = stats[j];
+                string canvasElementId = statTextIds[j];
+                float currentValue = Mathf.RoundToInt(equipment.GetStat(stat));
+                float nextLevelValue = Mathf.RoundToInt(equipment.GetStat(stat) + equipment.GetStatPerLevel(stat));
+                if ((int)currentValue == (int)nextLevelValue)
                 {
-                    UIManager.Instance.SetCanvasText(canvasElementId2, string.Format(TextManager.GetText("EquipmentStatChangeEqual"), num2, num3));
+                    UIManager.Instance.SetCanvasText(canvasElementId, string.Format(TextManager.GetText("EquipmentStatChangeEqual"), currentValue, nextLevelValue));
                 }
-                else if (num2 > num3)
+                else if (currentValue > nextLevelValue)
                 {
-                    UIManager.Instance.SetCanvasText(canvasElementId2, string.Format(TextManager.GetText("EquipmentStatChangeLower"), num2, num3));
+                    UIManager.Instance.SetCanvasText(canvasElementId, string.Format(TextManager.GetText("EquipmentStatChangeLower"), currentValue, nextLevelValue));
                 }
                 else
                 {
-                    UIManager.Instance.SetCanvasText(canvasElementId2, string.Format(TextManager.GetText("EquipmentStatChangeHigher"), num2, num3));
+                    UIManager.Instance.SetCanvasText(canvasElementId, string.Format(TextManager.GetText("EquipmentStatChangeHigher"), currentValue, nextLevelValue));
                 }
             }
         }
@@ -267,8 +267,8 @@ public class EquipmentDialogs
         {
             foreach (KeyValuePair<ResourceType, float> item in destroyRefunds)
             {
-                string arg = TextManager.GetText(item.Key.ToString());
-                text += string.Format(TextManager.GetText("DestroyRefund"), arg, Mathf.CeilToInt(item.Value));
+                string resourceName = TextManager.GetText(item.Key.ToString());
+                text += string.Format(TextManager.GetText("DestroyRefund"), resourceName, Mathf.CeilToInt(item.Value));
                 text += "\n";
             }
         }

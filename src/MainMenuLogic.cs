@@ -482,7 +482,6 @@ public class MainMenuLogic : MonoBehaviour
 
     public void OnSettingsScreenObjectInteraction(string value)
     {
-        bool expectedToBeTrue = true;
         string[] splits = value.Split(new string[] { " " }, StringSplitOptions.None);
         string clickedType = splits[0];
         switch (clickedType)
@@ -520,7 +519,7 @@ public class MainMenuLogic : MonoBehaviour
                 }
                 break;
             case "FramerateLimit":
-                GameLogic.Instance.IsFramerateLimited ^= expectedToBeTrue;
+                GameLogic.Instance.IsFramerateLimited = !GameLogic.Instance.IsFramerateLimited;
                 SettingsGameState.UpdateFramelimitButton();
                 break;
             case "Reset":

@@ -225,10 +225,10 @@ public class MissionsGameState : GameState
 
 	public void SetSelectedWorld( World world )
 	{
-		RequiredAssetBundles rab = new RequiredAssetBundles();
-		rab.AddRequiredAssetBundles ( world );		
+		RequiredAssetBundles requiredAssetBundles = new RequiredAssetBundles();
+		requiredAssetBundles.AddRequiredAssetBundles ( world );		
 
-		GameLogic.Instance.LoadRequiredAssetBundles( rab, delegate() {
+		GameLogic.Instance.LoadRequiredAssetBundles( requiredAssetBundles, delegate() {
 			SelectedWorld = world;
 
 			var sprite = world.GetBackgroundSprite();

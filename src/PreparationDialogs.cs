@@ -543,14 +543,14 @@ public class PreparationDialogs
 
 	public static void SetAbilityCosts(GameObject costHolder, AbilityResources cost)
 	{
-		List<GameObject> childs = new List<GameObject>();
+		List<GameObject> children = new List<GameObject>();
 
 		// Clear previous
 		foreach (Transform child in costHolder.transform)
 		{
-			childs.Add(child.gameObject);
+			children.Add(child.gameObject);
 		}
-		childs.ForEach(child => GameObject.Destroy(child));
+		children.ForEach(child => GameObject.Destroy(child));
 
 		// Make new display
 
@@ -558,35 +558,35 @@ public class PreparationDialogs
 		{
 			for (int i = 0; i < types.Length; i++)
 			{
-				int nooor = (cost.GetResource(types[i]));
-				if (nooor > 0)
+				int amount = (cost.GetResource(types[i]));
+				if (amount > 0)
 				{
 					switch (types[i])
 					{
 					case AbilityResource.NONE:
 					case AbilityResource.COLOURLESS:
-						AddCostResourceUI("Prefabs/UI/MainMenu/PartyScreen/ColorlessCost", costHolder, nooor);
+						AddCostResourceUI("Prefabs/UI/MainMenu/PartyScreen/ColorlessCost", costHolder, amount);
 						break;
 					case AbilityResource.RED:
-						for (int j = 0; j < nooor; j++)
+						for (int j = 0; j < amount; j++)
 						{
 							AddCostResourceUI("Prefabs/UI/MainMenu/PartyScreen/RedCost", costHolder, 1);
 						}
 						break;
 					case AbilityResource.YELLOW:
-						for (int j = 0; j < nooor; j++)
+						for (int j = 0; j < amount; j++)
 							AddCostResourceUI("Prefabs/UI/MainMenu/PartyScreen/YellowCost", costHolder, 1);
 						break;
 					case AbilityResource.GREEN:
-						for (int j = 0; j < nooor; j++)
+						for (int j = 0; j < amount; j++)
 							AddCostResourceUI("Prefabs/UI/MainMenu/PartyScreen/GreenCost", costHolder, 1);
 						break;
 					case AbilityResource.BLUE:
-						for (int j = 0; j < nooor; j++)
+						for (int j = 0; j < amount; j++)
 							AddCostResourceUI("Prefabs/UI/MainMenu/PartyScreen/BlueCost", costHolder, 1);
 						break;
 					case AbilityResource.PURPLE:
-						for (int j = 0; j < nooor; j++)
+						for (int j = 0; j < amount; j++)
 							AddCostResourceUI("Prefabs/UI/MainMenu/PartyScreen/YellowCost", costHolder, 1);
 						break;
 					}
@@ -629,12 +629,12 @@ public class PreparationDialogs
 
 		// Clear the previous entries, if any
 		GameObject currentlyEquippedUI = null;
-		List<GameObject> childs = new List<GameObject>(); 
+		List<GameObject> children = new List<GameObject>(); 
 		foreach(Transform child in heroesListGO.transform)
 		{
-			childs.Add(child.gameObject);
+			children.Add(child.gameObject);
 		}
-		childs.ForEach(child => GameObject.DestroyImmediate(child));
+		children.ForEach(child => GameObject.DestroyImmediate(child));
 
 		var party = Player.Instance.GetCurrentParty();
 		var currentHeroInSlot = party[i];
@@ -730,12 +730,12 @@ public class PreparationDialogs
 
 		// Clear the previous entries, if any
 		GameObject currentlyEquippedUI = null;
-		List<GameObject> childs = new List<GameObject>(); 
+		List<GameObject> children = new List<GameObject>(); 
 		foreach(Transform child in weaponListGO.transform)
 		{
-			childs.Add(child.gameObject);
+			children.Add(child.gameObject);
 		}
-		childs.ForEach(child => GameObject.DestroyImmediate(child));
+		children.ForEach(child => GameObject.DestroyImmediate(child));
 
 		List<Weapon> weaponsInUse = new List<Weapon>();
 		foreach (var ability in party)
@@ -812,12 +812,12 @@ public class PreparationDialogs
 		ScrollRect selectionScrollRect = GameObject.Find("SelectionHolder/Holder").GetComponent<ScrollRect>();
 
 		// Clear the previous entries, if any
-		List<GameObject> childs = new List<GameObject>(); 
+		List<GameObject> children = new List<GameObject>(); 
 		foreach(Transform child in abilityListGO.transform)
 		{
-			childs.Add(child.gameObject);
+			children.Add(child.gameObject);
 		}
-		childs.ForEach(child => GameObject.DestroyImmediate(child));
+		children.ForEach(child => GameObject.DestroyImmediate(child));
 
 		var removeButton = UIManager.Instance.GetComponent<Button>("SelectItemDialogBackground/RemoveButton");
 		if ( removeButton)

@@ -212,10 +212,10 @@ public sealed class ResourceManager
             return cachedResult.success;
         }
 
-        var extractedXassetBundle = ExtractAssetBundleName.Match(prefabName);
-        if (extractedXassetBundle.Success) {
-            assetBundleName = extractedXassetBundle.Groups[1].Value;
-            assetName = extractedXassetBundle.Groups[2].Value;
+        var assetBundleMatch = ExtractAssetBundleName.Match(prefabName);
+        if (assetBundleMatch.Success) {
+            assetBundleName = assetBundleMatch.Groups[1].Value;
+            assetName = assetBundleMatch.Groups[2].Value;
             CachedRegexResults[prefabName] = new CachedRegexResult {
                 assetBundleName = assetBundleName,
                 assetName = assetName,

@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using SimpleJSON;
 
-public delegate void GenericDelegate(WWW w, int handleint );
+public delegate void GenericDelegate(WWW w, int handle );
 
 public class SaveGameManager
 {

@@ -221,16 +221,16 @@ public class ServerCommunication : MonoBehaviour
 
     public int UseEnergy(int energy, GenericDelegate callback)
     {
-        JSONNode eninfo = new JSONClass();
-        eninfo["energy"].AsInt = energy;
-        return GenericSend("UseEnergy", eninfo, callback);
+        JSONNode energyInfo = new JSONClass();
+        energyInfo["energy"].AsInt = energy;
+        return GenericSend("UseEnergy", energyInfo, callback);
     }
 
     public int AddMaxEnergy(int energy, GenericDelegate callback)
     {
-        JSONNode eninfo = new JSONClass();
-        eninfo["energy"].AsInt = energy;
-        return GenericSend("AddMaxEnergy", eninfo, callback);
+        JSONNode energyInfo = new JSONClass();
+        energyInfo["energy"].AsInt = energy;
+        return GenericSend("AddMaxEnergy", energyInfo, callback);
     }
 
 

@@ -93,14 +93,14 @@ public class WeaponLoadoutObjectScript : MonoBehaviour, IPointerDownHandler, IPo
             UIManager.Instance.SetCanvasText(statObjs[i], text);
         }
 
-        Transform equipmentPassieTransform = gameObject.transform.Find(@"Image/EquipmentPassive");
+        Transform equipmentPassiveTransform = gameObject.transform.Find(@"Image/EquipmentPassive");
 
-        if (equipmentPassieTransform) {
+        if (equipmentPassiveTransform) {
             string equipmentPassive = TextManager.GetText("EmptyPassiveAbilityName");
             if (weapon.GetPassiveAbility() != null) {
                 equipmentPassive = weapon.GetPassiveAbility().GetName();
             }
-            UIManager.Instance.SetCanvasText(equipmentPassieTransform.gameObject, string.Format(TextManager.GetText("PassiveAbilityName"), equipmentPassive));
+            UIManager.Instance.SetCanvasText(equipmentPassiveTransform.gameObject, string.Format(TextManager.GetText("PassiveAbilityName"), equipmentPassive));
         }
 
         if (weapon.GetLevel() >= weapon.GetRank()) {
