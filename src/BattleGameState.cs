@@ -52,7 +52,7 @@ public class BattleGameState : GameState
         // Keep the device awake
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
-        Application.targetFrameRate = GameLogic.Instance.IsFramerateLimited ? 30 : 0;
+        Application.targetFrameRate = GameLogic.Instance.IsFramerateLimited ? GameLogic.BATTLE_FRAMES_PER_SECOND : 0;
 
         SoundManager.Instance.PauseBackground(true);
 
@@ -114,7 +114,7 @@ public class BattleGameState : GameState
     // Exit action
     public override bool ExitAction()
     {
-        Application.targetFrameRate = GameLogic.Instance.IsFramerateLimited ? 30 : 0;
+        Application.targetFrameRate = GameLogic.Instance.IsFramerateLimited ? GameLogic.MENU_FRAMES_PER_SECOND : 0;
         Screen.sleepTimeout = SleepTimeout.SystemSetting;
         SoundManager.Instance.SetNewMenuMusic();
         SoundManager.Instance.PauseBackground(true);
@@ -170,7 +170,7 @@ public class BattleGameState : GameState
         {
             ReviveAmount++;
 
-            Player.Instance.AddResources(ResourceType.GEMS, -10);
+            Player.Instance.AddResources(ResourceType.GEMS, -GameLogic.REVIVE_COST);
             Analytics.Instance.GenericSendEvent("Battle", "Revive", MissionManager.Instance.CurrentMission.GetAnalyticsName(MissionManager.Instance.CurrentDifficulty), ReviveAmount, true);
 
             Battle.Revive();

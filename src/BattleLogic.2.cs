@@ -121,7 +121,7 @@ public partial class Battle
                 0 :
                 1;
             Application.targetFrameRate = GameLogic.Instance.IsFramerateLimited ?
-                isPaused ? 30 : 30 :
+                isPaused ? GameLogic.MENU_FRAMES_PER_SECOND : GameLogic.BATTLE_FRAMES_PER_SECOND :
                 0;
             Screen.sleepTimeout = isPaused ?
                 SleepTimeout.SystemSetting :
@@ -414,13 +414,13 @@ public partial class Battle
 
         public MeleeAttack SpawnMeleeAttack(Creature originator, Creature target, DamageType damageType, float attackDamage, int delayInMs, float damageMultiplier = 1f, ProjectileTemplate template = null)
         {
-            MeleeAttack melleAttack = new MeleeAttack(originator, target, damageType, attackDamage, delayInMs, damageMultiplier);
+            MeleeAttack meleeAttack = new MeleeAttack(originator, target, damageType, attackDamage, delayInMs, damageMultiplier);
             if (!IsSimulating)
             {
-                SpawnBattleObjectVisualisation(melleAttack, template, target.Position);
+                SpawnBattleObjectVisualisation(meleeAttack, template, target.Position);
             }
-            AddBattleObject(melleAttack);
-            return melleAttack;
+            AddBattleObject(meleeAttack);
+            return meleeAttack;
         }
 
         public void SpawnPowersurge(Creature target, float radius, float damagePerSecond, int durationInMs, Faction faction, ProjectileTemplate template, ProjectileTemplate sparkTemplate)

@@ -94,7 +94,7 @@ public class BattleLogic : MonoBehaviour
     {
         // Hero icons collected here and the loot assets added later are loaded as one batch before
         // the reward list is filled.
-        RequiredAssetBundles rab = new RequiredAssetBundles ();
+        RequiredAssetBundles requiredAssetBundles = new RequiredAssetBundles ();
         var heroes = GameLogic.Instance.Player.GetCurrentParty();
         // Levels and XP are read before any reward is granted, so DisplayHeroXP can animate from
         // these values to the ones it reads afterwards.
@@ -105,7 +105,7 @@ public class BattleLogic : MonoBehaviour
             var hero = heroes [i];
             //add hero icons to required asset bundles
             string assetName = hero.GetIconName ();
-            rab.AddAsset (assetName);
+            requiredAssetBundles.AddAsset (assetName);
             oldLevels [i] = hero.GetLevel ();
             oldXp [i] = hero.GetXP ();
         }
@@ -130,10 +130,10 @@ public class BattleLogic : MonoBehaviour
 
         Loot.AddRange(result);
 
-        LootUtility.GetRequiredAssetBundles (rab, Loot);
+        LootUtility.GetRequiredAssetBundles (requiredAssetBundles, Loot);
 
         //Open the Battle Won Dialog
-        GameLogic.Instance.LoadRequiredAssetBundles(rab, () => {
+        GameLogic.Instance.LoadRequiredAssetBundles(requiredAssetBundles, () => {
             FillBattleWonResultDialog(Loot);
         }, () => {
             FillBattleWonResultDialog(Loot);
@@ -366,20 +366,20 @@ public class BattleLogic : MonoBehaviour
 
         string gemString = TextManager.GetText(ResourceType.GEMS.ToString(), "");
         int gemAmount = Player.Instance.GetResource(ResourceType.GEMS);
-        // The threshold is a fixed 10 gems. With 25 gems the text shows 25 and 15 left, and only
+        // The threshold is a fixed REVIVE_COST of 10 gems. With 25 gems the text shows 25 and 15 left, and only
         // the confirm button is shown. With 4 gems it shows 4 and 6 missing, and only the buy-gems
         // button is shown.
-        if (10 <= gemAmount)
+        if (GameLogic.REVIVE_COST <= gemAmount)
         {
             UIManager.Instance.SetCanvasText("ConfirmReviveTitle", TextManager.GetText("ConfirmReviveTitle", ""));
-            UIManager.Instance.SetCanvasText("ConfirmReviveCost", string.Format(TextManager.GetText("UpgradeCost", ""), gemString, gemAmount, gemAmount - 10));
+            UIManager.Instance.SetCanvasText("ConfirmReviveCost", string.Format(TextManager.GetText("UpgradeCost", ""), gemString, gemAmount, gemAmount - GameLogic.REVIVE_COST));
             UIManager.Instance.EnableObject(UIManager.Instance.Find("ConfirmReviveDialog/ConfirmButton"), true);
             UIManager.Instance.EnableObject(UIManager.Instance.Find("ConfirmReviveDialog/BuyGemsButton"), false);
         }
         else
         {
             UIManager.Instance.SetCanvasText("ConfirmReviveTitle", TextManager.GetText("ConfirmReviveTitleNotEnough", ""));
-            UIManager.Instance.SetCanvasText("ConfirmReviveCost", string.Format(TextManager.GetText("UpgradeCostNotEnough", ""), gemString, gemAmount, 10 - gemAmount));
+            UIManager.Instance.SetCanvasText("ConfirmReviveCost", string.Format(TextManager.GetText("UpgradeCostNotEnough", ""), gemString, gemAmount, GameLogic.REVIVE_COST - gemAmount));
             UIManager.Instance.EnableObject(UIManager.Instance.Find("ConfirmReviveDialog/ConfirmButton"), false);
             UIManager.Instance.EnableObject(UIManager.Instance.Find("ConfirmReviveDialog/BuyGemsButton"), true);
         }

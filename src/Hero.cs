@@ -176,15 +176,15 @@ public class Hero : IRequiresAssetBundles, ISerializable {
 	}
 
 	public void LevelUp() {
-		while(XP >= GameLogic.Instance.GetXPNeededForLevel(Level) && Level != 25) {
+		while(XP >= GameLogic.Instance.GetXPNeededForLevel(Level) && Level != GameLogic.MAX_HERO_LEVEL) {
 			Level++;
 			CheckAbilityUnlock();
-			if ( Level < 25) {
+			if ( Level < GameLogic.MAX_HERO_LEVEL) {
 				XP -= GameLogic.Instance.GetXPNeededForLevel(Level - 1);
 			}
 		}
-		if (Level >= 25) {
-			Level = 25;
+		if (Level >= GameLogic.MAX_HERO_LEVEL) {
+			Level = GameLogic.MAX_HERO_LEVEL;
 			XP = GameLogic.Instance.GetXPNeededForLevel(Level);
 		}
 		RecalculateCurrentStats();
@@ -304,7 +304,7 @@ public class Hero : IRequiresAssetBundles, ISerializable {
 	}
 
 	public bool AddXP(int xp) {
-		if (Level == 25) {
+		if (Level == GameLogic.MAX_HERO_LEVEL) {
 			return false;
 		}
 		XP += xp;

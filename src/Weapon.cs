@@ -111,23 +111,23 @@ public partial class Weapon : Equipment, ISerializable
 
     public override Dictionary<ResourceType, float> GetDestroyRefunds()
     {
-        Dictionary<ResourceType, float> re = new Dictionary<ResourceType, float>();
-        for (int ii = Level; ii > 0; ii--)
+        Dictionary<ResourceType, float> refunds = new Dictionary<ResourceType, float>();
+        for (int level = Level; level > 0; level--)
         {
-            List<ResourceCost> val;
-            int checkon = ii == 10 ? ii - 1 : ii;
-            if (WeaponDatabase.Instance.WeaponUpgradeCosts.TryGetValue(checkon, out val))
+            List<ResourceCost> costs;
+            int costLevel = level == 10 ? level - 1 : level;
+            if (WeaponDatabase.Instance.WeaponUpgradeCosts.TryGetValue(costLevel, out costs))
             {
-                foreach (ResourceCost a in val)
+                foreach (ResourceCost cost in costs)
                 {
                     float amount = 0;
-                    re.TryGetValue(a.GetResourceType(), out amount);
-                    re[a.GetResourceType()] = amount + a.GetAmount() * 0.25f * GameLogic.Instance.RefundRarityModifier(Rarity);
+                    refunds.TryGetValue(cost.GetResourceType(), out amount);
+                    refunds[cost.GetResourceType()] = amount + cost.GetAmount() * GameLogic.REFUND_FRACTION * GameLogic.Instance.RefundRarityModifier(Rarity);
                 }
             }
         }
 
-        return re;
+        return refunds;
     }
 
     public override System.Text.StringBuilder GetDataToHash(System.Text.StringBuilder sb = null)
