@@ -36,7 +36,7 @@ public class AerialStrikeAbility : SimpleBattleAbility
     {
         DamagePerBomb = Originator.GetAttackPower(DamageType.PHYSICAL) / BOMBS;
         Projectile = Battle.SpawnAirstrike(Originator, DamagePerBomb, DamageMultiplier, Originator.GetFaction(), Template, BombTemplate);
-        ml = SPEED_1500;
+        CompletionDelayInMs = SPEED_1500;
         SetState(STATE_COMPLETE);
     }
 

@@ -47,7 +47,7 @@ public class BerserkAbility : SimpleBattleAbility
 		SetContext(originator, battle, target);
 		if (target != null && !target.IsDead)
 		{
-	          	SetState(1);
+	          	SetState(STATE_ANIMATE);
 	    }
 		return true;
     }
@@ -61,12 +61,12 @@ public class BerserkAbility : SimpleBattleAbility
     protected override void OnFireAnimationEvent()
     {
 		IsActive = true;	
-        ml = SPEED_500;
+        CompletionDelayInMs = SPEED_500;
 		float stat = Originator.GetAttackPower(DamageType.TECHNOLOGICAL);
         Battle.AddStatusEffect(Target, new StatsStatusEffect(new Stats().Set(Stat.BERSERK, BerserkChance), DurationInMs),
             StatusEffectType.BERSERK, VisualStatusEffectType.CHARGE);
         Battle.AddStatusEffect(Target, new StatsStatusEffect(new Stats().Set(Stat.ATTACK_MULTIPLIER, ATKIncrease), DurationInMs));
-        SetState(3);
+        SetState(STATE_COMPLETE);
     }
 
     public override void GetRequiredAssetBundles(RequiredAssetBundles assetBundles)

@@ -46,7 +46,7 @@ public class ChargeAbility : SimpleBattleAbility
 		SetContext(originator, battle, target);
 		if (target != null && !target.IsDead)
 		{
-	          	SetState(1);
+	          	SetState(STATE_ANIMATE);
 	    }
 		return true;
     }
@@ -59,12 +59,12 @@ public class ChargeAbility : SimpleBattleAbility
     
     protected override void OnFireAnimationEvent()
     {
-		ml = SPEED_500;
+		CompletionDelayInMs = SPEED_500;
 		float statBuff = Originator.GetAttackPower(DamageType.TECHNOLOGICAL);
 		float damageMultiplier = DamageMultiplier;
         Battle.AddStatusEffect(Target, new TurnsStatsStatusEffect(new Stats().Set(Stat.SPEED_MULTIPLIER, -0.5f), Target.Turn + TurnsForSlow), StatusEffectType.SLOW, VisualStatusEffectType.SLOW);
         Battle.AddStatusEffect(Target, new TurnsStatsStatusEffect(new Stats().Set(Stat.ATTACK_MULTIPLIER, damageMultiplier), Target.Turn + TurnsForAttackBoost), StatusEffectType.DAMAGE_BOOST, VisualStatusEffectType.CHARGE);
-        SetState(3);
+        SetState(STATE_COMPLETE);
     }
 
     public override void GetRequiredAssetBundles(RequiredAssetBundles assetBundles)

@@ -27,7 +27,7 @@ public class ChargedShotAbility : SimpleBattleAbility
 		if (target != null && !target.IsDead)
 		{
             IsActive = true;
-	        SetState(1);
+	        SetState(STATE_ANIMATE);
 	    }
 		return true;
     }
@@ -44,8 +44,8 @@ public class ChargedShotAbility : SimpleBattleAbility
 		Projectile = Battle.SpawnInstantBullet(Originator, Target, DamageType.PHYSICAL, SecondaryDamageType.LASER, 
 			Originator.GetAttackPower(DamageType.PHYSICAL), SPEED_1100, 
 			DamageMultiplier * Battle.DamageSpread() * Originator.TryCrit(), Template);
-        ml = SPEED_1500;
-        SetState(3);
+        CompletionDelayInMs = SPEED_1500;
+        SetState(STATE_COMPLETE);
     }
 
     public override void GetRequiredAssetBundles(RequiredAssetBundles assetBundles)

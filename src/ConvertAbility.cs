@@ -48,7 +48,7 @@ public class ConvertAbility : SimpleBattleAbility
 		if (target != null && !target.IsDead)
 		{
 	        originator.TurnTo(target.PositionToAimAt);
-	        SetState(1);
+	        SetState(STATE_ANIMATE);
 	    }
 		return true;
     }
@@ -73,8 +73,8 @@ public class ConvertAbility : SimpleBattleAbility
 	        Battle.AddStatusEffect(Target, new AnimationStatusEffect(1.0f), StatusEffectType.REGENERATION, VisualStatusEffectType.NONE);
 	    }
         Battle.SpawnAbilityResourceDrop(AbilityResource.RED, 1, Target.Position);
-	    ml = SPEED_2000;
-        SetState(3);
+	    CompletionDelayInMs = SPEED_2000;
+        SetState(STATE_COMPLETE);
     }
 	
 	protected override CreatureAnimationState GetTargetAnimationState()

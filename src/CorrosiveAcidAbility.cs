@@ -26,7 +26,7 @@ public class CorrosiveAcidAbility : SimpleBattleAbility
         SetContext(originator, battle, target);
         if (target != null && !target.IsDead)
         {
-            SetState(1);
+            SetState(STATE_ANIMATE);
         }
         return true;
     }
@@ -57,8 +57,8 @@ public class CorrosiveAcidAbility : SimpleBattleAbility
         {
             Target.SpawnFlyingText(TextManager.GetText("Immune"), 2.0f);
         }
-        ml = SPEED_300;
-        SetState(3);
+        CompletionDelayInMs = SPEED_300;
+        SetState(STATE_COMPLETE);
     }
 
     public override void GetRequiredAssetBundles(RequiredAssetBundles assetBundles)

@@ -33,7 +33,7 @@ public class CrosswireAbility : SimpleBattleAbility
     protected override void OnFireAnimationEvent()
     {
         Battle.AddStatusEffect(Target, new CharmStatusEffect(Battle.Milliseconds + DurationInMs), StatusEffectType.CHARMED, VisualStatusEffectType.CHARMED);
-        ml = SPEED_500;
+        CompletionDelayInMs = SPEED_500;
 
         SetState((int)AutoAttackAnimationPhase.READY);
     }

@@ -24,7 +24,7 @@ public class CutAbility : SimpleBattleAbility
 		SetContext(originator, battle, target);
 		if (target != null && !target.IsDead)
 		{
-            SetState(1);
+            SetState(STATE_ANIMATE);
 	    }
 		return true;
     }
@@ -48,8 +48,8 @@ public class CutAbility : SimpleBattleAbility
         Target.OnHitByAttack(Originator, DamageType.PHYSICAL, SecondaryDamageType.NONE, Originator.GetAttackPower(DamageType.PHYSICAL),
             (DamageMultiplier + (originalCuts - 1) * bonus) * Battle.DamageSpread() * Originator.TryCrit());
         
-        ml = SPEED_500;
-        SetState(3);
+        CompletionDelayInMs = SPEED_500;
+        SetState(STATE_COMPLETE);
     }
 
     public override void GetRequiredAssetBundles(RequiredAssetBundles assetBundles)

@@ -61,7 +61,7 @@ public class DefenseDroneAbility : SimpleBattleAbility
     {
         Battle.AddStatusEffect(Target, new StatsStatusEffect(new Stats()
             .Set(Stat.DEFENSE, BonusDefense), DurationInMs), StatusEffectType.PROTECTION);
-		this.ml = 500;
+		this.CompletionDelayInMs = SPEED_500;
         SetState((int)AutoAttackAnimationPhase.READY);
     }
 

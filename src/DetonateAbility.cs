@@ -19,7 +19,7 @@ public class DetonateAbility : SimpleBattleAbility
         IsActive = true;
 
         Phase = 1;
-        this.ml = 500;
+        this.CompletionDelayInMs = SPEED_500;
 		return false;
 	}
 
@@ -41,8 +41,8 @@ public class DetonateAbility : SimpleBattleAbility
                 Phase = 2;
                 break;
              case 2:
-                this.ml -= milliseconds;
-                if (ml < 0 )
+                this.CompletionDelayInMs -= milliseconds;
+                if (CompletionDelayInMs < 0 )
                 {
                     originator.Die();
                 }

@@ -41,7 +41,7 @@ public class DispelAbility : SimpleBattleAbility
     protected override void OnFireAnimationEvent()
     {
         IsActive = true;
-        ml = 1000;
+        CompletionDelayInMs = 1000;
          foreach (var kvp in LevelAtWhichToRemove)
         {
             if (kvp.Value <= GetLevel())

@@ -64,7 +64,7 @@ public class EnhanceAbility : SimpleBattleAbility
 
     protected override void OnFireAnimationEvent()
     {
-		this.ml = 500;
+		this.CompletionDelayInMs = SPEED_500;
         Battle.AddStatusEffect(Target, new TurnsStatsStatusEffect(new Stats()
             .Set(this.ResourceType, 1), Target.Turn + TurnsForEnhance), StatusEffectType.NONE, VisualStatusEffectType.IGNITE);
 

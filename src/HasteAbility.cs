@@ -59,7 +59,7 @@ public class HasteAbility : SimpleBattleAbility
     protected override void OnFireAnimationEvent()
     {
         IsActive = true;
-        ml = 500;
+        CompletionDelayInMs = SPEED_500;
         var damage = Originator.GetAttackPower(DamageType.TECHNOLOGICAL);
         Battle.AddStatusEffect(Target, new StatsStatusEffect(new Stats()
             .Set(Stat.SPEED_MULTIPLIER, this.SpeedBonusFraction), DurationInMs), StatusEffectType.HASTE, VisualStatusEffectType.HASTE);

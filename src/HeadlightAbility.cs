@@ -38,7 +38,7 @@ public class HeadlightAbility : SimpleBattleAbility
     {
         if (UnityEngine.Random.value < SuccessRate) {
             Battle.AddStatusEffect(Target, new TurnsStatsStatusEffect(new Stats().Set(Stat.HIT_CHANCE, ChanceToHitModifier), Target.Turn + DurationInTurns), StatusEffectType.BLINDED, VisualStatusEffectType.BLINDED);
-            ml = 1000;
+            CompletionDelayInMs = 1000;
         }
 
         SetState((int)AutoAttackAnimationPhase.READY);

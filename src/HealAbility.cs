@@ -61,7 +61,7 @@ public class HealAbility : SimpleBattleAbility
 
     protected override void OnFireAnimationEvent()
     {
-        ml = 1000;
+        CompletionDelayInMs = 1000;
         float science = Originator.GetAttackPower(DamageType.TECHNOLOGICAL);
         float hpHealed = HealingPerScience * science;
 		float regen = RegenerationPerScience * science;

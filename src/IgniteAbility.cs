@@ -36,7 +36,7 @@ public class IgniteAbility : SimpleBattleAbility
     {
         Battle.AddStatusEffect(Target, new StatsStatusEffect(new Stats()
             .Set(Stat.HITPOINT_REGENERATION, -Originator.TryCrit() * (Originator.GetAttackPower(DamageType.TECHNOLOGICAL) * DamageMultiplier * 1000) / DurationInMs), DurationInMs), StatusEffectType.BURNING, VisualStatusEffectType.IGNITE);
-        ml = 300;
+        CompletionDelayInMs = SPEED_300;
 
         SetState((int)AutoAttackAnimationPhase.READY);
     }

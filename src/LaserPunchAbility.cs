@@ -51,7 +51,7 @@ public class LaserPunchAbility : SimpleBattleAbility
                 .Set(Stat.HITPOINT_REGENERATION, Originator.GetAttackPower(DamageType.TECHNOLOGICAL) * -LaserDamageMultiplier), DurationInMs), StatusEffectType.BURNING, VisualStatusEffectType.BURNING);
         }
 
-        ml = 1500;
+        CompletionDelayInMs = SPEED_1500;
 
         SetState((int)AutoAttackAnimationPhase.READY);
     }

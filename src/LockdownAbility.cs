@@ -36,7 +36,7 @@ public class LockdownAbility : SimpleBattleAbility
         int turnsToSkip = TurnsToSkip;
         Battle.AddStatusEffect(Target, new TurnsStatsStatusEffect(new Stats().Set(Stat.DISABLED, 1), Target.Turn + turnsToSkip), StatusEffectType.DISABLED, VisualStatusEffectType.LOCKDOWN);
         IsActive = true;
-        ml = 300;
+        CompletionDelayInMs = SPEED_300;
 
         SetState((int)AutoAttackAnimationPhase.READY);
     }

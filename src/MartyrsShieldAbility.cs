@@ -67,7 +67,7 @@ public class MartyrsShieldAbility : SimpleBattleAbility
                     .Set(Stat.MARTYRS_SHIELD, StrengthOfShield), Friends[i].Turn + DurationInTurns), StatusEffectType.MARTYRS_SHIELD, VisualStatusEffectType);
             }
         }
-		ml = 500;
+		CompletionDelayInMs = SPEED_500;
         SetState((int)AutoAttackAnimationPhase.READY);
     }
 

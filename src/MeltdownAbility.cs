@@ -39,7 +39,7 @@ public class MeltdownAbility : SimpleBattleAbility
     {
         this.Target.TakeDamage(DamageType.RAW, SecondaryDamageType.NONE, this.Target.GetHitpoints() * this.DamageFraction, 1.0f, false);
         this.IsActive = true;
-        this.ml = 1000;
+        this.CompletionDelayInMs = 1000;
         this.SetState(STATE_COMPLETE);
     }
 

@@ -53,7 +53,7 @@ public class OverloadBeamAbility : SimpleBattleAbility
             /*delayFromOrigin:*/ 1600,
             (this.DamageMultiplier + this.ResourceDamageMultiplier * resourceCount) * Battle.DamageSpread() * this.Originator.TryCrit(), Template);
 
-        this.ml = 2000;
+        this.CompletionDelayInMs = SPEED_2000;
         this.SetState(STATE_COMPLETE);
     }
 

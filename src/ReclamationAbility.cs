@@ -33,7 +33,7 @@ public class ReclamationAbility : SimpleBattleAbility
 
     protected override void OnFireAnimationEvent()
     {
-        this.ml = 1000;
+        this.CompletionDelayInMs = 1000;
         List<Creature> friends = CreatureSearch.GetFriends(this.Battle, this.Originator.GetFaction(), null);
         for (int i = 0; i < friends.Count; i++)
         {

@@ -96,7 +96,7 @@ public class RemedyAbility : SimpleBattleAbility
 
     protected override void OnFireAnimationEvent()
     {
-        this.ml = 1000;
+        this.CompletionDelayInMs = 1000;
         foreach (KeyValuePair<StatusEffectType, int> entry in LevelAtWhichToRemove)
         {
             if (entry.Value <= this.GetLevel())

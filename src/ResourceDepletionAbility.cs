@@ -69,7 +69,7 @@ public class ResourceDepletionAbility : SimpleBattleAbility
             }
         }
 
-        this.ml = 1500;
+        this.CompletionDelayInMs = SPEED_1500;
         this.SetState(STATE_COMPLETE);
     }
 

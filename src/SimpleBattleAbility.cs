@@ -41,7 +41,7 @@ public abstract class SimpleBattleAbility : BattleAbility
     private string IconName;
 
     private int state;
-    protected int ml;
+    protected int CompletionDelayInMs;
     protected BattleObject Projectile;
 
     public SimpleBattleAbility(string name, int cooldownInMs, int charges) : base()
@@ -354,10 +354,10 @@ public abstract class SimpleBattleAbility : BattleAbility
         // Wait for all bullets to hit.
         if (this.Projectile == null || this.Projectile.IsDead)
         {
-            this.ml -= milliseconds;
-            if (this.ml <= 0)
+            this.CompletionDelayInMs -= milliseconds;
+            if (this.CompletionDelayInMs <= 0)
             {
-                this.ml = 0;
+                this.CompletionDelayInMs = 0;
                 this.Complete();
             }
         }

@@ -37,7 +37,7 @@ public class SmallDynamiteStickAbility : SimpleBattleAbility
     {
         Projectile = Battle.SpawnBomb(Originator, Originator.Representation.GetPosition(BodyPoint.PROJECTILE), Target.Position, DamageType.PHYSICAL,
             Originator.GetAttackPower(DamageType.PHYSICAL), DamageMultiplier * Battle.DamageSpread() * Originator.TryCrit(), Originator.GetFaction(), Template, ExplosionTemplate);
-        ml = SPEED_500;
+        CompletionDelayInMs = SPEED_500;
         SetState(STATE_COMPLETE);
     }
 

@@ -28,7 +28,7 @@ public class SpiritAnimalAbility : SimpleBattleAbility
     {
         Projectile = Battle.SpawnSpiritAnimal(Originator, Originator.Representation.GetPosition(BodyPoint.PROJECTILE), DamageType.TECHNOLOGICAL,
             Originator.GetAttackPower(DamageType.TECHNOLOGICAL), DamageMultiplier * Originator.TryCrit(), HealingMultiplier, null);
-        ml = SPEED_500;
+        CompletionDelayInMs = SPEED_500;
         SetState(STATE_COMPLETE);
     }
 

@@ -35,7 +35,7 @@ public class TheStareAbility : SimpleBattleAbility
     protected override void OnFireAnimationEvent()
     {
         Battle.AddStatusEffect(Target, new TurnsStatsStatusEffect(new Stats().Set(Stat.DISABLED, DisabledLevel), Target.Turn + TurnsToSkip), StatusEffectType.DISABLED, VisualStatusEffectType.DISABLED);
-        ml = SPEED_500;
+        CompletionDelayInMs = SPEED_500;
 
         SetState((int)AutoAttackAnimationPhase.READY);
     }

@@ -33,7 +33,7 @@ public class TinyMissileAbility : SimpleBattleAbility
     {
         Projectile = Battle.SpawnTinyMissile(Originator, Originator.Representation.GetPosition(BodyPoint.PROJECTILE), Target.Position, DamageType.PHYSICAL,
             Originator.GetAttackPower(DamageType.PHYSICAL), Battle.DamageSpread() * Originator.TryCrit(), Originator.GetFaction(), Template);
-        ml = SPEED_500;
+        CompletionDelayInMs = SPEED_500;
         SetState(STATE_COMPLETE);
     }
 
