@@ -420,7 +420,7 @@ public class ArenaGameState : GameState
                 Dictionary<DifficultyTier, MissionDifficulty> dictionary = new Dictionary<DifficultyTier, MissionDifficulty>();
                 dictionary.Add(DifficultyTier.NORMAL,
                     new MissionDifficulty(1, 0, 
-                        new WaveDifficulty(-999,1,new IndependentLootTable(),null),
+                        new WaveDifficulty(WaveDatabase.ARENA_WAVE,1,new IndependentLootTable(),null),
                         new IndependentLootTable(),
                         new IndependentLootTable().Add(new PartyXPLootItem(1000 + 50*(CurrentArena.ThisPlayer.AdditionalDifficulty + CurrentArena.Difficulty), 1, 1f), 1f),
                         null,null,null,0));

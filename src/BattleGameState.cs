@@ -77,7 +77,7 @@ public class BattleGameState : GameState
         BattleLogic.Instance.PauseButton.SetActive(!Battle.IsInTutorial());
 
         // Set battle music.  If none is specified, then use forest spirit.
-        SoundManager.Instance.SetBackgroundMusic(MissionManager.Instance.CurrentMission.GetWaveDifficulty(difficulty).MusicName ?? MissionManager.Instance.CurrentMission.MusicName ?? "assets://sounds-music/forest spirit");
+        SoundManager.Instance.SetBackgroundMusic(MissionManager.Instance.CurrentMission.GetWaveDifficulty(difficulty).MusicName ?? MissionManager.Instance.CurrentMission.MusicName ?? SoundManager.DEFAULT_BATTLE_MUSIC);
 
         ContinueGame(true);
         return true;
@@ -204,7 +204,7 @@ public class BattleGameState : GameState
         assetBundles.AddRequiredAssetBundles(mission);
 
         // Add Sounds
-        assetBundles.AddAsset(waveDifficulty.MusicName ?? mission.MusicName ?? "assets://sounds-music/forest spirit");
+        assetBundles.AddAsset(waveDifficulty.MusicName ?? mission.MusicName ?? SoundManager.DEFAULT_BATTLE_MUSIC);
 
         assetBundles.AddAssetBundle("sounds-weapons");
         assetBundles.AddAssetBundle("sounds-explosions");

@@ -83,7 +83,7 @@ public class MissionsGameState : GameState
 		SetSelectedWorld( MissionManager.Instance.CurrentWorld ?? WorldDatabase.Instance.Get("World") );
 		UIManager.Instance.GetComponent<Camera>( "Main Camera" ).enabled = false;
 
-		if ( GameLogic.Instance.StuffDoneFlags.GetFlagAsInt( "MissionTutorial" ) == 0 )
+		if ( GameLogic.Instance.StuffDoneFlags.GetFlagAsInt( StuffDoneFlags.MISSION_TUTORIAL ) == 0 )
 		{
 			var tutorial = new Conversation( new ConversationElement[]
 			{
@@ -93,7 +93,7 @@ public class MissionsGameState : GameState
 				new ConversationShow()
 			} );
 			ConversationManager.Instance.StartConversation( tutorial );
-			GameLogic.Instance.StuffDoneFlags.SetFlag( "MissionTutorial", 1 );
+			GameLogic.Instance.StuffDoneFlags.SetFlag( StuffDoneFlags.MISSION_TUTORIAL, 1 );
 			GameLogic.Instance.ScheduleSaveGame();
 		}
 		return true;

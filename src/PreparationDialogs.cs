@@ -420,7 +420,7 @@ public class PreparationDialogs
 			UIManager.Instance.Find( "PreparationDialog/FightButtonReason" ).GetComponent<CanvasGroup>().blocksRaycasts = false;
 		}
 
-		if ( heroWithoutWeaponInTeamAndTutorialNeeded && GameLogic.Instance.StuffDoneFlags.GetFlagAsInt( "UpgradeTutorial", 0 ) == 0 )
+		if ( heroWithoutWeaponInTeamAndTutorialNeeded && GameLogic.Instance.StuffDoneFlags.GetFlagAsInt( StuffDoneFlags.UPGRADE_TUTORIAL, 0 ) == 0 )
 		{
 			Conversation conversation = new Conversation( new ConversationElement[]
 			{
@@ -430,7 +430,7 @@ public class PreparationDialogs
 				new ConversationShow( true )
 			} );
 			ConversationManager.Instance.StartConversation( conversation );
-			GameLogic.Instance.StuffDoneFlags.SetFlag( "UpgradeTutorial", 1 );
+			GameLogic.Instance.StuffDoneFlags.SetFlag( StuffDoneFlags.UPGRADE_TUTORIAL, 1 );
 			GameLogic.Instance.ScheduleSaveGame();
 		}
 

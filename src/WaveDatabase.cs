@@ -177,7 +177,7 @@ public class WaveDatabase
                });
     }
 
-    public static FixedLocation Location(float z, float x = -15)
+    public static FixedLocation Location(float z, float x = BACKROW)
     {
         return new FixedLocation(x, 0, z);
     }
