@@ -246,17 +246,17 @@ public class AnimatedRepresentation : RepresentationInterface
             WeaponGo.transform.localRotation = Quaternion.identity;
     }
 
-    public override void SetTargetAnimationState(CreatureAnimationState number)
+    public override void SetTargetAnimationState(CreatureAnimationState targetState)
     {
-        if (AnimationState != (int) number)
+        if (AnimationState != (int) targetState)
         {
             IsChangingAnimationState = true;
-            TargetAnimationState = (int) number;
+            TargetAnimationState = (int) targetState;
             MillisecondsLeftToAnimationStateTimeout = ANIMATION_STATE_TIMEOUT_IN_MS;
         }
 
         if (GetAnimator())
-            GetAnimator().SetInteger("TargetState", (int) number);
+            GetAnimator().SetInteger("TargetState", (int) targetState);
     }
 
     private int GetAnimationState()

@@ -212,8 +212,8 @@ public class MissionManager : MonoBehaviour {
 			return 0;
 		}
 
-		int Energy = CurrentMission.GetMissionDifficulty(CurrentDifficulty).GetWaveDifficulty().GetEnergy();
-		return Energy;
+		int energy = CurrentMission.GetMissionDifficulty(CurrentDifficulty).GetWaveDifficulty().GetEnergy();
+		return energy;
 	}
 
 	public int GetTotalEnergyCost(Mission mission, DifficultyTier difficulty)

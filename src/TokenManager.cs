@@ -89,9 +89,9 @@ public class TokenManager
     }
 
 
-    public bool HasEnoughTokens(int Token)
+    public bool HasEnoughTokens(int tokens)
     {
-        return Token <= CurrentToken;
+        return tokens <= CurrentToken;
     }
 
     public void QueryTokens()
