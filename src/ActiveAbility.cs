@@ -37,8 +37,7 @@ public class ActiveAbility : Ability, IRequiresAssetBundles, ISerializable {
         }
         int rank = json["rank"].AsInt;
 
-        ActiveAbility ability = new ActiveAbility(template.GetId(), abilityName, template, rank, level, isNew);
-        return ability;
+        return new ActiveAbility(template.GetId(), abilityName, template, rank, level, isNew);
     }
 
     public override JSONNode ToJSON()
@@ -62,8 +61,7 @@ public class ActiveAbility : Ability, IRequiresAssetBundles, ISerializable {
     public static ActiveAbility ForMonster(string nameKey, int level = 1)
     {
         idForMonsters--;
-        ActiveAbility ability = new ActiveAbility(idForMonsters, nameKey, AbilityDatabase.Instance.Get(nameKey), level, level);
-        return ability;
+        return new ActiveAbility(idForMonsters, nameKey, AbilityDatabase.Instance.Get(nameKey), level, level);
     }
 
     public string GetIconName()

@@ -212,8 +212,7 @@ public class MissionManager : MonoBehaviour {
 			return 0;
 		}
 
-		int energy = CurrentMission.GetMissionDifficulty(CurrentDifficulty).GetWaveDifficulty().GetEnergy();
-		return energy;
+		return CurrentMission.GetMissionDifficulty(CurrentDifficulty).GetWaveDifficulty().GetEnergy();
 	}
 
 	public int GetTotalEnergyCost(Mission mission, DifficultyTier difficulty)
@@ -276,8 +275,7 @@ public class MissionManager : MonoBehaviour {
 	public bool HasCompletedMission(string world, int zoneIndex, int missionIndex, DifficultyTier difficulty)
 	{
 		WorldProgress progress = GetProgress(world, difficulty);
-		bool result = progress.ZoneIndex > zoneIndex || (progress.ZoneIndex == zoneIndex && progress.MissionIndex > missionIndex);
-		return result;
+		return progress.ZoneIndex > zoneIndex || (progress.ZoneIndex == zoneIndex && progress.MissionIndex > missionIndex);
 	}
 
 	public bool HasUnlockedMission(string world, int zoneIndex, int missionIndex, DifficultyTier difficulty)

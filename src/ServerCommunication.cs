@@ -108,8 +108,7 @@ public class ServerCommunication : MonoBehaviour
             url = GetUrl();
         }
         WWWForm form = GetForm(payload);
-        WWW w = new WWW(url, form);
-        return w;
+        return new WWW(url, form);
     }
 
     private static String GetUrl()

@@ -159,9 +159,7 @@ public abstract class SimpleBattleAbility : BattleAbility
 
     public override bool IsReady(Battle battle)
     {
-        bool equation = battle.Milliseconds >= this.CooldownEndTime && (this.GetActivationCost() == null || this.IsEnemySkill || battle.HasResourcesForHero(this.GetActivationCost())) && (this.MaxCharges <= 0 || this.Charges > 0) && !this.IsActive;
-
-        return equation;
+        return battle.Milliseconds >= this.CooldownEndTime && (this.GetActivationCost() == null || this.IsEnemySkill || battle.HasResourcesForHero(this.GetActivationCost())) && (this.MaxCharges <= 0 || this.Charges > 0) && !this.IsActive;
     }
 
     public void PayAbilityCosts(Battle battle)

@@ -19,8 +19,7 @@ public class TimeLimitAINode : DecoratorAINode
     {
         if (context.Battle.Milliseconds < EndTime)
         {
-            AINodeStatus result = Child.Execute(context);
-            return result;
+            return Child.Execute(context);
         }
         else
         {

@@ -46,14 +46,12 @@ public class World : IRequiresAssetBundles
 
 	public Sprite GetBackgroundSprite()
 	{
-		Sprite sprite = ResourceManager.Instance.LoadSprite(BackgroundSpriteSheet, BackgroundSprite);
-		return sprite;
+		return ResourceManager.Instance.LoadSprite(BackgroundSpriteSheet, BackgroundSprite);
 	}
 
 	public Sprite GetIconSprite()
 	{
-		Sprite sprite = ResourceManager.Instance.LoadSprite(IconSpriteSheet, IconSprite);
-		return sprite;
+		return ResourceManager.Instance.LoadSprite(IconSpriteSheet, IconSprite);
 	}
 
 	public void GetRequiredAssetBundles(RequiredAssetBundles requiredAssetBundles)
