@@ -141,15 +141,16 @@ public class MenuTests
         Assert.False(free.Item.CanPurchase());
 
         Menu.CloseDialog("LotteryResultDialog");
+        gold = P.GetResource(ResourceType.GOLD); // the free draw may have paid gold
         var premium = ShopDatabase.Instance.Get("PremiumLotteryItem2");
         premium.ConfirmPurchase();
         Assert.True(Open("NotEnoughCurrencyDialog"));
         Assert.False(Open("ConfirmLotteryDialog"));
         Assert.False(premium.Purchase());
-        Assert.Equal(500, P.GetResource(ResourceType.GOLD));
+        Assert.Equal(gold, P.GetResource(ResourceType.GOLD));
 
         Restart();
-        Assert.Equal(500, P.GetResource(ResourceType.GOLD));
+        Assert.Equal(gold, P.GetResource(ResourceType.GOLD));
         Assert.Equal(ranks + 1, P.GetOwnedWeapons().Values.Sum(w => w.GetRank()));
         Assert.False(ShopDatabase.Instance.Get("FreeLotteryItem1").CanPurchase());
         Assert.True(ShopDatabase.Instance.Get("FreeLotteryItem2").CanPurchase());
