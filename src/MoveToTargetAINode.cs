@@ -15,9 +15,9 @@ public class MoveToTargetAINode : MovementAINode
 
     public override AINodeStatus Tick(AIContext context)
     {
-        if (context.Creature.HasAutoAttackTarget())
+        Creature target = context.Creature.Blackboard.Get(TargetVariable);
+        if (target != null && !target.IsDead)
         {
-            Creature target = context.Creature.GetAutoAttackTarget();
             MoveIntoRange(context.Creature, target.Position);
             context.Creature.AimAt(target.Position, 0);
         }

@@ -64,4 +64,20 @@ public class BattleRuleTests
         tree.Tick(context);
         Assert.Same(foes[2], me.GetAutoAttackTarget());
     }
+
+    [Fact]
+    public void BulletsWithoutATargetOrFromTheDeadDieWithoutHitting()
+    {
+        var homing = new HomingBullet(null, Vector3.zero, null, DamageType.PHYSICAL, 100, 1);
+        homing.Tick(null, 10);
+        Assert.True(homing.IsDead);
+
+        var shooter = Robot(new Resistances());
+        var foe = Robot(new Resistances());
+        shooter.Die();
+        var instant = new InstantBullet(shooter, foe, DamageType.RAW, SecondaryDamageType.BULLET, 100, 0, 1);
+        instant.Tick(null, 10);
+        Assert.True(instant.IsDead);
+        Assert.Equal(1, foe.GetHitpointFraction());
+    }
 }
